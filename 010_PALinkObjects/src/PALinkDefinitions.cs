@@ -1,0 +1,14 @@
+using Utilities;
+
+namespace PALinkObjects
+{
+    /// <summary>
+    /// Holds no state or members; the constructor is empty.
+    /// </summary>
+    public class PALinkDefinitions
+    {
+        public PALinkDefinitions()
+        {
+        }
+    }
+}
