@@ -377,7 +377,7 @@ namespace Utilities {
 		/// <summary>
 		/// Reverses the endianness, if it's not a two wide byte de facto set of words already
 		/// </summary>
-		public static byte[] ReverseByteOrder( byte[] arr ) {
+		public static byte[] ReverseByteOrder( this byte[] arr ) {
 			if (arr == null) { return null; }
 			byte[] rVal = new byte[arr.Length];
 			int j = arr.Length - 1;

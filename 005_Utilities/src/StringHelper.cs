@@ -19,7 +19,7 @@ namespace Utilities
         /// <param name="rawString">The string to clean.</param>
         /// <param name="maxLength">The maximum number of characters to return.</param>
         /// <returns>Cleaned string.</returns>
-        public static string CleanControlCharactersAndLimitLength(string rawString, int maxLength)
+        public static string CleanControlCharactersAndLimitLength(this string rawString, int maxLength)
         {
             // Null and empty input both return an empty string, never null.
             if (rawString == null)
@@ -310,7 +310,7 @@ namespace Utilities
         /// <param name="raw">The raw string to convert.</param>
         /// <param name="defaultValue">The default value to return if the method fails.</param>
         /// <returns>The converted value or the default value.</returns>
-        public static byte ToByte(string raw, byte defaultValue)
+        public static byte ToByte(string raw, byte defaultValue = 0)
         {
             try
             {
@@ -406,7 +406,7 @@ namespace Utilities
         /// <param name="raw">The raw string to convert.</param>
         /// <param name="defaultValue">The default value to return if the method fails.</param>
         /// <returns>The converted value or the default value.</returns>
-        public static int ToInt32(string raw, int defaultValue)
+        public static int ToInt32(string raw, int defaultValue = 0)
         {
             try
             {
@@ -466,7 +466,7 @@ namespace Utilities
         /// <param name="raw">The raw string to convert.</param>
         /// <param name="defaultValue">The default value to return if the method fails.</param>
         /// <returns>The converted value or the default value.</returns>
-        public static Int16 ToInt16(string raw, Int16 defaultValue)
+        public static Int16 ToInt16(string raw, Int16 defaultValue = 0)
         {
             try
             {
@@ -582,7 +582,7 @@ namespace Utilities
         /// <param name="raw">The raw string to convert.</param>
         /// <param name="defaultValue">The default value to return if the method fails.</param>
         /// <returns>The converted value or the default value.</returns>
-        public static float ToFloat(string raw, float defaultValue)
+        public static float ToFloat(string raw, float defaultValue = 0)
         {
             try
             {

@@ -186,6 +186,7 @@ namespace DTMUtilities
             // clear, the whole byte is a command error code.
             if (NumberHelper.CheckBitValue(rde,7))
             {
+                isCommunicationError = true;
                 parityError = NumberHelper.CheckBitValue(rde, 6);
                 overrunError = NumberHelper.CheckBitValue(rde, 5);
                 framingError = NumberHelper.CheckBitValue(rde, 4);
@@ -201,6 +202,7 @@ namespace DTMUtilities
             }
             else
             {
+                isCommunicationError = false;
                 parityError = false;
                 overrunError = false;
                 framingError = false;

@@ -23,7 +23,7 @@ namespace DTMUtilities
             }
             catch
             {
-                return PALinkMode.Profibus_DP;
+                return PALinkMode.Master;
             }
         }
         public static PALinkMode GetMode(string value)
@@ -38,7 +38,7 @@ namespace DTMUtilities
                 }
             }
 
-            return PALinkMode.Profibus_DP;
+            return PALinkMode.Master;
         }
 
         public static string GetBAUDGSDString()
@@ -55,7 +55,7 @@ namespace DTMUtilities
             }
             catch
             { }
-            return PALinkDataType.NONE;
+            return PALinkDataType.None;
         }
         public static PALinkDataType GetDataType(string stringDataType)
         {
@@ -68,7 +68,7 @@ namespace DTMUtilities
             }
             catch
             { }
-            return PALinkDataType.NONE;
+            return PALinkDataType.None;
         }
         public static string GetDataTypeString(PALinkDataType dataType)
         {
@@ -91,7 +91,7 @@ namespace DTMUtilities
             }
             catch
             {
-                return PALinkCommFailProg.SetToAnyValue;
+                return PALinkCommFailProg.Offline;
             }
         }
         /// <summary>
@@ -111,7 +111,7 @@ namespace DTMUtilities
                 }
             }
 
-            return PALinkCommFailProg.SetToAnyValue;
+            return PALinkCommFailProg.Offline;
         }
         /// <summary>
         /// Convert fail type to description
@@ -146,7 +146,7 @@ namespace DTMUtilities
             }
             catch
             {
-                return PALinkModbusRegisterType.HoldingRegister;
+                return PALinkModbusRegisterType.HR;
             }
         }
         /// <summary>
@@ -164,7 +164,7 @@ namespace DTMUtilities
                 }
             }
 
-            return PALinkModbusRegisterType.HoldingRegister;
+            return PALinkModbusRegisterType.HR;
         }
         /// <summary>
         /// Convert register type to description 
@@ -199,7 +199,7 @@ namespace DTMUtilities
             }
             catch
             {
-                return PALinkModbusAddressOffsetType.Zero;
+                return PALinkModbusAddressOffsetType.Normal;
             }
         }
         /// <summary>
@@ -217,7 +217,7 @@ namespace DTMUtilities
                 }
             }
 
-            return PALinkModbusAddressOffsetType.Zero;
+            return PALinkModbusAddressOffsetType.Normal;
         }
         /// <summary>
         /// Convert address offset type to descriptive string
@@ -248,7 +248,7 @@ namespace DTMUtilities
         {
             // Zero means addresses are used as given. Every other offset type is treated as
             // one-based.
-            if (addressType == PALinkModbusAddressOffsetType.Zero)
+            if (addressType == PALinkModbusAddressOffsetType.Normal)
             {
                 return address;
             }
@@ -284,7 +284,7 @@ namespace DTMUtilities
         /// <returns></returns>
         public static ushort DecodeModbusAddress(ushort address, PALinkModbusAddressOffsetType addressType)
         {
-            if (addressType == PALinkModbusAddressOffsetType.Zero)
+            if (addressType == PALinkModbusAddressOffsetType.Normal)
             {
                 return address;
             }
@@ -324,7 +324,7 @@ namespace DTMUtilities
             // ushort cast truncates lengths above 65535.
             ushort retVal = (ushort) byteLength;
             //only registers have different object count
-            if (registerType == PALinkModbusRegisterType.HoldingRegister  || registerType == PALinkModbusRegisterType.InputRegister )
+            if (registerType == PALinkModbusRegisterType.HR  || registerType == PALinkModbusRegisterType.IR )
             {
                 // Registers are 16-bit, so an odd trailing byte takes a whole register: 5 bytes
                 // give 3 registers.
@@ -335,7 +335,7 @@ namespace DTMUtilities
                 }
             }
             //bits
-            if (registerType == PALinkModbusRegisterType.CoilStatus  || registerType == PALinkModbusRegisterType.InputStatus)
+            if (registerType == PALinkModbusRegisterType.CS  || registerType == PALinkModbusRegisterType.IS)
             {
                 // Coils and inputs are single bits: 3 bytes give 24 objects. Above 8191 bytes the
                 // product no longer fits a ushort and wraps.
@@ -525,7 +525,7 @@ namespace DTMUtilities
             }
             catch
             {
-                return PALinkMode.Profibus_DP;
+                return PALinkMode.Master;
             }
         }
         /// <summary>
@@ -543,7 +543,7 @@ namespace DTMUtilities
                 }
             }
 
-            return PALinkMode.Profibus_DP;
+            return PALinkMode.Master;
         }
         /// <summary>
         /// Convert PALink mode to descrptive string
@@ -577,7 +577,7 @@ namespace DTMUtilities
             }
             catch
             {
-                return PALinkInterfaceType.EthernetIP;
+                return PALinkInterfaceType.EtherNetIP;
             }
         }
         /// <summary>
@@ -595,7 +595,7 @@ namespace DTMUtilities
                 }
             }
 
-            return PALinkInterfaceType.EthernetIP;
+            return PALinkInterfaceType.EtherNetIP;
         }
         /// <summary>
         /// Convert PALink interface type to descriptive string
@@ -620,12 +620,12 @@ namespace DTMUtilities
         /// <returns></returns>
         public static bool CheckInterfaceIsModbus(PALinkInterfaceType interfaceType)
         {
-            // Both Modbus TCP and RTU master count as Modbus.
-            return interfaceType == PALinkInterfaceType.Modbus_TCP || interfaceType == PALinkInterfaceType.Modbus_RTU_Master;
+            // Both Modbus TCP slave and master count as Modbus.
+            return interfaceType == PALinkInterfaceType.ModbusTCPSlave || interfaceType == PALinkInterfaceType.ModbusTCPMaster;
         }
         public static bool CheckInterfaceIsEthernetIP(PALinkInterfaceType interfaceType)
         {
-            return interfaceType == PALinkInterfaceType.EthernetIP;
+            return interfaceType == PALinkInterfaceType.EtherNetIP;
         }
         /// <summary>
         /// Check to see if the interface type is using modbus master
@@ -634,7 +634,7 @@ namespace DTMUtilities
         /// <returns></returns>
         public static bool CheckInterfaceIsModbusMaster(PALinkInterfaceType interfaceType)
         {
-            return  interfaceType == PALinkInterfaceType.Modbus_RTU_Master;
+            return  interfaceType == PALinkInterfaceType.ModbusTCPMaster;
         }
         #endregion
 
@@ -652,7 +652,7 @@ namespace DTMUtilities
             }
             catch
             {
-                return PALinkModbusRealFormat.IEEE754_AB_CD;
+                return PALinkModbusRealFormat.AABBCCDD;
             }
         }
         /// <summary>
@@ -670,7 +670,7 @@ namespace DTMUtilities
                 }
             }
 
-            return PALinkModbusRealFormat.IEEE754_AB_CD;
+            return PALinkModbusRealFormat.AABBCCDD;
         }
         /// <summary>
         /// Convert modbus format type to descriptive string 
@@ -701,22 +701,22 @@ namespace DTMUtilities
             // Types not listed, like NONE, report 0 bytes.
             switch (dataType)
             {
-                case PALinkDataType.NONE:
+                case PALinkDataType.None:
                 return 0;
                 
-                case PALinkDataType.Binary:
+                case PALinkDataType.BOOL:
                 return 1;
 
-                case PALinkDataType.ASCII:
+                case PALinkDataType.SINT:
                 return 1;
 
-                case PALinkDataType.Short:
+                case PALinkDataType.INT:
                 return 2;
 
-                case PALinkDataType.Long:
+                case PALinkDataType.DINT:
                 return 4;
 
-                case PALinkDataType.Float:
+                case PALinkDataType.REAL:
                 return 4;
             }
             return 0;
@@ -732,12 +732,12 @@ namespace DTMUtilities
         public static byte[] ConvertDataTypeStringToValueArray(bool bigEndian, PALinkDataType dataType, string dataValue, out string correctedString)
         {
             correctedString = dataValue; 
-            if (dataType == PALinkDataType.NONE)
+            if (dataType == PALinkDataType.None)
             {
                 correctedString = ""; 
                 return new byte[0];
             }
-            if (dataType == PALinkDataType.Binary)
+            if (dataType == PALinkDataType.BOOL)
             {
                 // Only the exact lowercase "true" sets the bit. "True", "1" and null all give 0.
                 if (dataValue == "true")
@@ -751,7 +751,7 @@ namespace DTMUtilities
                     return new byte[1];
                 }
             }
-            if (dataType == PALinkDataType.ASCII)
+            if (dataType == PALinkDataType.SINT)
             {
                 byte b = Utilities.StringHelper.ToByte(dataValue);
                 // correctedString reports the value as parsed, so the caller can show what will
@@ -759,7 +759,7 @@ namespace DTMUtilities
                 correctedString = b.ToString(); 
                 return new byte[] { b };
             }
-            if (dataType == PALinkDataType.Short)
+            if (dataType == PALinkDataType.INT)
             {
                 short val = Utilities.StringHelper.ToInt16(dataValue);
                 correctedString = val.ToString(); 
@@ -773,7 +773,7 @@ namespace DTMUtilities
                 }
                 return retVal;
             }
-            if (dataType == PALinkDataType.Long)
+            if (dataType == PALinkDataType.DINT)
             {
                 int val = Utilities.StringHelper.ToInt32(dataValue);
                 correctedString = val.ToString(); 
@@ -784,7 +784,7 @@ namespace DTMUtilities
                 }
                 return retVal;
             }
-            if (dataType == PALinkDataType.Float)
+            if (dataType == PALinkDataType.REAL)
             {
                 Single  val = Utilities.StringHelper.ToFloat(dataValue);
                 correctedString = val.ToString(); 
@@ -887,7 +887,7 @@ namespace DTMUtilities
             }
             catch
             {
-                return PALinkDPStatus.PAL_READ_STOP; 
+                return PALinkDPStatus.UnknownCommand; 
             }
         }
         /// <summary>
@@ -984,37 +984,37 @@ namespace DTMUtilities
         {
             switch (baud)
             {
-                case PALinkBaud.Baud9600:
+                case PALinkBaud.Baud9_6:
                     return 9600;
 
-                case PALinkBaud.Baud19200:
+                case PALinkBaud.Baud19_2:
                     return 19200;
 
-                case PALinkBaud.Baud31_25K:
+                case PALinkBaud.Baud31_25:
                     return 31250;
 
-                case PALinkBaud.Baud45_45K:
+                case PALinkBaud.Baud45_45:
                     return 45450;
 
-                case PALinkBaud.Baud93_75K:
+                case PALinkBaud.Baud93_75:
                     return 93750;
 
-                case PALinkBaud.Baud187_5K:
+                case PALinkBaud.Baud187_5:
                     return 187500;
 
-                case PALinkBaud.Baud500K:
+                case PALinkBaud.Baud500:
                     return 500000;
 
-                case PALinkBaud.Baud1_5M:
+                case PALinkBaud.Baud1500:
                     return 1500000;
 
-                case PALinkBaud.Baud3M:
+                case PALinkBaud.Baud3000:
                     return 3000000;
 
-                case PALinkBaud.Baud6M:
+                case PALinkBaud.Baud6000:
                     return 6000000;
 
-                case PALinkBaud.Baud12M:
+                case PALinkBaud.Baud12000:
                     return 12000000;
             }
             // Callers that divide by this rate must handle 0 for unlisted bauds.
@@ -1029,15 +1029,15 @@ namespace DTMUtilities
         {
             switch (baud)
             {
-                case PALinkBaud.Baud500K:
+                case PALinkBaud.Baud500:
                     return 150;
-                case PALinkBaud.Baud1_5M:
+                case PALinkBaud.Baud1500:
                     return 200;
-                case PALinkBaud.Baud3M:
+                case PALinkBaud.Baud3000:
                     return 250;
-                case PALinkBaud.Baud6M:
+                case PALinkBaud.Baud6000:
                     return 450;
-                case PALinkBaud.Baud12M:
+                case PALinkBaud.Baud12000:
                     return 800;
             }
             // 70 applies to every baud not listed, including all rates up to 187.5 kbit/s.
@@ -1052,28 +1052,28 @@ namespace DTMUtilities
         {
             switch (baud)
             {
-                case PALinkBaud.Baud31_25K:
+                case PALinkBaud.Baud31_25:
                     return 150;
 
-                case PALinkBaud.Baud45_45K:
+                case PALinkBaud.Baud45_45:
                     return 640;
 
-                case PALinkBaud.Baud93_75K:
+                case PALinkBaud.Baud93_75:
                     return 2500;
 
-                case PALinkBaud.Baud500K:
+                case PALinkBaud.Baud500:
                     return 200;
 
-                case PALinkBaud.Baud1_5M:
+                case PALinkBaud.Baud1500:
                     return 300;
 
-                case PALinkBaud.Baud3M:
+                case PALinkBaud.Baud3000:
                     return 400;
 
-                case PALinkBaud.Baud6M:
+                case PALinkBaud.Baud6000:
                     return 600;
 
-                case PALinkBaud.Baud12M:
+                case PALinkBaud.Baud12000:
                     return 1000;
             }
             // 100 applies to bauds not listed: 9.6, 19.2 and 187.5 kbit/s.
@@ -1088,25 +1088,25 @@ namespace DTMUtilities
         {
             switch (baud)
             {
-                case PALinkBaud.Baud45_45K:
+                case PALinkBaud.Baud45_45:
                     return 400;
 
-                case PALinkBaud.Baud93_75K:
+                case PALinkBaud.Baud93_75:
                     return 1000;
 
-                case PALinkBaud.Baud500K:
+                case PALinkBaud.Baud500:
                     return 100;
 
-                case PALinkBaud.Baud1_5M:
+                case PALinkBaud.Baud1500:
                     return 150;
 
-                case PALinkBaud.Baud3M:
+                case PALinkBaud.Baud3000:
                     return 250;
 
-                case PALinkBaud.Baud6M:
+                case PALinkBaud.Baud6000:
                     return 450;
 
-                case PALinkBaud.Baud12M:
+                case PALinkBaud.Baud12000:
                     return 800;
             }
             // 60 applies to bauds not listed.
@@ -1121,22 +1121,22 @@ namespace DTMUtilities
         {
             switch (baud)
             {
-                case PALinkBaud.Baud31_25K:
+                case PALinkBaud.Baud31_25:
                     return 30;
 
-                case PALinkBaud.Baud45_45K:
+                case PALinkBaud.Baud45_45:
                     return 95;
 
-                case PALinkBaud.Baud93_75K:
+                case PALinkBaud.Baud93_75:
                     return 95;
 
-                case PALinkBaud.Baud3M:
+                case PALinkBaud.Baud3000:
                     return 4;
 
-                case PALinkBaud.Baud6M:
+                case PALinkBaud.Baud6000:
                     return 8;
 
-                case PALinkBaud.Baud12M:
+                case PALinkBaud.Baud12000:
                     return 16;
             }
             // 1 applies to bauds not listed.
@@ -1151,16 +1151,16 @@ namespace DTMUtilities
         {
             switch (baud)
             {
-                case PALinkBaud.Baud31_25K:
+                case PALinkBaud.Baud31_25:
                     return 0;
 
-                case PALinkBaud.Baud3M:
+                case PALinkBaud.Baud3000:
                     return 3;
 
-                case PALinkBaud.Baud6M:
+                case PALinkBaud.Baud6000:
                     return 6;
 
-                case PALinkBaud.Baud12M:
+                case PALinkBaud.Baud12000:
                     return 9;
 
             }
@@ -1175,13 +1175,13 @@ namespace DTMUtilities
         {
             switch (baud)
             {
-                case PALinkBaud.Baud3M:
+                case PALinkBaud.Baud3000:
                     return 2;
 
-                case PALinkBaud.Baud6M:
+                case PALinkBaud.Baud6000:
                     return 3;
 
-                case PALinkBaud.Baud12M:
+                case PALinkBaud.Baud12000:
                     return 4;
 
             }

@@ -412,12 +412,9 @@ namespace DTMUtilities
         {
             string returnString = "";
 
-            returnString = "MessageInformation";
-
             XDocument doc = new XDocument(new XDeclaration("1.0", "utf-16", null), xElement);
             // Removing xmlns="" strips empty default-namespace declarations from the logged text.
-            // The output always begins with the "MessageInformation" line.
-            returnString = returnString + Environment.NewLine + doc.ToString().Replace("xmlns=\"\"", "");
+            returnString = doc.ToString().Replace("xmlns=\"\"", "");
 
             return returnString;
         }
@@ -431,12 +428,10 @@ namespace DTMUtilities
         {
             string returnString = "";
 
-            returnString = "MessageInformation";
-
             // The log text is built from a copy, so the caller's document is not changed.
             XDocument Newdoc = new XDocument(doc);
 
-            returnString = returnString + Environment.NewLine + Newdoc.ToString().Replace("xmlns=\"\"", "");
+            returnString = Newdoc.ToString().Replace("xmlns=\"\"", "");
 
             return returnString;
         }

@@ -209,6 +209,11 @@ namespace PALinkObjects
         Linear = 0x00,
         Ring = 0x01
     }
+}
+
+// The PSPB enums are read by PLX51PBM (011) and ILX56PBM (006) in their own namespace.
+namespace PLX51PBM
+{
     /// <summary>
     /// This enum has no member at 0x02, unlike PALinkBaud, but the other codes and labels match it.
     /// Keep any value at 0x02 out of this enum's choices.

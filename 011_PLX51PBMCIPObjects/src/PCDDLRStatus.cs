@@ -1,3 +1,4 @@
+using PALinkObjects;
 using Utilities;
 namespace PLX51PBM.CIPObjects
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using Utilities;
+using DTMUtilities;
 
 namespace DTMBase.HART8ChObjects
 {
