@@ -368,7 +368,7 @@ namespace VeldeTix
             eNIPTransactionStack.Add(enipTransaction);
             UpLogTransactionCounts();
 
-            string frame = FTLinxHelper.EncodeENIPConnectRequestXML(DTMDeviceConfig.GetParameterItemValue("CIPPath"));
+            string frame = FTLinxHelper.EncodeENIPConnectRequestXML(DTMDeviceConfig.GetParameterItemValue("IpAddress"));
             LogXML("UpstreamConnectRequest XML", frame);
 
             if (!UpCommInterface.ConnectRequest(UpFTCommEvents, upConnReqInvokeId, parentProtocolGUIDENIP, frame))

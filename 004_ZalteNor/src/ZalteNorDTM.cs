@@ -476,7 +476,7 @@ namespace ZalteNor
 			//
 			// Parameters from Device Config
 			//
-			string connectionPath = this.DTMDeviceConfig.GetParameterItemValue("CIPPath");
+			string connectionPath = this.DTMDeviceConfig.GetParameterItemValue("IpAddress");
 
 			string FTLinxRequest = FTLinxHelper.EncodeENIPConnectRequestXML(connectionPath);
 

@@ -1150,7 +1150,7 @@ namespace DTMBase
             LogInfoEvent("InitNew - Enter");
 
             // check if this object instance was not previously persisted
-            if ((this.dtmState.ToString() != "NewDisabled") && (this.dtmState != DTMState.Zombie))
+            if ((this.dtmState != DTMState.Up) && (this.dtmState != DTMState.Zombie))
             {
                 return;
             }
@@ -1166,7 +1166,7 @@ namespace DTMBase
             LogInfoEvent("Load - Enter");
 
             // Check if this instance was not loaded before
-            if ((this.dtmState.ToString() != "NewDisabled") && (this.dtmState != DTMState.Zombie))
+            if ((this.dtmState != DTMState.Up) && (this.dtmState != DTMState.Zombie))
             {
                 LogInfoEvent("Load - exit as state in not as expected " + this.dtmState.ToString());
                 return;
@@ -1361,11 +1361,11 @@ namespace DTMBase
             this.instanceDataState = DTMInstanceDataState.validModified;
 
             string tagNumber;
-            // The tag attribute is looked up in the XML Schema instance namespace; if it is
-            // present it replaces the stored tag and a save is requested.
+            // The tag attribute is looked up on the Connection element that GetParameters writes;
+            // if it is present it replaces the stored tag and a save is requested.
             if (DTMUtilities.XMLHelper.GetAttributeValueFromXml(fdtXmlDocument,
-                                                                @"http://www.w3.org/2001/XMLSchema-instance",   // this is the xsd
-                                                                "tag",                                          // name of the attribute
+                                                                "Connection",
+                                                                "ddtOprMsgs:tag",                               // name of the attribute
                                                                 out tagNumber)) { 
 
                 LogInfoEvent("SetParameter - TAG handling found:" + tagNumber);
@@ -1382,12 +1382,12 @@ namespace DTMBase
             if(dtmDeviceConfig.IsFTLinxMode) {
 
                 string strBufNum="";
-                // In this bus mode a buffer count in the document is copied into
-                // CFG_bNumberOfBuffers and triggers a save, just like a tag change.
+                // In this bus mode a CIP path in the document is copied into the gateway path
+                // and triggers a save, just like a tag change.
                 if (ENIP.FTLinxHelper.DecodeENIPSetParameterXML(fdtXmlDocument, out strBufNum))
                 {
-                    Console.WriteLine("SetParameter - DecodeENIPSetParameterXML CFG_bNumberOfBuffers " + strBufNum);
-                    dtmDeviceConfig.SetParameterItemValue("CFG_bNumberOfBuffers", strBufNum);
+                    Console.WriteLine("SetParameter - DecodeENIPSetParameterXML IpAddress " + strBufNum);
+                    dtmDeviceConfig.SetParameterItemValue("IpAddress", strBufNum);
                     needTosave = true;
                 }
                 else
@@ -1396,7 +1396,7 @@ namespace DTMBase
                 }
             }
 
-            // A save is requested only when a tag or buffer count was actually applied; otherwise
+            // A save is requested only when a tag or CIP path was actually applied; otherwise
             // the method still returns true, and the dataset stays locked until the frame's Save
             // runs or an unlock is requested.
             if (needTosave)
@@ -1648,7 +1648,7 @@ namespace DTMBase
             // Instance data is consistent if:
             //  1. it is valid and unmodified, or
             //  2. it is valid and modified.
-            if (instanceDataState == DTMInstanceDataState.valid ||
+            if (instanceDataState == DTMInstanceDataState.allDataLoaded ||
                 instanceDataState == DTMInstanceDataState.validModified)
             {
                 verifyResult = true;

@@ -16,7 +16,6 @@ namespace DTMBase
     /// tagged with this channel's name so the DTM can tell its channels apart.
     /// </summary>
     public class DTMChannel :
-        IAPChanAll,
         IFdtCommunication,
         IFdtCommunicationEvents,
         IFdtChannel,

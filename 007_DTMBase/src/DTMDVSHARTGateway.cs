@@ -102,7 +102,7 @@ namespace DTMBase
         {
             string defaultEnipCIPPathSetting;
 
-            defaultEnipCIPPathSetting = DTMDeviceConfig.GetParameterItemValue("ENIPEMICIPPathSetting");
+            defaultEnipCIPPathSetting = DTMDeviceConfig.GetParameterItemValue("IpAddress");
             eNIPComm.SetCIPPath(defaultEnipCIPPathSetting);
 
             // The channel timeout is 6000, in the unit ENIPComm expects.
@@ -110,7 +110,7 @@ namespace DTMBase
 
             // The channels are notified before the main connection is attempted, so they are
             // notified even when the connect then fails.
-            foreach (IAPChanAll channel in ChannelCollection)
+            foreach (IAPLocalChan channel in ChannelCollection)
             {
                 channel.SetCommunicationNotification();
             }

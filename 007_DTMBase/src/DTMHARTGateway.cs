@@ -160,14 +160,14 @@ namespace DTMBase
         public override bool InstanceSetCommunication()
         {
             // Initialize the ENIP interface using the CIP path parameter
-            string cipPath = this.DTMDeviceConfig.GetParameterItemValue("CIP_Path");
-            // The CIP path comes from the persisted "CIP_Path" parameter and must be set before
+            string cipPath = this.DTMDeviceConfig.GetParameterItemValue("IpAddress");
+            // The CIP path comes from the persisted "IpAddress" parameter and must be set before
             // ConnectMain opens the main connection.
             eNIPComm.SetCIPPath(cipPath);
             // Allow 5s (actually 6) for connection and other server response times
             eNIPComm.SetChannelTimeout(6000);
             // Communicate this in a user friendly way
-            foreach (IAPChanAll ch in this.ChannelCollection)
+            foreach (IAPLocalChan ch in this.ChannelCollection)
                 ((IAPLocalChan)ch).SetCommunicationNotification();
             // Go Online
             if (!(this.ConnectMain()))

@@ -16,7 +16,7 @@ namespace DTMBase
 {
     /// <summary>
     /// COM-visible settings panel hosted through IDtmActiveXControl. It shows the gateway's stored
-    /// "CIP Path", lets an editor change it, saves it and closes, logging every step.
+    /// "IpAddress", lets an editor change it, saves it and closes, logging every step.
     /// </summary>
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("04CF44DC-7FAA-466E-83A3-C35F38EA89C1")]
@@ -164,7 +164,7 @@ namespace DTMBase
         private void InitialSetup(bool allowEdits)
         {
             LogInfoEvent("Initial Setup");
-            string CIPPath = dtm.DTMDeviceConfig.GetParameterItemValue("CIP Path");
+            string CIPPath = dtm.DTMDeviceConfig.GetParameterItemValue("IpAddress");
 
             LogInfoEvent("CIP Path=" + CIPPath);
 
@@ -182,7 +182,7 @@ namespace DTMBase
         private void AcceptEdits()
         {
             LogInfoEvent("CIP Path=" + this.txtCIPPath.Text);
-            dtm.DTMDeviceConfig.SetParameterItemValue("CIP Path", this.txtCIPPath.Text);
+            dtm.DTMDeviceConfig.SetParameterItemValue("IpAddress", this.txtCIPPath.Text);
             // The parameter is written first, so the save request includes the new path.
             dtm.RequestSave();
         }

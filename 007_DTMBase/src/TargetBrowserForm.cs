@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Jigfdt.fdt100;
+using Jigfdt.Fdt100;
 using TargetBrowser;
 
 namespace DTMBase

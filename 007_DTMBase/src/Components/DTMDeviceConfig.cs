@@ -207,6 +207,14 @@ namespace DTMBase.Components
       get { return parameterList; }
       set { parameterList = value; }
     }
+    // The namespaces of the documents the DVS HART gateway exchanges with its child DTMs.
+    public string DeviceServiceResponseNamespace { get; set; } = "http://www.zaldato.com/xsd/netIdentDTM/deviceServiceResponse";
+    public string CommonNamespace { get; set; } = "http://www.zaldato.com/xsd/netIdentDTM/common";
+    public string EmiDeviceEntryNamespace { get; set; } = "http://www.zaldato.com/xsd/netIdentDTM/emiDeviceEntry";
+    public string DeviceZoneNamespace { get; set; } = "http://www.zaldato.com/xsd/netIdentDTM/deviceZone";
+    public string ChannelConfigResultNamespace { get; set; } = "http://www.zaldato.com/xsd/netIdentDTM/channelConfigResult";
+    public string DeviceInformationNamespace { get; set; } = "http://www.zaldato.com/xsd/netIdentDTM/deviceInformation";
+    public string HartNamespace { get; set; } = "http://www.zaldato.com/xsd/netIdentDTM/hart";
     #endregion // Public class properties
 
     #region Public class methods

@@ -52,9 +52,9 @@ namespace DTMBase.Components
 				{
 					int num2 = Convert.ToInt16(s);
 					IFdtChannel channel = this.fdtChannels[num2];
-					// The cast throws when a channel lacks IAPChanAll, so every stored channel
+					// The cast throws when a channel lacks IAPLocalChan, so every stored channel
 					// must implement it.
-					IAPChanAll apChannel = (IAPChanAll)channel;
+					IAPLocalChan apChannel = (IAPLocalChan)channel;
 					return channel;
 				}
 				return null;
@@ -67,7 +67,7 @@ namespace DTMBase.Components
 				if (num > 0)
 				{
 					IFdtChannel channel = this.fdtChannels[num - 1];
-					IAPChanAll apChannel = (IAPChanAll)channel;
+					IAPLocalChan apChannel = (IAPLocalChan)channel;
 					return channel;
 				}
 				return null;

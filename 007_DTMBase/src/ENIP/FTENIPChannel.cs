@@ -11,7 +11,7 @@ using System.Threading;
 
 
 using DTMUtilities;
-using DTMChannel = DTMUtilities.Channel;
+using DTMChannel = DTMBase.DTMChannel;
 
 namespace DTMBase.ENIP
 {
@@ -64,7 +64,7 @@ namespace DTMBase.ENIP
             set { channelNumber = value; }
         }
 
-        public DTMUtilities.Channel DTMChannel
+        public DTMBase.DTMChannel DTMChannel
         {
             get { return dTMChannel; }
             set { dTMChannel = value; }

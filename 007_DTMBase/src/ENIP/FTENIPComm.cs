@@ -12,7 +12,7 @@ using System.IO;
 using System.Windows.Forms;
 
 using DTMUtilities;
-using DTMChannel = DTMUtilities.Channel;
+using DTMChannel = DTMBase.DTMChannel;
 
 using LORBETO.CIP;
 

@@ -15,7 +15,7 @@ namespace DTMBase.HARTObjects
             {
                 // A value with no named member prints as digits, so GetField finds nothing and
                 // returns null.
-                System.Reflection.FieldInfo fi = typeof(HartDefinitions.HartManufacturerID).GetField(hartManufacturerID.ToString());
+                System.Reflection.FieldInfo fi = typeof(HartManufacturerID).GetField(hartManufacturerID.ToString());
 
                 if (fi == null)
                 {
@@ -42,8 +42,8 @@ namespace DTMBase.HARTObjects
         {
             try
             {
-                HartDefinitions.HartManufacturerID manufacturerCode = (HartDefinitions.HartManufacturerID)hartManufacturerIDCode;
-                System.Reflection.FieldInfo fi = typeof(HartDefinitions.HartManufacturerID).GetField(manufacturerCode.ToString());
+                HartManufacturerID manufacturerCode = (HartManufacturerID)hartManufacturerIDCode;
+                System.Reflection.FieldInfo fi = typeof(HartManufacturerID).GetField(manufacturerCode.ToString());
 
                 if (fi == null)
                 {
@@ -91,8 +91,8 @@ namespace DTMBase.HARTObjects
         {
             try
             {
-                HartDefinitions.HartUnit hartUnit = (HartDefinitions.HartUnit)hartUnitID;
-                System.Reflection.FieldInfo fi = typeof(HartDefinitions.HartUnit).GetField(hartUnit.ToString());
+                HartUnit hartUnit = (HartUnit)hartUnitID;
+                System.Reflection.FieldInfo fi = typeof(HartUnit).GetField(hartUnit.ToString());
 
                 if (fi == null)
                 {
@@ -119,7 +119,7 @@ namespace DTMBase.HARTObjects
             {
                 foreach (HartUnit unit in Enum.GetValues(typeof(HartUnit)))
                 {
-                    string description = ((DescriptionAttribute)Attribute.GetCustomAttribute(typeof(HartDefinitions.HartUnit).GetField(unit.ToString()), typeof(DescriptionAttribute))).Description;
+                    string description = ((DescriptionAttribute)Attribute.GetCustomAttribute(typeof(HartUnit).GetField(unit.ToString()), typeof(DescriptionAttribute))).Description;
 
                     if (description == text)
                     {

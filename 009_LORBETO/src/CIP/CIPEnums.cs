@@ -22,6 +22,7 @@ namespace LORBETO.CIP
     public enum CIPGeneralStatusCodes : byte
     {
         Success = 0x00,
+        PathSegmentError = 0x04,
         PathDestinationUnknown = 0x05,
         ServiceNotSupported = 0x08,
         NotEnoughData = 0x13,

@@ -75,11 +75,11 @@ namespace LORBETO.EtherNetIP
          byte[] Data = new byte[DataLength];
 
          // Get Family
-         Buffer.BlockCopy(BitConverter.GetBytes(this.family), 0, Data, DataPos, 2);
+         Buffer.BlockCopy(BitConverter.GetBytes(System.Net.IPAddress.HostToNetworkOrder(this.family)), 0, Data, DataPos, 2);
          DataPos += 2;
 
          // Get Port Segment
-         Buffer.BlockCopy(BitConverter.GetBytes(this.port), 0, Data, DataPos, 2);
+         Buffer.BlockCopy(BitConverter.GetBytes((ushort)System.Net.IPAddress.HostToNetworkOrder((short)this.port)), 0, Data, DataPos, 2);
          DataPos += 2;
 
          // Get Address
@@ -106,11 +106,11 @@ namespace LORBETO.EtherNetIP
          int DataPos = 0;
 
          // Get Family
-         this.family = BitConverter.ToInt16(this.rawData, DataPos);
+         this.family = System.Net.IPAddress.NetworkToHostOrder(BitConverter.ToInt16(this.rawData, DataPos));
          DataPos += 2;
 
          // Get Port Segment
-         this.port = BitConverter.ToUInt16(this.rawData, DataPos);
+         this.port = (ushort)System.Net.IPAddress.NetworkToHostOrder(BitConverter.ToInt16(this.rawData, DataPos));
          DataPos += 2;
 
          // Get Address
