@@ -217,7 +217,7 @@ namespace SolriNix
 
 			// The DTM is marked online as soon as the channel is connected, before the connect
 			// frame is decoded.
-			SetDTMStateSilent(DTMState.ONLINE);
+			SetDTMStateSilent(DTMState.Online);
 
 			byte busAddress = 0;
 			byte api = 0;
@@ -228,7 +228,7 @@ namespace SolriNix
 			{
 				isDPV1 = true;
 			}
-			else if (!ProfibusHelper.DecodeProfibusDPV0ConnectRequestXML(fieldbusFrame, ref busAddress, ref api))
+			else if (!ProfibusHelper.DecodeProfibusDPV0ConnectRequestXML(fieldbusFrame, out busAddress, out api))
 			{
 				LogErrorEvent("InstanceConnectRequest - Invalid XML - No Address");
 				return false;
@@ -274,7 +274,7 @@ namespace SolriNix
 			initializeRequest.Encode();
 
 			ENIPTransaction enipTransaction = new ENIPTransaction();
-			enipTransaction.ResponseAction = ENIPResponseAction.CONNECTION;
+			enipTransaction.ResponseAction = ENIPResponseAction.ConnectionResponse;
 			enipTransaction.InvokeID = invokeId;
 			enipTransaction.CommRef = client.CommRef;
 			enipTransaction.Tag = "";
@@ -307,7 +307,7 @@ namespace SolriNix
 			byte index = 0;
 			byte[] data = null;
 			string commRef = "";
-			if (!ProfibusHelper.DecodeProfibusDPV1TransactionRequestXML(fieldbusFrame, ref profibusTransactionType, ref slot, ref index, ref data, ref commRef))
+			if (!ProfibusHelper.DecodeProfibusDPV1TransactionRequestXML(fieldbusFrame, out profibusTransactionType, out slot, out index, out data, out commRef))
 			{
 				LogErrorEvent("InstanceTransactionRequest (" + channelName + ") - Invalid Request XML");
 				return false;
@@ -322,11 +322,11 @@ namespace SolriNix
 
 			bool RequestOk = false;
 			ENIPTransaction enipTransaction = new ENIPTransaction();
-			enipTransaction.ResponseAction = ENIPResponseAction.TRANSACTION;
+			enipTransaction.ResponseAction = ENIPResponseAction.TransactionResponse;
 
-			if (profibusTransactionType == ProfibusTransactionType.READ)
+			if (profibusTransactionType == ProfibusTransactionType.ReadRequest)
 			{
-				enipTransaction.SubType = ENIPTransactionSubType.READ;
+				enipTransaction.SubType = ENIPTransactionSubType.Class2ReadRequest;
 				enipTransaction.Service = 0x4F;
 
 				PALinkDPV1Class2ReadRequest dPV1ReadRequest = new PALinkDPV1Class2ReadRequest();
@@ -340,9 +340,9 @@ namespace SolriNix
 				RequestOk = true;
 			}
 
-			if (profibusTransactionType == ProfibusTransactionType.WRITE)
+			if (profibusTransactionType == ProfibusTransactionType.WriteRequest)
 			{
-				enipTransaction.SubType = ENIPTransactionSubType.WRITE;
+				enipTransaction.SubType = ENIPTransactionSubType.Class2WriteRequest;
 				enipTransaction.Service = 0x50;
 
 				PALinkDPV1Class2WriteRequest dPV1WriteRequest = new PALinkDPV1Class2WriteRequest();
@@ -392,16 +392,16 @@ namespace SolriNix
 			}
 
 			// Response actions other than these three are ignored.
-			if (enipTransaction.ResponseAction == ENIPResponseAction.CONNECTION)
+			if (enipTransaction.ResponseAction == ENIPResponseAction.ConnectionResponse)
 			{
 				ProcessActionConnectionResponse(eNIPChannel, channelName, enipTransaction);
 			}
 
-			if (enipTransaction.ResponseAction == ENIPResponseAction.TRANSACTION)
+			if (enipTransaction.ResponseAction == ENIPResponseAction.TransactionResponse)
 			{
 				ProcessActionTransactionResponse(eNIPChannel, channelName, enipTransaction);
 			}
-			if (enipTransaction.ResponseAction == ENIPResponseAction.SCAN)
+			if (enipTransaction.ResponseAction == ENIPResponseAction.ScanResponse)
 			{
 				ProcessActionScanResponse(eNIPChannel, channelName, enipTransaction);
 			}
@@ -430,7 +430,7 @@ namespace SolriNix
 			// The connect is accepted only when the transaction completed, the service is the
 			// initialize service 0x4D, the reply decodes and its status is 0. A decoded non-zero
 			// status reports its own error code. Every other failure reports the default D70000.
-			if (enipTransaction.State == ENIPTransactionState.COMPLETE && enipTransaction.Service == 0x4D)
+			if (enipTransaction.State == ENIPTransactionState.Success && enipTransaction.Service == 0x4D)
 			{
 				initializeResponse.RawData = enipTransaction.ResponseData;
 				if (initializeResponse.Decode())
@@ -476,7 +476,7 @@ namespace SolriNix
 			{
 				// The DTM is now External Busy until we call respond here. Be SURE to call respond no matter what.
 				SetOnlineFlag(true);
-				SetDTMStateSilent(DTMState.ONLINE);
+				SetDTMStateSilent(DTMState.Online);
 
 				// Marks the client so InstancePrepareToReleaseCommunication aborts its Class 2
 				// connection.
@@ -524,14 +524,14 @@ namespace SolriNix
 				// Only a completed read (0x4F) or write (0x50) yields OnTransactionResponse. Any
 				// other state or service aborts the Class 2 connection, and the host receives
 				// OnAbort with no transaction response.
-				if (enipTransaction.State == ENIPTransactionState.COMPLETE)
+				if (enipTransaction.State == ENIPTransactionState.Success)
 				{
 					if (enipTransaction.Service == 0x4F || enipTransaction.Service == 0x50)
 					{
 						LogInfoEvent("ProcessActionTransactionResponse - 2");
 						LogXML("ProcessActionTransactionResponse DATA SubType: " + enipTransaction.SubType.ToString(), ArrayHelper.ConvertArrayToHexString(enipTransaction.ResponseData));
 
-						if (enipTransaction.SubType == ENIPTransactionSubType.READ)
+						if (enipTransaction.SubType == ENIPTransactionSubType.Class2ReadRequest)
 						{
 							PALinkDPV1Class2ReadResponse dPV1ReadResponse = new PALinkDPV1Class2ReadResponse();
 							dPV1ReadResponse.RawData = enipTransaction.ResponseData;
@@ -544,7 +544,7 @@ namespace SolriNix
 							{
 								LogInfoEvent("ProcessActionTransactionResponse  DPV1 Status: " + ProfibusHelper.GetDPStatus(dPV1ReadResponse.Status).ToString());
 
-								if (ProfibusHelper.GetDPStatus(dPV1ReadResponse.Status) == PSPXMDPStatus.DPV1_STATUS_ERR_TIMEOUT)
+								if (ProfibusHelper.GetDPStatus(dPV1ReadResponse.Status) == PSPXMDPStatus.Timeout)
 								{
 									LogErrorEvent("ProcessActionTransactionResponse  DPV1 Class2 Read Response has DP Status == Timeout");
 								}
@@ -555,7 +555,7 @@ namespace SolriNix
 								return;
 							}
 						}
-						else if (enipTransaction.SubType == ENIPTransactionSubType.WRITE)
+						else if (enipTransaction.SubType == ENIPTransactionSubType.Class2WriteRequest)
 						{
 							PALinkDPV1Class2WriteResponse dPV1WriteResponse = new PALinkDPV1Class2WriteResponse();
 							dPV1WriteResponse.RawData = enipTransaction.ResponseData;
@@ -641,7 +641,7 @@ namespace SolriNix
 			string commRef = "";
 			byte slave = 0;
 			byte api = 0;
-			if (!ProfibusHelper.DecodeProfibusDisconnectRequestXML(fieldbusFrame, ref slave, ref api, ref commRef))
+			if (!ProfibusHelper.DecodeProfibusDisconnectRequestXML(fieldbusFrame, out slave, out api, out commRef))
 			{
 				LogErrorEvent("InstanceDisconnectRequest Invalid");
 				return false;
@@ -1212,11 +1212,11 @@ namespace SolriNix
 			if(! eNIPComm.ConnectMain())
 			{
 				LogInfoEvent("ConnectMain - Main Target Connection Failed");
-				SetDTMState(DTMState.OFFLINE); // Go offline
+				SetDTMState(DTMState.Configured); // Go offline
 				return false;
             }            
 
-			SetDTMState(DTMState.ONLINE);           
+			SetDTMState(DTMState.Online);           
             PublishOnOnlineStateChanged();
             PublishOnFunctionChanged();
                         

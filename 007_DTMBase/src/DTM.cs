@@ -481,7 +481,7 @@ namespace DTMBase
 
                 const string strXmlSpaceName = "http://www.w3.org/XML/1998/namespace";
 
-                XNamespace xmlns = (XNamespace)"urn:schemas-microsoft-com:office:spreadsheet";
+                XNamespace xmlns = (XNamespace)"urn:schemas-microsoft-com:office:excel";
                 XNamespace ss = (XNamespace)"urn:schemas-microsoft-com:office:spreadsheet";
                 XNamespace xSpace = (XNamespace)"http://www.w3.org/XML/1998/namespace";
 
@@ -492,7 +492,9 @@ namespace DTMBase
 
                 // These namespace declarations and attributes build the function call passed to
                 // OpenActiveX; GetActiveXGuid and GetActiveXProgId look up
-                // FunctionActiveXLocalMethod and its protocol attribute in a function call.
+                // FunctionActiveXLocalMethod (excel namespace) and its protocol and space attributes
+                // (spreadsheet namespace). The protocol is the ShortAddress function id, 54 in
+                // every DTM.
                 XElement xFunctions = new XElement(xmlns + "Functions",
                     new XAttribute(XNamespace.Xmlns + "ss", ss.NamespaceName),
                     new XAttribute(XNamespace.Xmlns + "x", xSpace.NamespaceName),
@@ -501,8 +503,8 @@ namespace DTMBase
 
 
                 XElement xFunction = new XElement(xmlns + "FunctionActiveXLocalMethod",
-                    new XAttribute(ss + "protocol", strScanName),
-                    new XAttribute(xsd + "space", strEmpty)
+                    new XAttribute(ss + "protocol", "54"),
+                    new XAttribute(ss + "space", strScanName)
                     );
 
 
@@ -1609,10 +1611,7 @@ namespace DTMBase
                 } 
             }
 
-            // The target is released here and again in ReleaseCompare, so each compare releases
-            // the same system tag twice.
-            drop.ReleaseDtmForSystemTag(compareSystemTag);
-            
+            // The target is released once, in ReleaseCompare.
             return eq;
         }
 

@@ -223,6 +223,8 @@ namespace DTMBase.ENIP
 
 		public bool ConnectMain()
 		{
+			// The gateway path the user saved reaches the target before every connect.
+			SetCIPPath(dtm.DTMDeviceConfig.GetParameterItemValue("IpAddress"));
 			LogInfoEvent("Connecting main " + mainTarget.FullPath);
 
 			if(commShutdownBusy == true)
