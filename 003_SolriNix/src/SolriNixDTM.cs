@@ -240,6 +240,7 @@ namespace SolriNix
 			if (client == null)
 			{
 				client = new ENIPClient();
+				client.SlaveAddress = busAddress;
 				eNIPChannel.ClientList.Add(client);
 			}
 			// Each connect gets a fresh CommRef, so frames still carrying an earlier CommRef for
@@ -1281,7 +1282,7 @@ namespace SolriNix
 
             if (pSPBObjectGeneralStatus == null) return false;
             if (pSPBObjectGeneralStatus.SlavesLiveList == null) return false;
-            if (pSPBObjectGeneralStatus.SlavesLiveList.Length < stationAddress) return false;
+            if (pSPBObjectGeneralStatus.SlavesLiveList.Length <= stationAddress) return false;
 
             bool status = pSPBObjectGeneralStatus.SlavesLiveList[stationAddress];
             LogInfoEvent("CheckMasterLiveListAlive stationAddress " + stationAddress + " Live = " + status);

@@ -464,7 +464,7 @@ namespace ZalteNor
 
 			LogInfoEvent("UpstreamConnectRequest 1");
 
-			SetDTMState(DTMState.OnlineBusy);
+			SetDTMState(DTMState.GoingOnline);
 
 			LogInfoEvent("UpstreamConnectRequest 2");
 			upConnReqInvokeId = Guid.NewGuid().ToString();
@@ -485,7 +485,7 @@ namespace ZalteNor
 			if (!this.UpCommInterface.ConnectRequest(this.UpFTCommEvents, upConnReqInvokeId, parentProtocolGUIDENIP, FTLinxRequest))
 			{
 				LogErrorEvent("UpstreamConnectRequest Failed - UpCommInterface.ConnectRequest Failed");
-				SetDTMState(DTMState.OnlineError);
+				SetDTMState(DTMState.CommunicationSet);
 				return (false);
 			}
 
@@ -612,7 +612,7 @@ namespace ZalteNor
 						upIdentity.DeviceType == DTMDeviceConfig.DeviceTypeId &&
 						upIdentity.ProductCode == DTMDeviceConfig.ProductCode)
 					{
-						enipTransaction.State = ENIPTransactionState.OkResponse;
+						enipTransaction.State = ENIPTransactionState.Success;
 						this.SetOnlineFlag(true);
 						upConnectionOpen = true;
 						upCommRef = CommRef;
@@ -620,33 +620,33 @@ namespace ZalteNor
 					else
 					{
 						LogErrorEvent("UpStreamOnConnectResponse - Failed Incorrect Identity " + upIdentity.ToString());
-						enipTransaction.State = ENIPTransactionState.TransactionError;
+						enipTransaction.State = ENIPTransactionState.Failed;
 					}
 
 				}
 				else
 				{
 					LogErrorEvent("UpStreamOnConnectResponse - Failed CIP Status " + cipStatus.ToString());
-					enipTransaction.State = ENIPTransactionState.TransactionError;
+					enipTransaction.State = ENIPTransactionState.Failed;
 
 				}
 			}
 			else
 			{
 				LogErrorEvent("UpStreamOnConnectResponse - Failed Decode");
-				enipTransaction.State = ENIPTransactionState.TransactionError;
+				enipTransaction.State = ENIPTransactionState.Failed;
 			}
 
 			// Routing here mirrors InstanceOnENIPResponse. Internal results need no channel. Scan
 			// connects continue the scan, and child connects go on to the Class 2 initiate.
-			if (enipTransaction.ResponseAction == ENIPResponseAction.RequestInternalSubAction)
+			if (enipTransaction.ResponseAction == ENIPResponseAction.InternalObjects)
 			{
 				ProcessActionInternalResponse(enipTransaction);
 			}
 			else
 			{
 				FTENIPChannel ENIPChannel = eNIPComm.GetChannelFromName(enipTransaction.ChannelName);
-				if (enipTransaction.ResponseAction == ENIPResponseAction.RequestScanSubAction)
+				if (enipTransaction.ResponseAction == ENIPResponseAction.ScanResponse)
 				{
 					ProcessActionScanResponse(ENIPChannel, enipTransaction.ChannelName, enipTransaction);
 				}
@@ -702,12 +702,12 @@ namespace ZalteNor
 					case 0:
 
 						LogInfoEvent("UpStreamOnTransactionResponse - Transaction Ok");
-						enipTransaction.State = ENIPTransactionState.OkResponse;
+						enipTransaction.State = ENIPTransactionState.Success;
 						enipTransaction.ResponseData = responseData;
 						break;
 
 					default:
-						enipTransaction.State = ENIPTransactionState.TransactionError;
+						enipTransaction.State = ENIPTransactionState.Failed;
 						LogErrorEvent("UpStreamOnTransactionResponse - Transaction Failed - CIPStatus:0x" + cipStatus.ToString("X"));
 						// Status 252 (0xFC) is taken to mean the upstream connection is gone.
 						// Clearing the flag makes later UpAddTransaction calls return false until
@@ -725,7 +725,7 @@ namespace ZalteNor
 			else
 			{
 				LogErrorEvent("UpStreamOnTransactionResponse - Failed Decode");
-				enipTransaction.State = ENIPTransactionState.TransactionError;
+				enipTransaction.State = ENIPTransactionState.Failed;
 			}
 			LogInfoEvent("UpStreamOnTransactionResponse - Redirection: " + enipTransaction.ResponseAction.ToString() + "." + enipTransaction.SubType.ToString());
 			//
@@ -734,6 +734,13 @@ namespace ZalteNor
 			this.InstanceOnENIPResponse(enipTransaction.ChannelName, enipTransaction);
 			UpRemoveTransactionFromStack(enipTransaction);
 			UpSendNextPendingTransaction();
+		}
+		/// <summary>
+		/// The base keeps the parent's communication in FT mode; nothing else is needed here.
+		/// </summary>
+		public override bool InstanceSetCommunication()
+		{
+			return (true);
 		}
 		public override bool InstanceConnectRequest(string channelName, IFdtCommunicationEvents callBack, string invokeId, string protocolId, string fieldbusFrame)
 		{
@@ -751,9 +758,9 @@ namespace ZalteNor
 
 			// DPV1 connect frames are tried first, then DPV0. A frame that neither decoder accepts
 			// is refused without creating a client.
-			if (!ProfibusHelper.DecodeProfibusDPV1ConnectRequestXML(fieldbusFrame, ref busAddress, ref api))
+			if (!ProfibusHelper.DecodeProfibusDPV1ConnectRequestXML(fieldbusFrame, out busAddress, out api))
 			{
-				if (!ProfibusHelper.DecodeProfibusDPV0ConnectRequestXML(fieldbusFrame, ref busAddress, ref api))
+				if (!ProfibusHelper.DecodeProfibusDPV0ConnectRequestXML(fieldbusFrame, out busAddress, out api))
 				{
 					LogErrorEvent("InstanceConnectRequest - Invalid XML - No Address");
 					return (false);
@@ -798,7 +805,7 @@ namespace ZalteNor
 			enipTransaction.ChannelName = channelName;
 			enipTransaction.InvokeID = invokeId;
 			enipTransaction.CommRef = eNIPClient.CommRef;
-			enipTransaction.ResponseAction = ENIPResponseAction.RequestConnectionSubAction;
+			enipTransaction.ResponseAction = ENIPResponseAction.ConnectionResponse;
 			enipTransaction.SlaveAddress = busAddress;
 
 			if (!this.UpStreamConnectRequest(enipTransaction))
@@ -835,8 +842,8 @@ namespace ZalteNor
 			ENIPTransaction enipTransaction = new ENIPTransaction();
 
 			enipTransaction.ChannelName = eNIPChannel.ChannelName;
-			enipTransaction.ResponseAction = ENIPResponseAction.RequestTransactionSubAction;
-			enipTransaction.SubType = ENIPTransactionSubType.Class2Initialize;
+			enipTransaction.ResponseAction = ENIPResponseAction.TransactionResponse;
+			enipTransaction.SubType = ENIPTransactionSubType.Class2Connect;
 			enipTransaction.InvokeID = invokeId;
 			enipTransaction.CommRef = commRef;
 			enipTransaction.Tag = "";
@@ -873,7 +880,7 @@ namespace ZalteNor
 			//
 			// Decode
 			//
-			if (!ProfibusHelper.DecodeProfibusDPV1TransactionRequestXML(fieldbusFrame, ref transactionType, ref slot, ref index, ref writeData, ref strCommRef))
+			if (!ProfibusHelper.DecodeProfibusDPV1TransactionRequestXML(fieldbusFrame, out transactionType, out slot, out index, out writeData, out strCommRef))
 			{
 				LogErrorEvent("InstanceTransactionRequest (" + channelName + ") - Invalid Request XML");
 				return (false);
@@ -887,13 +894,13 @@ namespace ZalteNor
 			// A transaction type other than Read or Write queues nothing and returns false.
 			Boolean doTransaction = false;
 			ENIPTransaction enipTransaction = new ENIPTransaction();
-			enipTransaction.ResponseAction = ENIPResponseAction.RequestTransactionSubAction;
+			enipTransaction.ResponseAction = ENIPResponseAction.TransactionResponse;
 
 			enipTransaction.ChannelName = channelName;
 
-			if (transactionType == ProfibusTransactionType.Read)
+			if (transactionType == ProfibusTransactionType.ReadRequest)
 			{
-				enipTransaction.SubType = ENIPTransactionSubType.ReadTransaction;
+				enipTransaction.SubType = ENIPTransactionSubType.Class2ReadRequest;
 				// Services 79 (read) and 80 (write) are matched again in
 				// ProcessActionTransactionResponse. Both places must change together.
 				enipTransaction.Service = 79;
@@ -908,9 +915,9 @@ namespace ZalteNor
 				enipTransaction.RequestData = request.RawData;
 				doTransaction = true;
 			}
-			if (transactionType == ProfibusTransactionType.Write)
+			if (transactionType == ProfibusTransactionType.WriteRequest)
 			{
-				enipTransaction.SubType = ENIPTransactionSubType.WriteTransaction;
+				enipTransaction.SubType = ENIPTransactionSubType.Class2WriteRequest;
 				enipTransaction.Service = 80;
 
 				PALinkObjects.PALinkDPV1Class2WriteRequest request = new PALinkObjects.PALinkDPV1Class2WriteRequest();
@@ -948,7 +955,7 @@ namespace ZalteNor
 		public override void InstanceOnENIPResponse(string channelName, ENIPTransaction enipTransaction)
 		{
 			LogInfoEvent("InstanceOnENIPResponse - Action " + enipTransaction.ResponseAction);
-			if (enipTransaction.ResponseAction == ENIPResponseAction.RequestInternalSubAction)
+			if (enipTransaction.ResponseAction == ENIPResponseAction.InternalObjects)
 			{
 				ProcessActionInternalResponse(enipTransaction);
 				return;
@@ -963,21 +970,21 @@ namespace ZalteNor
 			//
 			// Connection Request Response
 			//
-			if (enipTransaction.ResponseAction == ENIPResponseAction.RequestConnectionSubAction)
+			if (enipTransaction.ResponseAction == ENIPResponseAction.ConnectionResponse)
 			{
 				ProcessActionConnectionResponse(eNIPChannel, channelName, enipTransaction);
 			}
 			//
 			// R/W Request Response
 			//
-			if (enipTransaction.ResponseAction == ENIPResponseAction.RequestTransactionSubAction)
+			if (enipTransaction.ResponseAction == ENIPResponseAction.TransactionResponse)
 			{
 				ProcessActionTransactionResponse(eNIPChannel, channelName, enipTransaction);
 			}
 			//
 			// Scan
 			//
-			if (enipTransaction.ResponseAction == ENIPResponseAction.RequestScanSubAction)
+			if (enipTransaction.ResponseAction == ENIPResponseAction.ScanResponse)
 			{
 				ProcessActionScanResponse(eNIPChannel, channelName, enipTransaction);
 			}
@@ -997,7 +1004,7 @@ namespace ZalteNor
 				return;
 			}
 			string response = "";
-			if (enipTransaction.State == ENIPTransactionState.OkResponse) // Send Class 2 Initiate
+			if (enipTransaction.State == ENIPTransactionState.Success) // Send Class 2 Initiate
 			{
 				SetOnlineFlag(true);
 				LogInfoEvent("InstanceConnectRequest - Up Connection Success - Sending Class 2 Request");
@@ -1034,9 +1041,9 @@ namespace ZalteNor
 					return;
 				}
 				string response = "";
-				if (enipTransaction.SubType == ENIPTransactionSubType.Class2Initialize)
+				if (enipTransaction.SubType == ENIPTransactionSubType.Class2Connect)
 				{
-					if (enipTransaction.State != ENIPTransactionState.OkResponse)
+					if (enipTransaction.State != ENIPTransactionState.Success)
 					{
 						LogErrorEvent("ProcessActionTransactionResponse - Class 2 CIP Failed");
 						response = ProfibusHelper.EncodeProfibusDPV1ConnectionResponse(false, enipTransaction.CommRef, eNIPClient.API, enipTransaction.SlaveAddress, "000000");
@@ -1069,7 +1076,7 @@ namespace ZalteNor
 				}
 				LogInfoEvent("ProcessActionTransactionResponse - 1");
 
-				if (enipTransaction.State == ENIPTransactionState.OkResponse)
+				if (enipTransaction.State == ENIPTransactionState.Success)
 				{
 
 
@@ -1080,7 +1087,7 @@ namespace ZalteNor
 						LogXML("ProcessActionTransactionResponse DATA SubType: " + enipTransaction.SubType.ToString(),
 							Utilities.ArrayHelper.ConvertArrayToHexString(enipTransaction.ResponseData));
 
-						if (enipTransaction.SubType == ENIPTransactionSubType.ReadTransaction)
+						if (enipTransaction.SubType == ENIPTransactionSubType.Class2ReadRequest)
 						{
 							//
 							// Read Transaction
@@ -1096,7 +1103,7 @@ namespace ZalteNor
 								LogInfoEvent("ProcessActionTransactionResponse  DPV1 Status: " + ProfibusHelper.GetDPStatus(readResponse.Status).ToString());
 								// A timeout DP status is only logged. The read response is still
 								// returned with the decoded error code and data.
-								if (ProfibusHelper.GetDPStatus(readResponse.Status) == PSPXMDPStatus.DP_STATE_TIMEOUT)
+								if (ProfibusHelper.GetDPStatus(readResponse.Status) == PSPXMDPStatus.Timeout)
 								{
 									LogErrorEvent("ProcessActionTransactionResponse  DPV1 Class2 Read Response has DP Status == Timeout");
 								}
@@ -1107,7 +1114,7 @@ namespace ZalteNor
 								return;
 							}
 						}
-						if (enipTransaction.SubType == ENIPTransactionSubType.WriteTransaction)
+						if (enipTransaction.SubType == ENIPTransactionSubType.Class2WriteRequest)
 						{
 							//
 							// Write Transaction
@@ -1159,9 +1166,9 @@ namespace ZalteNor
 			//        Scan Connection Response
 			// **********************************************
 
-			if (enipTransaction.SubType == ENIPTransactionSubType.InternalConnect)
+			if (enipTransaction.SubType == ENIPTransactionSubType.InternalUpConnect)
 			{
-				if (enipTransaction.State != ENIPTransactionState.OkResponse)
+				if (enipTransaction.State != ENIPTransactionState.Success)
 				{
 					//
 					// Failed to Start a Scan on the ENIP Target -  Up / Down Connection are Closed
@@ -1206,7 +1213,7 @@ namespace ZalteNor
 				//
 				// Try Again
 				//
-				if (enipTransaction.State != ENIPTransactionState.OkResponse)
+				if (enipTransaction.State != ENIPTransactionState.Success)
 				{
 					LogErrorEvent("ProcessActionScanResponse - SendProgressRequest CustomExchange Failed.");
 					return;
@@ -1296,9 +1303,9 @@ namespace ZalteNor
 		/// </summary>
 		private void ProcessActionInternalResponse(ENIPTransaction enipTransaction)
 		{
-			if (enipTransaction.SubType == ENIPTransactionSubType.InternalConnect)
+			if (enipTransaction.SubType == ENIPTransactionSubType.InternalUpConnect)
 			{
-				if (enipTransaction.State != ENIPTransactionState.OkResponse)
+				if (enipTransaction.State != ENIPTransactionState.Success)
 				{
 					LogErrorEvent("ProcessActionInternalResponse - InternalUpConnect Failed");
 					return;
@@ -1309,7 +1316,7 @@ namespace ZalteNor
 			}
 			if (enipTransaction.SubType == ENIPTransactionSubType.GeneralStatus)
 			{
-				if (enipTransaction.State != ENIPTransactionState.OkResponse)
+				if (enipTransaction.State != ENIPTransactionState.Success)
 				{
 					LogErrorEvent("ProcessActionInternalResponse - General Status Failed");
 					return;
@@ -1327,7 +1334,7 @@ namespace ZalteNor
 			}
 			if (enipTransaction.SubType == ENIPTransactionSubType.PCDStatus)
 			{
-				if (enipTransaction.State != ENIPTransactionState.OkResponse)
+				if (enipTransaction.State != ENIPTransactionState.Success)
 				{
 					LogErrorEvent("ProcessActionInternalResponse - PCD Status Failed");
 					return;
@@ -1346,7 +1353,7 @@ namespace ZalteNor
 			}
 			if (enipTransaction.SubType == ENIPTransactionSubType.BusStatus)
 			{
-				if (enipTransaction.State != ENIPTransactionState.OkResponse)
+				if (enipTransaction.State != ENIPTransactionState.Success)
 				{
 					LogErrorEvent("ProcessActionInternalResponse - Bus Status Failed");
 					return;
@@ -1389,8 +1396,8 @@ namespace ZalteNor
 			enipTransaction.ChannelName = "Internal";
 			enipTransaction.InvokeID = "999";
 			enipTransaction.CommRef = "999";
-			enipTransaction.ResponseAction = ENIPResponseAction.RequestInternalSubAction;
-			enipTransaction.SubType = ENIPTransactionSubType.InternalConnect;
+			enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
+			enipTransaction.SubType = ENIPTransactionSubType.InternalUpConnect;
 			bool result = UpStreamConnectRequest(enipTransaction);
 			if (!result)
 			{
@@ -1406,7 +1413,7 @@ namespace ZalteNor
 			//
 			// ENIP Fields
 			//
-			enipTransaction.ResponseAction = ENIPResponseAction.RequestInternalSubAction;
+			enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
 			enipTransaction.SubType = ENIPTransactionSubType.GeneralStatus;
 			// Service 14 is the CIP Get_Attribute_Single service. These status requests return
 			// false whenever the up connection is closed.
@@ -1426,7 +1433,7 @@ namespace ZalteNor
 			//
 			// ENIP Fields
 			//
-			enipTransaction.ResponseAction = ENIPResponseAction.RequestInternalSubAction;
+			enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
 			enipTransaction.SubType = ENIPTransactionSubType.BusStatus;
 			enipTransaction.Service = 14;
 			enipTransaction.ClassId = 1074;
@@ -1445,7 +1452,7 @@ namespace ZalteNor
 			//
 			// ENIP Fields
 			//
-			enipTransaction.ResponseAction = ENIPResponseAction.RequestInternalSubAction;
+			enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
 			enipTransaction.SubType = ENIPTransactionSubType.PCDStatus;
 			enipTransaction.Service = 14;
 			// The PCD status is read from class 1028, unlike the other status reads, which use
@@ -1478,7 +1485,7 @@ namespace ZalteNor
 			string commRef = "";
 			Byte busAddress = 0;
 			Byte slotNumber = 0;
-			if (!ProfibusHelper.DecodeProfibusDisconnectRequestXML(fieldbusFrame, ref busAddress, ref slotNumber, ref commRef))
+			if (!ProfibusHelper.DecodeProfibusDisconnectRequestXML(fieldbusFrame, out busAddress, out slotNumber, out commRef))
 			{
 				LogErrorEvent("InstanceDisconnectRequest Invalid");
 				return (false);
@@ -1714,7 +1721,7 @@ namespace ZalteNor
 			//
 			foreach (FTENIPChannel eNIPChannel in eNIPComm.ENIPChannelList)
 			{
-				if (eNIPChannel.Connected)
+				if (upConnectionOpen) // FTENIPChannel.Connected is never set: the up connection is this DTM's own
 				{
 					//
 					// Send Class 2 Abort for each connected device
@@ -1818,8 +1825,8 @@ namespace ZalteNor
 				enipTransaction.ChannelName = channelName;
 				enipTransaction.InvokeID = invokeId;
 				enipTransaction.CommRef = eNIPClient.CommRef;
-				enipTransaction.ResponseAction = ENIPResponseAction.RequestScanSubAction;
-				enipTransaction.SubType = ENIPTransactionSubType.InternalConnect;
+				enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
+				enipTransaction.SubType = ENIPTransactionSubType.InternalUpConnect;
 				
 				
 				bool result = UpStreamConnectRequest(enipTransaction);
@@ -1924,8 +1931,8 @@ namespace ZalteNor
 
 			ENIPTransaction enipTransaction = new ENIPTransaction();
 
-			enipTransaction.ResponseAction = ENIPResponseAction.RequestScanSubAction;
-			enipTransaction.SubType = ENIPTransactionSubType.ScanStart;
+			enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
+			enipTransaction.SubType = ENIPTransactionSubType.ScanNode;
 			enipTransaction.ChannelName = eNIPChannel.ChannelName;
 			enipTransaction.InvokeID = invokeId;
 			enipTransaction.CommRef = commRef;
@@ -1956,7 +1963,7 @@ namespace ZalteNor
 
 			ENIPTransaction enipTransaction = new ENIPTransaction();
 
-			enipTransaction.ResponseAction = ENIPResponseAction.RequestScanSubAction;
+			enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
 			enipTransaction.SubType = ENIPTransactionSubType.ScanProgress;
 			enipTransaction.ChannelName = eNIPChannel.ChannelName;
 			enipTransaction.InvokeID = invokeId;
@@ -2024,8 +2031,8 @@ namespace ZalteNor
 			// The abort reuses the scan/ScanStart routing. ProcessActionScanResponse has no
 			// ScanStart branch, so the response to the abort is dropped without a callback to any
 			// child.
-			enipTransaction.ResponseAction = ENIPResponseAction.RequestScanSubAction;
-			enipTransaction.SubType = ENIPTransactionSubType.ScanStart;
+			enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
+			enipTransaction.SubType = ENIPTransactionSubType.ScanNode;
 			enipTransaction.ChannelName = eNIPChannel.ChannelName;
 			enipTransaction.InvokeID = invokeId;
 			enipTransaction.CommRef = commRef;

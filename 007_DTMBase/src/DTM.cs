@@ -1356,7 +1356,7 @@ namespace DTMBase
             LogInfoEvent("SetParameter - in SetParameters dataset locked");
 
             // Clearing the persistence flag marks the data as unsaved before any parsing, so even
-            // when no tag or buffer count is found, the next GetParameters reports the data as not
+            // when no tag or CIP path is found, the next GetParameters reports the data as not
             // persisted.
             SetPersistenceFlag(false);                      // needed now as in certain circumstance we get a problems with over-calls to setParameters
 

@@ -209,6 +209,14 @@ namespace PALinkObjects
         Linear = 0x00,
         Ring = 0x01
     }
+    /// <summary>
+    /// Instance/reason byte of a DPV1 Class 2 abort (PALinkDPV1Class2AbortRequest). 0x20 is the
+    /// value the direct gateway DTMs send when the PC side closes the connection.
+    /// </summary>
+    public enum Class2AbortReasonsCodes : byte
+    {
+        PC_ABORTED_V1 = 0x20
+    }
 }
 
 // The PSPB enums are read by PLX51PBM (011) and ILX56PBM (006) in their own namespace.

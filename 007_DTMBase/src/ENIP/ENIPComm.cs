@@ -168,6 +168,7 @@ namespace DTMBase.ENIP
 		/// </summary>
 		public bool ConnectChannel(ENIPChannel eNIPChannel)
 		{
+			SetCIPPath(dtm.DTMDeviceConfig.GetParameterItemValue("IpAddress"));
 			if(commShutdownBusy == true)
 			{
 				LogInfoEvent("Comm shutdown busy!");
@@ -223,7 +224,8 @@ namespace DTMBase.ENIP
 
 		public bool ConnectMain()
 		{
-			// The gateway path the user saved reaches the target before every connect.
+			// The gateway path the user saved reaches the targets before every connect, here and
+			// in ConnectChannel.
 			SetCIPPath(dtm.DTMDeviceConfig.GetParameterItemValue("IpAddress"));
 			LogInfoEvent("Connecting main " + mainTarget.FullPath);
 

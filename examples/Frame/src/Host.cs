@@ -16,7 +16,7 @@ namespace Frame
         /// <summary>
         /// The user the frame passes to IDtm.Config: an engineer with administrator rights.
         /// </summary>
-        const string UserInfo = "<User xmlns=\"http://tempuri.org/User.xsd\" Name=\"engineer\" Level=\"engineer\" Administrator=\"true\"/>";
+        public const string UserInfo = "<User xmlns=\"http://tempuri.org/User.xsd\" Name=\"engineer\" Level=\"engineer\" Administrator=\"true\"/>";
         const string Tag = "DTM1";
 
         private Type dtmType;
@@ -110,7 +110,7 @@ namespace Frame
                 case "addchild":
                     string childTag = steps.Next();
                     child = new ChildDevice(childTag, Utilities.StringHelper.ToByte(steps.Next(), 0), ((IFdtCommunication)Channel()).GetSupportedProtocols());
-                    topology[childTag] = child;
+                    AddToTopology(childTag, child);
                     IFdtChannelSubTopology subTopology = (IFdtChannelSubTopology)Channel();
                     Program.Print("ValidateAddChild", subTopology.ValidateAddChild(childTag));
                     subTopology.OnAddChild(childTag);
@@ -119,7 +119,7 @@ namespace Frame
                 case "compare":
                     object other = Activator.CreateInstance(dtmType);
                     Load(other, "COMPARE", steps.Next());
-                    topology["COMPARE"] = (IDtm)other;
+                    AddToTopology("COMPARE", (IDtm)other);
                     IDtmDiagnosis diagnosis = (IDtmDiagnosis)dtm;
                     Program.Print("InitCompare", diagnosis.InitCompare("COMPARE"));
                     Program.Print("Compare", diagnosis.Compare());
@@ -161,6 +161,14 @@ namespace Frame
             {
                 OpenControl(pendingControls.Dequeue(), 0);
             }
+        }
+
+        /// <summary>
+        /// Makes a DTM reachable through IFdtTopology under that system tag.
+        /// </summary>
+        public void AddToTopology(string systemTag, IDtm member)
+        {
+            topology[systemTag] = member;
         }
 
         public void Shutdown(int exitCode)

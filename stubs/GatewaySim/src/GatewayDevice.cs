@@ -76,6 +76,8 @@ namespace GatewaySim
 
             // Each kind registers its own services and attributes here, from a class of its own,
             // e.g. if (kind == "pa") PALinkServices.Register(this);
+            if (kind == "pa") PALinkServices.Register(this);
+            if (kind == "ff") FFLinkServices.Register(this);
         }
 
         /// <summary>
