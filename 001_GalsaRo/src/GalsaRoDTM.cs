@@ -258,7 +258,7 @@ namespace GalsaRo
             return false;
          }
 
-         SetDTMState(DTMState.Connecting);
+         SetDTMState(DTMState.GoingOnline);
          if (!FoundationFieldbusHelper.DecodeH1ConnectRequestXML(fieldbusFrame))
          {
             LogErrorEvent("DecodeH1ConnectRequestXML - Invalid XML");
@@ -331,9 +331,9 @@ namespace GalsaRo
 
          // Each transaction type is checked by its own if and sets result. A type not listed here
          // leaves result false, and the request is rejected without anything being queued.
-         if (h1TransactionParameters.TransactionType == H1TransactionType.SMIdentify)
+         if (h1TransactionParameters.TransactionType == H1TransactionType.SmIdentifyRequest)
          {
-            enipTransaction.SubType = ENIPTransactionSubType.SMIdentify;
+            enipTransaction.SubType = ENIPTransactionSubType.GetDiagnosticsForSMIdentify;
             // SMIdentify and FMSInitiate are the only requests that store NodeId on the client.
             // Later GetOD, Read and Write requests take their StationAddress from it, so they
             // reach whichever node was last identified or initiated on this client.
@@ -350,9 +350,9 @@ namespace GalsaRo
 
          // This sends exactly the same request as SMIdentify. Only the SubType differs, and it
          // decides whether the response is encoded as an identify or an initiate response.
-         if (h1TransactionParameters.TransactionType == H1TransactionType.FMSInitiate)
+         if (h1TransactionParameters.TransactionType == H1TransactionType.FmsInitiateRequest)
          {
-            enipTransaction.SubType = ENIPTransactionSubType.SMFMSInitiate;
+            enipTransaction.SubType = ENIPTransactionSubType.FMSInitiate;
             eNIPClient.SlaveAddress = h1TransactionParameters.NodeId;
             enipTransaction.Service = (byte)CIPServiceCodeType.Get_Attribute_Single;
             enipTransaction.ClassId = 0x435;
@@ -363,9 +363,9 @@ namespace GalsaRo
          }
 
          //FMSGetOD
-         if (h1TransactionParameters.TransactionType == H1TransactionType.FMSGetOD)
+         if (h1TransactionParameters.TransactionType == H1TransactionType.FmsGetOdRequest)
          {
-            enipTransaction.SubType = ENIPTransactionSubType.FMSGetOd;
+            enipTransaction.SubType = ENIPTransactionSubType.FMSGetODRequest;
             enipTransaction.Service = (byte)CIPServiceCodeType.FMS_Message;
             enipTransaction.ClassId = 0x434;
             // FMS requests all go to instance 1. The target node is carried only inside the FMS
@@ -388,9 +388,9 @@ namespace GalsaRo
          }
 
          //FMSRead
-         if (h1TransactionParameters.TransactionType == H1TransactionType.FMSRead)
+         if (h1TransactionParameters.TransactionType == H1TransactionType.FmsReadRequest)
          {
-            enipTransaction.SubType = ENIPTransactionSubType.FMSRead;
+            enipTransaction.SubType = ENIPTransactionSubType.FMSReadRequest;
             enipTransaction.Service = (byte)CIPServiceCodeType.FMS_Message;
             enipTransaction.ClassId = 0x434;
             enipTransaction.InstanceId = 0x01;  //Main FMS Connection
@@ -409,9 +409,9 @@ namespace GalsaRo
          }
 
          //FMSWrite
-         if (h1TransactionParameters.TransactionType == H1TransactionType.FMSWrite)
+         if (h1TransactionParameters.TransactionType == H1TransactionType.FmsWriteRequest)
          {
-            enipTransaction.SubType = ENIPTransactionSubType.FMSWrite;
+            enipTransaction.SubType = ENIPTransactionSubType.FMSWriteRequest;
             enipTransaction.Service = (byte)CIPServiceCodeType.FMS_Message;
             enipTransaction.ClassId = 0x434;
             enipTransaction.InstanceId = 0x01;  //Main FMS Connection
@@ -536,9 +536,9 @@ namespace GalsaRo
 
             LogXML("ProcessActionTransactionResponse - " + enipTransaction.SubType.ToString(), Utilities.ArrayHelper.ConvertArrayToHexString(enipTransaction.ResponseData));
 
-            if (enipTransaction.SubType == ENIPTransactionSubType.SMIdentify)
+            if (enipTransaction.SubType == ENIPTransactionSubType.GetDiagnosticsForSMIdentify)
             {
-               if (enipTransaction.State != ENIPTransactionState.Action_Complete_Good)
+               if (enipTransaction.State != ENIPTransactionState.Success)
                {
                   LogErrorEvent("ProcessActionTransactionResponse - GetDiagnosticsForSMIdentify Failed");
                   return;
@@ -556,9 +556,9 @@ namespace GalsaRo
                eNIPClient.CallBack.OnTransactionResponse(enipTransaction.InvokeID, xmlResponse);
             }
 
-            if (enipTransaction.SubType == ENIPTransactionSubType.SMFMSInitiate)
+            if (enipTransaction.SubType == ENIPTransactionSubType.FMSInitiate)
             {
-               if (enipTransaction.State != ENIPTransactionState.Action_Complete_Good)
+               if (enipTransaction.State != ENIPTransactionState.Success)
                {
                   LogErrorEvent("ProcessActionTransactionResponse - FMS Initiate Failed");
                   return;
@@ -578,14 +578,14 @@ namespace GalsaRo
             }
 
 
-            if (enipTransaction.SubType == ENIPTransactionSubType.FMSGetOd)
+            if (enipTransaction.SubType == ENIPTransactionSubType.FMSGetODRequest)
             {
                // Error class and code stay 0 unless the device answered with an Error status. A
                // timeout, a decode failure or a failed transport state all fall through to a
                // service error carrying class 0 and code 0.
                byte errorClass = 0;
                byte errorCode = 0;
-               if (enipTransaction.State == ENIPTransactionState.Action_Complete_Good)
+               if (enipTransaction.State == ENIPTransactionState.Success)
                {
                   FFLinkFMSResponse fmsResponse = new FFLinkFMSResponse();
                   fmsResponse.RawData = enipTransaction.ResponseData;
@@ -637,12 +637,12 @@ namespace GalsaRo
                eNIPClient.CallBack.OnTransactionResponse(enipTransaction.InvokeID, xmlResponse);
             }
 
-            if (enipTransaction.SubType == ENIPTransactionSubType.FMSRead)
+            if (enipTransaction.SubType == ENIPTransactionSubType.FMSReadRequest)
             {
 
                byte errorClass = 0;
                byte errorCode = 0;
-               if (enipTransaction.State == ENIPTransactionState.Action_Complete_Good)
+               if (enipTransaction.State == ENIPTransactionState.Success)
                {
                   FFLinkFMSResponse fmsResponse = new FFLinkFMSResponse();
                   fmsResponse.RawData = enipTransaction.ResponseData;
@@ -682,11 +682,11 @@ namespace GalsaRo
                eNIPClient.CallBack.OnTransactionResponse(enipTransaction.InvokeID, xmlResponse);
             }
 
-            if (enipTransaction.SubType == ENIPTransactionSubType.FMSWrite)
+            if (enipTransaction.SubType == ENIPTransactionSubType.FMSWriteRequest)
             {
                byte errorClass = 0;
                byte errorCode = 0;
-               if (enipTransaction.State == ENIPTransactionState.Action_Complete_Good)
+               if (enipTransaction.State == ENIPTransactionState.Success)
                {
                   FFLinkFMSResponse fmsResponse = new FFLinkFMSResponse();
                   fmsResponse.RawData = enipTransaction.ResponseData;
@@ -764,9 +764,9 @@ namespace GalsaRo
                return;
             }
 
-            if (enipTransaction.SubType == ENIPTransactionSubType.ScanGetLiveList)
+            if (enipTransaction.SubType == ENIPTransactionSubType.GeneralStatus)
             {
-               if (enipTransaction.State == ENIPTransactionState.Action_Complete_Good)
+               if (enipTransaction.State == ENIPTransactionState.Success)
                {
                   fFLinkObjectGeneralStatus = new FFLinkObjectGeneralStatus();
                   fFLinkObjectGeneralStatus.RawData = enipTransaction.ResponseData;
@@ -788,9 +788,9 @@ namespace GalsaRo
                }
             }
 
-            if (enipTransaction.SubType == ENIPTransactionSubType.ScanNodeResponse)
+            if (enipTransaction.SubType == ENIPTransactionSubType.ScanNode)
             {
-               if (enipTransaction.State == ENIPTransactionState.Action_Complete_Good)
+               if (enipTransaction.State == ENIPTransactionState.Success)
                {
                   FFLinkObjectH1DeviceDiagnostics h1Diag = new FFLinkObjectH1DeviceDiagnostics();
                   h1Diag.RawData = enipTransaction.ResponseData;
@@ -982,7 +982,7 @@ namespace GalsaRo
          if (string.IsNullOrEmpty(xmlDocument)) { return false; }
 
          string attValue = "";
-         if (!DTMUtilities.XMLHelper.GetAttributeValueFromXml(xmlDocument, "FDTBasicChannel", "fdt:id", ref attValue))
+         if (!DTMUtilities.XMLHelper.GetAttributeValueFromXml(xmlDocument, "FDTBasicChannel", "fdt:id", out attValue))
          {
             LogInfoEvent("SetChannelParameters - Error - No FDTBasicChannel ID");
             return false;
@@ -999,7 +999,7 @@ namespace GalsaRo
          }
 
          //Check to see if tag name has changed
-         if (DTMUtilities.XMLHelper.GetAttributeValueFromXml(xmlDocument, "FDTBasicChannel", "fdt:tag", ref attValue))
+         if (DTMUtilities.XMLHelper.GetAttributeValueFromXml(xmlDocument, "FDTBasicChannel", "fdt:tag", out attValue))
          {
             tagString = attValue;
             DTMDeviceConfig.SetParameterItemValue(channelName + "_ChannelTag", tagString);
@@ -1128,7 +1128,7 @@ namespace GalsaRo
          // has been handled in ProcessActionScanResponse.
          ENIPTransaction enipTransaction = new ENIPTransaction();
          enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
-         enipTransaction.SubType = ENIPTransactionSubType.ScanGetLiveList;
+         enipTransaction.SubType = ENIPTransactionSubType.GeneralStatus;
          enipTransaction.Service = (byte)CIPServiceCodeType.Get_Attribute_Single;
          enipTransaction.ClassId = 0x434;
          enipTransaction.InstanceId = 0x01;  //Main FMS Connection
@@ -1264,7 +1264,7 @@ namespace GalsaRo
          LogInfoEvent("SendScanRequest (" + eNIPChannel.ChannelName + ") - Node : " + node.ToString());
          ENIPTransaction enipTransaction = new ENIPTransaction();
          enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
-         enipTransaction.SubType = ENIPTransactionSubType.ScanNodeResponse;
+         enipTransaction.SubType = ENIPTransactionSubType.ScanNode;
          enipTransaction.Service = (byte)CIPServiceCodeType.Get_Attribute_Single;
          enipTransaction.ClassId = 0x435;
          // The node address serves as both the CIP instance and the slave address, the same layout
@@ -1349,7 +1349,7 @@ namespace GalsaRo
          }
 
          Byte[] attributeResponse = new Byte[0];
-         if (!eNIPComm.GetCIPAttributeSingle(0x435, 0x01, 0x01, ref attributeResponse))
+         if (!eNIPComm.GetCIPAttributeSingle(0x434, 0x01, 0x01, ref attributeResponse))
          {
             LogErrorEvent("GetFFLinkMasterStatus - GetCIPAttributeSingle Failed");
             return (false);

@@ -483,7 +483,7 @@ namespace DTMBase
 
                 XNamespace xmlns = (XNamespace)"urn:schemas-microsoft-com:office:excel";
                 XNamespace ss = (XNamespace)"urn:schemas-microsoft-com:office:spreadsheet";
-                XNamespace xSpace = (XNamespace)"http://www.w3.org/XML/1998/namespace";
+                XNamespace xSpace = (XNamespace)"urn:schemas-microsoft-com:office:excel";
 
 
                 XNamespace xsd = (XNamespace)"http://www.w3.org/2001/XMLSchema";

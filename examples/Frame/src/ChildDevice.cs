@@ -12,6 +12,7 @@ namespace Frame
         static readonly XNamespace Asr = "http://www.opc.org/DA/asrcommlink";
         static readonly XNamespace AsrData = "urn:x-siemens:tia.engineering.ou:13.0.0.0";
         static readonly XNamespace FF = "x-schema:FDTFFH1CommunicationSchema.xml";
+        static readonly XNamespace Dpv1 = "x-schema:FDTProfibusDPV1CommunicationSchema.xml";
         static readonly XNamespace Parameter = "x-schema:DTMParameterSchema.xml";
         static readonly XNamespace Types = "x-schema:FDTDataTypesSchema.xml";
 
@@ -25,6 +26,7 @@ namespace Frame
         public string Protocols;
         public string CommRef = "";
         public string SystemTag;
+        private string address = "0";
 
         public ChildDevice(string systemTag, byte address, string protocols)
         {
@@ -53,7 +55,7 @@ namespace Frame
             switch (action)
             {
                 case "connect":
-                    string address = steps.Next();
+                    address = steps.Next();
                     XElement connect = IsFF ? new XElement(FF + "ConnectRequest", new XAttribute("nodeAddress", address))
                         : steps.Peek() == "dpv0" && steps.Next() == "dpv0" ? new XElement(Asr + "ConnectRequest", new XAttribute("Val", address))
                         : new XElement(Asr + "ConnectRequest", new XAttribute("SlaveAddress", address), new XAttribute("Api", 0));
@@ -62,11 +64,12 @@ namespace Frame
                 case "disconnect":
                     accepted = channel.DisconnectRequest(invokeId, IsFF
                         ? Frame(new XElement(FF + "DisconnectRequest", new XAttribute("communicationReference", CommRef)))
-                        : Frame(new XElement(Asr + "DisconnectRequest", new XAttribute("SlaveAddress", 0), new XAttribute("CommRibRef", CommRef))));
+                        : Frame(new XElement(Asr + "DisconnectRequest", new XAttribute("SlaveAddress", address), new XAttribute("CommRibRef", CommRef))));
                     break;
                 case "abort":
                     channel.Abort(IsFF ? Frame(new XElement(FF + "AbortRequest", new XAttribute("communicationReference", CommRef)))
-                        : Frame(new XElement(Asr + "AbortRequest", new XAttribute("Val", CommRef))));
+                        : Frame(new XElement(Asr + "FDT", new XElement(Asr + "AbortRequest", new XAttribute("Val", CommRef)),
+                            new XElement(Dpv1 + "Abort", new XAttribute("communicationReference", CommRef)))));
                     Program.Print("child abort", "sent");
                     return;
                 default:
@@ -126,7 +129,9 @@ namespace Frame
         public void OnConnectResponse(string invokeId, string response)
         {
             Program.Print("child connect response", response);
-            CommRef = Program.Attribute(response, IsFF ? "communicationReference" : "CommRibRef");
+            // ProfibusHelper's responses name it CommRibRef, the DPV1 and FF schemas communicationReference.
+            CommRef = Program.Attribute(response, "CommRibRef");
+            CommRef = CommRef != "" ? CommRef : Program.Attribute(response, "communicationReference");
             answered.Set();
         }
 
