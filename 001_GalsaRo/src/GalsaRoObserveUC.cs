@@ -87,7 +87,7 @@ namespace GalsaRo
       private void PeriodicRefresh()
       {
          if (dtm == null) { return; }
-         lblOnline.Text = (dtm.DTMState == DTMState.Online) ? "Online" : "Offline";
+         lblOnline.Text = (dtm.DTMState == DTMState.Online || dtm.DTMState == DTMState.GoingOnline) ? "Online" : "Offline";
          RefreshLiveList();
          RefreshStatistics();
          RefreshPlatform();
