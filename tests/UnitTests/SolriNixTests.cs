@@ -2,19 +2,13 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using DTMBase;
-using DTMUtilities;
 using GatewaySim;
-using Jigfdt.Fdt100;
-using LORBETO;
-using LORBETO.CIP;
-using PALinkObjects;
 using SolriNix;
 using Xunit;
 
 namespace UnitTests
 {
-    // The PA gateway services of GatewaySim, read with the 010 classes, and SolriNixDTM with its
-    // observe control against them. GatewaySim runs in this process on a free port.
+    // SolriNixDTM online, driven by the example frame's steps against GatewaySim in this process.
     [Collection("Gateway")]
     public class SolriNixTests : IDisposable
     {
@@ -22,9 +16,7 @@ namespace UnitTests
 
         public SolriNixTests()
         {
-            server = new GatewayServer(new GatewayDevice("pa", new byte[] { 3, 5, 7 }), 0);
-            server.Start();
-            Target.Port = server.Port;
+            server = Gateway.Start("pa", 3, 5, 7);
         }
 
         public void Dispose()
@@ -32,111 +24,121 @@ namespace UnitTests
             server.Stop();
         }
 
-        static byte[] Exchange(Target target, byte service, byte[] request)
+        [Fact]
+        public void ChildWritesReadsBackAndDisconnects()
         {
-            byte[] response = new byte[0];
-            var status = CIPGeneralStatusCodes.Unknown;
-            Assert.True(target.CustomExchange(service, 0x432, 1, request, ref response, ref status));
-            return response;
+            Frame.Host host = Gateway.Frame("Sydenex.PALinkDTM", "new");
+            Gateway.Run(host, "child", "connect", "5");
+            Assert.Contains("StatusTag=\"OK\"", host.Child.LastResponse);
+            Assert.True(host.Online);
+            Gateway.Run(host, "child", "write", "1", "20", "123456");
+            Assert.Contains("ErrorCode=\"000000\"", host.Child.LastResponse);
+            Gateway.Run(host, "child", "read", "1", "20");
+            Assert.Contains("Value=\"123456\"", host.Child.LastResponse);
+            Gateway.Run(host, "child", "disconnect");
+            Assert.Contains("DisconnectResponse", host.Child.LastResponse);
+            // The disconnected reference takes no more transactions.
+            Gateway.Run(host, "child", "read", "1", "20");
+            Assert.False(host.Child.LastAccepted);
         }
 
         [Fact]
-        public void DPV1WriteIsReadBackAndAStationNotThereTimesOut()
+        public void AbortDropsTheChildConnection()
         {
-            var target = new Target("log") { FullPath = "127.0.0.1", ReceiveTimeOut = 1500 };
-            Assert.True(target.Connect());
-            var initialize = new PALinkDPV1Class2InitializeRequest { SlaveAddress = 5, Timeout = 4000, SendTimeout = 6000, FeaturesSupported_DPV1_RW = true };
-            initialize.Encode();
-            var connection = new PALinkDPV1Class2InitializeResponse { RawData = Exchange(target, 0x4D, initialize.RawData) };
-            Assert.True(connection.Decode());
-            Assert.Equal(0, connection.Status);
+            Frame.Host host = Gateway.Frame("Sydenex.PALinkDTM", "new");
+            Gateway.Run(host, "child", "connect", "3");
+            Gateway.Run(host, "child", "abort");
+            Gateway.Run(host, "child", "read", "1", "20");
+            Assert.False(host.Child.LastAccepted);
+        }
 
-            var write = new PALinkDPV1Class2WriteRequest { ConnectionReference = connection.ConnectionReference, SlotNumber = 1, Index = 20, Data = new byte[] { 0x12, 0x34, 0x56 } };
-            write.Encode();
-            var written = new PALinkDPV1Class2WriteResponse { RawData = Exchange(target, 0x50, write.RawData) };
-            Assert.True(written.Decode());
-            Assert.Equal("000000", written.ErrorCodeString);
+        [Fact]
+        public void ScanListsTheStations()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.PALinkDTM", "new", "scan");
+            Assert.Contains("busAddress=\"3\"", host.LastScanResponse);
+            Assert.Contains("busAddress=\"7\"", host.LastScanResponse);
+            Assert.DoesNotContain("busAddress=\"4\"", host.LastScanResponse);
+        }
 
-            var read = new PALinkDPV1Class2ReadRequest { ConnectionReference = connection.ConnectionReference, SlotNumber = 1, Index = 20, DataLength = 240 };
-            read.Encode();
-            var readBack = new PALinkDPV1Class2ReadResponse { RawData = Exchange(target, 0x4F, read.RawData) };
-            Assert.True(readBack.Decode());
-            Assert.Equal(new byte[] { 0x12, 0x34, 0x56 }, readBack.Data);
+        [Fact]
+        public void StationsNotThereAreRefused()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.PALinkDTM", "new");
+            // DPV1: the initialize times out, and the DP status comes back in the connect response.
+            Gateway.Run(host, "child", "connect", "4");
+            Assert.Contains("ErrorCode=\"17000000\"", host.Child.LastResponse);
+            // DPV0: answered at once from the live list.
+            Gateway.Run(host, "child", "connect", "4", "dpv0");
+            Assert.False(host.Child.LastAccepted);
+            Assert.Contains("errorCode=\"D70000\"", host.Child.LastResponse);
+        }
 
-            // After the abort the connection reference is no longer known.
-            var abort = new PALinkDPV1Class2AbortRequest { ConnectionReference = connection.ConnectionReference };
-            abort.Encode();
-            Exchange(target, 0x4E, abort.RawData);
-            readBack = new PALinkDPV1Class2ReadResponse { RawData = Exchange(target, 0x4F, read.RawData) };
-            Assert.True(readBack.Decode());
-            Assert.Equal(PSPXMDPStatus.DPV1NotInitialized, ProfibusHelper.GetDPStatus(readBack.Status));
-
-            initialize.SlaveAddress = 4;
-            initialize.Encode();
-            var missing = new PALinkDPV1Class2InitializeResponse { RawData = Exchange(target, 0x4D, initialize.RawData) };
-            Assert.True(missing.Decode());
-            Assert.Equal(PSPXMDPStatus.Timeout, ProfibusHelper.GetDPStatus(missing.Status));
-            target.Disconnect();
+        [Fact]
+        public void AnotherGatewayOrNoneIsRefused()
+        {
+            server.Stop();
+            Frame.Host host = Gateway.Frame("Sydenex.PALinkDTM", "new");
+            Gateway.Run(host, "child", "connect", "3");
+            Assert.False(host.Child.LastAccepted);
+            GatewayServer ff = Gateway.Start("ff", 3);
+            try
+            {
+                Gateway.Run(host, "child", "connect", "3");
+                Assert.False(host.Child.LastAccepted);
+            }
+            finally
+            {
+                ff.Stop();
+            }
         }
 
         [Fact]
         public void ObserveControlShowsTheStationsOfTheOnlineDTM()
         {
-            var frame = new TestFrame();
-            var dtm = new SolriNixDTM();
-            ((IDtm)dtm).Environment("PALink", frame);
-            dtm.DTMDeviceConfig.SetParameterItemValue("IpAddress", "127.0.0.1");
-
-            // A DPV0 connect takes the DTM online and is answered from the master's live list.
-            Assert.True(dtm.InstanceConnectRequest("Channel 000", frame, "1", "", Dpv0Connect(5)));
-            Assert.Contains("errorCode=\"000000\"", frame.LastResponse);
-            Assert.False(dtm.InstanceConnectRequest("Channel 000", frame, "2", "", Dpv0Connect(4)));
-            Assert.Contains("errorCode=\"D70000\"", frame.LastResponse);
-            Assert.Equal(DTMState.Online, dtm.DTMState);
-
+            Frame.Host host = Gateway.Frame("Sydenex.PALinkDTM", "new", "child", "connect", "5");
             using (var observe = new SolriNixObserveUC())
             {
-                observe.Test(dtm);
+                observe.Test(host.Dtm);
                 Assert.True(observe.RefreshStatus());
                 var live = (ListBox)observe.Controls.Find("lstLive", true).Single();
                 Assert.Equal(new[] { "3", "5", "7" }, live.Items.Cast<string>());
                 Assert.StartsWith("State: OPERATIONAL", observe.Controls.Find("lblMaster", true).Single().Text);
             }
-            dtm.InstancePrepareToReleaseCommunication();
-            dtm.InstancePrepareToRelease();
+        }
+    }
+
+    /// <summary>
+    /// GatewaySim in this process on a free port, and the example frame driving a DTM against it.
+    /// </summary>
+    static class Gateway
+    {
+        public static GatewayServer Start(string kind, params byte[] stations)
+        {
+            var server = new GatewayServer(new GatewayDevice(kind, stations), 0);
+            server.Start();
+            LORBETO.Target.Port = server.Port;
+            return server;
         }
 
-        static string Dpv0Connect(byte station)
+        /// <summary>
+        /// A frame with the DTM of that ProgId, its gateway path set to this machine, after the
+        /// steps given.
+        /// </summary>
+        public static Frame.Host Frame(string progId, params string[] steps)
         {
-            return "<FDT xmlns=\"http://www.opc.org/DA/asrcommlink\"><ConnectRequest Val=\"" + station + "\"/></FDT>";
+            var host = new Frame.Host();
+            Assert.True(host.Create(progId));
+            Run(host, steps.First());
+            ((DTM)host.Dtm).DTMDeviceConfig.SetParameterItemValue("IpAddress", "127.0.0.1");
+            if (steps.Length > 1) Run(host, steps.Skip(1).ToArray());
+            return host;
         }
 
-        // The frame's side, as far as the DTM calls it here; the last connect response is kept.
-        class TestFrame : IFdtContainer, IDtmEvents, IFdtActiveX, IFdtTopology, IFdtCommunicationEvents
+        public static void Run(Frame.Host host, params string[] words)
         {
-            public string LastResponse = "";
-            public string GetXmlSchemaPath() => "";
-            public bool LockDataSet(string systemTag) => true;
-            public bool UnlockDataSet(string systemTag) => true;
-            public bool SaveRequest(string systemTag) => true;
-            public void OnApplicationClosed(string invokeId) { }
-            public void OnErrorMessage(string systemTag, string errorMessage) { }
-            public void OnFunctionChanged(string systemTag) { }
-            public void OnOnlineStateChanged(string systemTag, bool onlineState) { }
-            public void OnParameterChanged(string systemTag, string parameter) { }
-            public void OnPreparedToRelease(string systemTag) { }
-            public void OnPreparedToReleaseCommunication(string systemTag) { }
-            public void OnProgress(string systemTag, string title, short percent, bool show) { }
-            public void OnScanResponse(string invokeId, string response) { }
-            public bool OpenActiveXControlRequest(string systemTag, string functionCall) => true;
-            public bool CloseActiveXControlRequest(string invokeId) => true;
-            public IDtm GetDtmForSystemTag(string systemTag) => null;
-            public bool ReleaseDtmForSystemTag(string systemTag) => true;
-            public string GetChildNodes(string systemTag, string channelPath) => "";
-            public void OnConnectResponse(string invokeId, string response) { LastResponse = response; }
-            public void OnDisconnectResponse(string invokeId, string response) { }
-            public void OnTransactionResponse(string invokeId, string response) { }
-            public void OnAbort(string commRef) { }
+            var steps = new Frame.Steps(new[] { "" }.Concat(words).ToArray());
+            while (steps.More) Assert.True(host.Run(steps.Next(), steps));
         }
     }
 }

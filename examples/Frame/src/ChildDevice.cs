@@ -1,6 +1,7 @@
 // The example frame's child device DTM: it talks to its station through the DTM's channel with
 // the request documents of the channel's protocol, and prints the responses it gets.
 using System;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml.Linq;
 using Jigfdt.Fdt100;
@@ -12,6 +13,9 @@ namespace Frame
         static readonly XNamespace Asr = "http://www.opc.org/DA/asrcommlink";
         static readonly XNamespace AsrData = "urn:x-siemens:tia.engineering.ou:13.0.0.0";
         static readonly XNamespace FF = "x-schema:FDTFFH1CommunicationSchema.xml";
+        static readonly XNamespace HartGateway = "http://www.hartcomm.org/hart7/schema/2009-12-18/xmlHartGateway.xsd";
+        static readonly XNamespace NetworkCommon = "http://publictechnology.net/Common/PSTSchemas/NetworkCommon2";
+        static readonly XNamespace Templates = "http://publictechnology.net/Common/PSTSchemas/Templates2";
         static readonly XNamespace Dpv1 = "x-schema:FDTProfibusDPV1CommunicationSchema.xml";
         static readonly XNamespace Parameter = "x-schema:DTMParameterSchema.xml";
         static readonly XNamespace Types = "x-schema:FDTDataTypesSchema.xml";
@@ -19,12 +23,15 @@ namespace Frame
         private readonly AutoResetEvent answered = new AutoResetEvent(false);
         private int invokeCount;
         private string parameters;
+        private XNamespace responseSpace = XNamespace.None;
 
         /// <summary>
         /// The parent's supported protocols document: the child speaks the first of them.
         /// </summary>
         public string Protocols;
         public string CommRef = "";
+        public string LastResponse = "";
+        public bool LastAccepted;
         public string SystemTag;
         private string address = "0";
 
@@ -44,6 +51,15 @@ namespace Frame
         }
 
         /// <summary>
+        /// HART, through the HART gateway or the 8 channel gateway, which offers its HART stations
+        /// under the tcpip protocol id.
+        /// </summary>
+        private bool IsHART
+        {
+            get { return Protocols.Contains("hartcomm") || Protocols.Contains("#tcpip"); }
+        }
+
+        /// <summary>
         /// Runs one child step (connect, read, write, disconnect, abort and the FF services) on
         /// the channel and waits for its response.
         /// </summary>
@@ -57,6 +73,7 @@ namespace Frame
                 case "connect":
                     address = steps.Next();
                     XElement connect = IsFF ? new XElement(FF + "ConnectRequest", new XAttribute("nodeAddress", address))
+                        : IsHART ? new XElement(NetworkCommon + "message", new XAttribute(Templates + "taginstanceid", SystemTag), new XElement(NetworkCommon + "Address", new XAttribute("num", address)))
                         : steps.Peek() == "dpv0" && steps.Next() == "dpv0" ? new XElement(Asr + "ConnectRequest", new XAttribute("Val", address))
                         : new XElement(Asr + "ConnectRequest", new XAttribute("SlaveAddress", address), new XAttribute("Api", 0));
                     accepted = channel.ConnectRequest(this, invokeId, protocolId, Frame(connect));
@@ -64,16 +81,18 @@ namespace Frame
                 case "disconnect":
                     accepted = channel.DisconnectRequest(invokeId, IsFF
                         ? Frame(new XElement(FF + "DisconnectRequest", new XAttribute("communicationReference", CommRef)))
+                        : IsHART ? HARTRelease().ToString()
                         : Frame(new XElement(Asr + "DisconnectRequest", new XAttribute("SlaveAddress", address), new XAttribute("CommRibRef", CommRef))));
                     break;
                 case "abort":
                     channel.Abort(IsFF ? Frame(new XElement(FF + "AbortRequest", new XAttribute("communicationReference", CommRef)))
+                        : IsHART ? HARTRelease().ToString()
                         : Frame(new XElement(Asr + "FDT", new XElement(Asr + "AbortRequest", new XAttribute("Val", CommRef)),
                             new XElement(Dpv1 + "Abort", new XAttribute("communicationReference", CommRef)))));
                     Program.Print("child abort", "sent");
                     return;
                 default:
-                    XElement request = IsFF ? FFRequest(action, steps) : ProfibusRequest(action, steps);
+                    XElement request = IsFF ? FFRequest(action, steps) : IsHART ? HARTRequest(action, steps) : ProfibusRequest(action, steps);
                     if (request == null)
                     {
                         Program.Print("child " + action, "unknown child step");
@@ -83,6 +102,7 @@ namespace Frame
                     break;
             }
             Program.Print("child " + action + " accepted", accepted);
+            LastAccepted = accepted;
             if (accepted && !answered.WaitOne(15000))
             {
                 Program.Print("child " + action, "no response within 15 s");
@@ -119,6 +139,33 @@ namespace Frame
             return new XElement(FF + "FDT", new XElement(FF + "TransactionRequest", new XAttribute("communicationReference", CommRef), service));
         }
 
+        /// <summary>
+        /// A long frame command, "command CMD [HEX]", to the station connected.
+        /// </summary>
+        private XElement HARTRequest(string action, Steps steps)
+        {
+            if (action != "command")
+            {
+                return null;
+            }
+            XElement message = new XElement(NetworkCommon + "message", new XAttribute("command", steps.Next()), new XAttribute("tagcommref", CommRef));
+            if (Regex.IsMatch(steps.Peek(), "^([0-9A-Fa-f]{2})+$"))
+            {
+                message.Add(new XElement(Templates + "requestdata", new XAttribute("data", steps.Next())));
+            }
+            return message;
+        }
+
+        /// <summary>
+        /// Where the HART gateways read the CommRef of a disconnect or abort: an xmlHartGateway
+        /// element, or for the 8 channel gateway an ENIPMessage in its connect response's namespace.
+        /// </summary>
+        private XElement HARTRelease()
+        {
+            return Protocols.Contains("hartcomm") ? new XElement(HartGateway + "xmlHartGateway", new XAttribute("CommRef", CommRef))
+                : new XElement(responseSpace + "ENIPMessage", new XAttribute("CommRef", CommRef));
+        }
+
         private string Frame(XElement request)
         {
             return IsFF ? new XElement(FF + "FDT", request).ToString() : request.ToString();
@@ -129,27 +176,37 @@ namespace Frame
         public void OnConnectResponse(string invokeId, string response)
         {
             Program.Print("child connect response", response);
+            LastResponse = response;
             // ProfibusHelper's responses name it CommRibRef, the DPV1 and FF schemas communicationReference.
             CommRef = Program.Attribute(response, "CommRibRef");
             CommRef = CommRef != "" ? CommRef : Program.Attribute(response, "communicationReference");
+            // The HART gateways' responses name it CommRef.
+            if (IsHART)
+            {
+                CommRef = Program.Attribute(response, "CommRef");
+                responseSpace = XDocument.Parse(response).Root.Name.Namespace;
+            }
             answered.Set();
         }
 
         public void OnTransactionResponse(string invokeId, string response)
         {
             Program.Print("child transaction response", response);
+            LastResponse = response;
             answered.Set();
         }
 
         public void OnDisconnectResponse(string invokeId, string response)
         {
             Program.Print("child disconnect response", response);
+            LastResponse = response;
             answered.Set();
         }
 
         public void OnAbort(string commRef)
         {
             Program.Print("child aborted", commRef);
+            LastResponse = "aborted " + commRef;
             answered.Set();
         }
 

@@ -29,6 +29,22 @@ namespace Frame
         private readonly Dictionary<string, Form> windows = new Dictionary<string, Form>();
         private readonly Queue<string> pendingControls = new Queue<string>();
 
+        /// <summary>
+        /// What the DTM last reported: its online state and scan response.
+        /// </summary>
+        public bool Online;
+        public string LastScanResponse = "";
+
+        public IDtm Dtm
+        {
+            get { return dtm; }
+        }
+
+        public ChildDevice Child
+        {
+            get { return child; }
+        }
+
         public bool Create(string name)
         {
             dtmType = Program.FindType(name);
@@ -341,6 +357,7 @@ namespace Frame
         public void OnOnlineStateChanged(string systemTag, bool onlineState)
         {
             Program.Print("event OnOnlineStateChanged", onlineState);
+            Online = onlineState;
         }
 
         public void OnParameterChanged(string systemTag, string parameter)
@@ -366,6 +383,7 @@ namespace Frame
         public void OnScanResponse(string invokeId, string response)
         {
             Program.Print("event OnScanResponse", response);
+            LastScanResponse = response;
             scanAnswered.Set();
         }
 

@@ -44,7 +44,7 @@ namespace Frame
 @"usage: Frame PROGID|CLASS STEP...
 steps: new | load FILE | save FILE | info | functions | params | setparams [tag=T] [path=P]
        channel | online | offline | scan | child connect ADDR [dpv0] | child read SLOT INDEX
-       child write SLOT INDEX HEX | child disconnect | child abort | addchild TAG ADDR
+       child write SLOT INDEX HEX | child command CMD [HEX] | child disconnect | child abort | addchild TAG ADDR
        compare FILE | verify | open FUNCTION [MS] | release | wait MS";
 
         [STAThread]
