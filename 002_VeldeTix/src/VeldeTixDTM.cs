@@ -7,6 +7,7 @@ using FFLinkObjects.GalsaRo_FF;
 using FFLinkObjects.GalsaRo_FF.Message;
 using FFLinkObjects.CIPObjects;
 using FFLinkObjects.FFObjects;
+using PCDObjectGeneralStatus = PALinkObjects.PCDObjectGeneralStatus;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -355,7 +356,7 @@ namespace VeldeTix
             if (UpFTCommEvents == null)
                 UpFTCommEvents = new FTCommEvents(this);
 
-            SetDTMState(DTMState.ConnectionPending);
+            SetDTMState(DTMState.GoingOnline);
 
             upConnReqInvokeId = Guid.NewGuid().ToString();
 
@@ -374,7 +375,7 @@ namespace VeldeTix
             if (!UpCommInterface.ConnectRequest(UpFTCommEvents, upConnReqInvokeId, parentProtocolGUIDENIP, frame))
             {
                 LogErrorEvent("UpstreamConnectRequest Failed - UpCommInterface.ConnectRequest Failed");
-                SetDTMState(DTMState.ConnectionFailed);
+                SetDTMState(DTMState.CommunicationSet);
                 return false;
             }
             return true;
@@ -493,7 +494,7 @@ namespace VeldeTix
                         && upIdentity.DeviceType == DTMDeviceConfig.DeviceTypeId
                         && upIdentity.ProductCode == base.DTMDeviceConfig.ProductCode)
                     {
-                        enipTransaction.State = ENIPTransactionState.UpOk;
+                        enipTransaction.State = ENIPTransactionState.Success;
                         SetOnlineFlag(true);
                         upConnectionOpen = true;
                         // The field is written only on success. The local of the same name above
@@ -503,19 +504,19 @@ namespace VeldeTix
                     else
                     {
                         LogErrorEvent("UpStreamOnConnectResponse - Failed Incorrect Identity " + upIdentity);
-                        enipTransaction.State = ENIPTransactionState.UpFailed;
+                        enipTransaction.State = ENIPTransactionState.Failed;
                     }
                 }
                 else
                 {
                     LogErrorEvent("UpStreamOnConnectResponse - Failed CIP Status " + enipCIPStatus);
-                    enipTransaction.State = ENIPTransactionState.UpFailed;
+                    enipTransaction.State = ENIPTransactionState.Failed;
                 }
             }
             else
             {
                 LogErrorEvent("UpStreamOnConnectResponse - Failed Decode");
-                enipTransaction.State = ENIPTransactionState.UpFailed;
+                enipTransaction.State = ENIPTransactionState.Failed;
             }
 
             if (enipTransaction == null)
@@ -566,16 +567,16 @@ namespace VeldeTix
             if (!FTLinxHelper.DecodeENIPDataExchangeResponseXML(response, ref upCommRef, ref enipCIPStatus, ref enipExtendedStatus, ref enipAdditionalStatus, ref responseData))
             {
                 LogErrorEvent("UpStreamOnTransactionResponse - Failed Decode 22");
-                enipTransaction.State = ENIPTransactionState.UpFailed;
+                enipTransaction.State = ENIPTransactionState.Failed;
             }
             else if ((enipCIPStatus == 0))
             {
-                enipTransaction.State = ENIPTransactionState.UpOk;
+                enipTransaction.State = ENIPTransactionState.Success;
                 enipTransaction.ResponseData = responseData;
             }
             else
             {
-                enipTransaction.State = ENIPTransactionState.UpFailed;
+                enipTransaction.State = ENIPTransactionState.Failed;
                 LogErrorEvent("UpStreamOnTransactionResponse - Transaction Failed - CIPStatus:0x" + enipCIPStatus.ToString("X"));
                 // The log text marks 252 as a lost connection. Clearing the flag makes
                 // UpAddTransaction refuse new requests until a connect response succeeds again.
@@ -595,6 +596,14 @@ namespace VeldeTix
             // sent successfully is already Sent, and a failed send removes it, so this usually
             // finds nothing.
             UpSendNextPendingTransaction();
+        }
+
+        /// <summary>
+        /// The base keeps the parent's communication in FT mode; nothing else is needed here.
+        /// </summary>
+        public override bool InstanceSetCommunication()
+        {
+            return true;
         }
 
         /// <summary>
@@ -653,7 +662,7 @@ namespace VeldeTix
             enipTransaction.ChannelName = channelName;
             enipTransaction.InvokeID = invokeId;
             enipTransaction.CommRef = eNIPClient.CommRef;
-            enipTransaction.ResponseAction = ENIPResponseAction.ConnectionUpdateFB;
+            enipTransaction.ResponseAction = ENIPResponseAction.ConnectionResponse;
 
             bool gotUpConnection = UpStreamConnectRequest(enipTransaction);
             if (!gotUpConnection)
@@ -696,12 +705,12 @@ namespace VeldeTix
 
             bool transactionOk = false;
             ENIPTransaction enipTransaction = new ENIPTransaction();
-            enipTransaction.ResponseAction = ENIPResponseAction.TransactionResponseFB;
+            enipTransaction.ResponseAction = ENIPResponseAction.TransactionResponse;
             enipTransaction.ChannelName = channelName;
 
-            if (h1TransactionParameters.TransactionType == H1TransactionType.smIdentify)
+            if (h1TransactionParameters.TransactionType == H1TransactionType.SmIdentifyRequest)
             {
-                enipTransaction.SubType = ENIPTransactionSubType.APSmIdentify;
+                enipTransaction.SubType = ENIPTransactionSubType.GetDiagnosticsForSMIdentify;
                 // Identify and initiate record the station on the client. GetOd, Read and Write
                 // take StationAddress from the client, so they target whatever station the last
                 // identify or initiate named.
@@ -716,9 +725,9 @@ namespace VeldeTix
 
             // Initiate sends exactly the same request as identify. Only SubType differs, and it
             // selects how the response is turned into XML.
-            if (h1TransactionParameters.TransactionType == H1TransactionType.fmsInitate)
+            if (h1TransactionParameters.TransactionType == H1TransactionType.FmsInitiateRequest)
             {
-                enipTransaction.SubType = ENIPTransactionSubType.APFmsInitiate;
+                enipTransaction.SubType = ENIPTransactionSubType.FMSInitiate;
                 eNIPClient.SlaveAddress = h1TransactionParameters.NodeId;
                 enipTransaction.Service = 0x0e;
                 enipTransaction.ClassId = 0x0435;
@@ -729,9 +738,9 @@ namespace VeldeTix
                 transactionOk = true;
             }
 
-            if (h1TransactionParameters.TransactionType == H1TransactionType.fmsGetOd)
+            if (h1TransactionParameters.TransactionType == H1TransactionType.FmsGetOdRequest)
             {
-                enipTransaction.SubType = ENIPTransactionSubType.APFmsGetOd;
+                enipTransaction.SubType = ENIPTransactionSubType.FMSGetODRequest;
                 enipTransaction.Service = 0x66;
                 enipTransaction.ClassId = 0x0434;
                 enipTransaction.InstanceId = 1;
@@ -751,9 +760,9 @@ namespace VeldeTix
                 transactionOk = true;
             }
 
-            if (h1TransactionParameters.TransactionType == H1TransactionType.fmsRead)
+            if (h1TransactionParameters.TransactionType == H1TransactionType.FmsReadRequest)
             {
-                enipTransaction.SubType = ENIPTransactionSubType.APFmsRead;
+                enipTransaction.SubType = ENIPTransactionSubType.FMSReadRequest;
                 enipTransaction.Service = 0x66;
                 enipTransaction.ClassId = 0x0434;
                 enipTransaction.InstanceId = 1;
@@ -772,9 +781,9 @@ namespace VeldeTix
                 transactionOk = true;
             }
 
-            if (h1TransactionParameters.TransactionType == H1TransactionType.fmsWrite)
+            if (h1TransactionParameters.TransactionType == H1TransactionType.FmsWriteRequest)
             {
-                enipTransaction.SubType = ENIPTransactionSubType.APFmsWrite;
+                enipTransaction.SubType = ENIPTransactionSubType.FMSWriteRequest;
                 enipTransaction.Service = 0x66;
                 enipTransaction.ClassId = 0x0434;
                 enipTransaction.InstanceId = 1;
@@ -875,8 +884,8 @@ namespace VeldeTix
                 scanConnectRequestTransaction.ChannelName = channelName;
                 scanConnectRequestTransaction.InvokeID = invokeId;
                 scanConnectRequestTransaction.CommRef = eNIPClient.CommRef;
-                scanConnectRequestTransaction.ResponseAction = ENIPResponseAction.Scanning;
-                scanConnectRequestTransaction.SubType = ENIPTransactionSubType.APInternalUpConnect;
+                scanConnectRequestTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
+                scanConnectRequestTransaction.SubType = ENIPTransactionSubType.InternalUpConnect;
 
                 // With no link yet, the scan starts with a connect.
                 // ProcessActionConnectionResponse recognises Scanning plus APInternalUpConnect and
@@ -895,8 +904,8 @@ namespace VeldeTix
             byte liveListIndex = 0;
 
             ENIPTransaction enipTransaction = new ENIPTransaction();
-            enipTransaction.ResponseAction = ENIPResponseAction.Scanning;
-            enipTransaction.SubType = ENIPTransactionSubType.APScanGeneralStatus;
+            enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
+            enipTransaction.SubType = ENIPTransactionSubType.GeneralStatus;
             enipTransaction.Service = 0x0e;
             enipTransaction.ClassId = 0x0434;
             enipTransaction.InstanceId = 1;
@@ -906,9 +915,10 @@ namespace VeldeTix
             enipTransaction.CommRef = Guid.NewGuid().ToString().ToUpper();
             enipTransaction.Tag = "";
             enipTransaction.SlaveAddress = liveListIndex;
-            // On this path the general-status request goes on the channel's own TransactionStack,
-            // not through UpAddTransaction, and ChannelName is left unset.
-            eNIPChannel.TransactionStack.Add(enipTransaction);
+            // Sent upstream like the one queued after a scan connect; ChannelName routes the
+            // response back to this channel.
+            enipTransaction.ChannelName = channelName;
+            UpAddTransaction(enipTransaction);
 
             LogXML("InstanceScanRequest - (" + channelName + ")", enipTransaction.GetDebugString());
             eNIPChannel.ScanBusy = true;
@@ -925,7 +935,7 @@ namespace VeldeTix
             // Silent transactions come from the Request... methods and have no channel or child
             // behind them. They are handled before the channel lookup, so they need no
             // ChannelName.
-            if (enipTransaction.ResponseAction == ENIPResponseAction.Silent)
+            if (enipTransaction.ResponseAction == ENIPResponseAction.InternalObjects)
             {
                 ProcessActionInternalResponse(enipTransaction);
                 return;
@@ -938,13 +948,13 @@ namespace VeldeTix
                 return;
             }
 
-            if (enipTransaction.ResponseAction == ENIPResponseAction.ConnectionUpdateFB)
+            if (enipTransaction.ResponseAction == ENIPResponseAction.ConnectionResponse)
                 ProcessActionConnectionResponse(eNIPChannel, channelName, enipTransaction);
 
-            if (enipTransaction.ResponseAction == ENIPResponseAction.TransactionResponseFB)
+            if (enipTransaction.ResponseAction == ENIPResponseAction.TransactionResponse)
                 ProcessActionTransactionResponse(eNIPChannel, channelName, enipTransaction);
 
-            if (enipTransaction.ResponseAction == ENIPResponseAction.Scanning)
+            if (enipTransaction.ResponseAction == ENIPResponseAction.ScanResponse)
                 ProcessActionScanResponse(eNIPChannel, channelName, enipTransaction);
         }
 
@@ -968,15 +978,15 @@ namespace VeldeTix
 
             // This branch is reached only for the connect sent by InstanceScanRequest. Such a
             // connect never calls the child's OnConnectResponse.
-            if (enipTransaction.ResponseAction == ENIPResponseAction.Scanning && enipTransaction.SubType == ENIPTransactionSubType.APInternalUpConnect)
+            if (enipTransaction.ResponseAction == ENIPResponseAction.ScanResponse && enipTransaction.SubType == ENIPTransactionSubType.InternalUpConnect)
             {
                 LogInfoEvent("ProcessActionConnectionResponse - Connection request was for Scan Request");
 
                 byte liveListIndex = 0;
 
                 ENIPTransaction scanInitiateTransaction = new ENIPTransaction();
-                scanInitiateTransaction.ResponseAction = ENIPResponseAction.Scanning;
-                scanInitiateTransaction.SubType = ENIPTransactionSubType.APScanGeneralStatus;
+                scanInitiateTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
+                scanInitiateTransaction.SubType = ENIPTransactionSubType.GeneralStatus;
                 scanInitiateTransaction.Service = 0x0e;
                 scanInitiateTransaction.ClassId = 0x0434;
                 scanInitiateTransaction.InstanceId = 1;
@@ -994,6 +1004,14 @@ namespace VeldeTix
 
                 LogXML("ProcessActionConnectionResponse - (" + channelName + ")  Queuing Scan GeneralStatus", scanInitiateTransaction.GetDebugString());
 
+                return;
+            }
+
+            // A failed upstream connect aborts the child's connect instead of answering it.
+            if (enipTransaction.State != ENIPTransactionState.Success)
+            {
+                LogErrorEvent("ProcessActionConnectionResponse - Up Connection Failed - " + enipTransaction.CommRef);
+                SendAbort(eNIPClient, enipTransaction.CommRef);
                 return;
             }
 
@@ -1020,10 +1038,10 @@ namespace VeldeTix
                 LogXML("ProcessActionTransactionResponse - " + enipTransaction.SubType.ToString(), ArrayHelper.ConvertArrayToHexString(enipTransaction.ResponseData));
 
                 // SMIdentify
-                if (enipTransaction.SubType == ENIPTransactionSubType.APSmIdentify)
+                if (enipTransaction.SubType == ENIPTransactionSubType.GetDiagnosticsForSMIdentify)
                 {
                     // Handle Failed Transaction
-                    if (enipTransaction.State != ENIPTransactionState.UpOk)
+                    if (enipTransaction.State != ENIPTransactionState.Success)
                     {
                         LogErrorEvent("ProcessActionTransactionResponse - GetDiagnosticsForSMIdentify Failed");
                         // A failed upstream read is reported to the child as noCommunication
@@ -1053,10 +1071,10 @@ namespace VeldeTix
                 }
 
                 // FMS Initiate
-                if (enipTransaction.SubType == ENIPTransactionSubType.APFmsInitiate)
+                if (enipTransaction.SubType == ENIPTransactionSubType.FMSInitiate)
                 {
                     // Handle Failed Transaction
-                    if (enipTransaction.State != ENIPTransactionState.UpOk)
+                    if (enipTransaction.State != ENIPTransactionState.Success)
                     {
                         LogErrorEvent("ProcessActionTransactionResponse - FMS Initiate Failed");
                         responseXML = FoundationFieldbusHelper.EncodeH1FmsInitiateResponseFailXML(enipTransaction.CommRef);
@@ -1086,13 +1104,13 @@ namespace VeldeTix
                 }
 
                 // FMS GetOD // FMS Read OD to get OD
-                if (enipTransaction.SubType == ENIPTransactionSubType.APFmsGetOd)
+                if (enipTransaction.SubType == ENIPTransactionSubType.FMSGetODRequest)
                 {
                     byte errorClass = 0x00;
                     byte errorCode = 0x00;
 
                     /// Decode FF Object
-                    if (enipTransaction.State == ENIPTransactionState.UpOk)
+                    if (enipTransaction.State == ENIPTransactionState.Success)
                     {
                         FFLinkFMSResponse ffLinkFMSResponse = new FFLinkFMSResponse();
                         ffLinkFMSResponse.RawData = enipTransaction.ResponseData;
@@ -1147,13 +1165,13 @@ namespace VeldeTix
                 }
 
                 // FMS Read
-                if (enipTransaction.SubType == ENIPTransactionSubType.APFmsRead)
+                if (enipTransaction.SubType == ENIPTransactionSubType.FMSReadRequest)
                 {
                     byte errorClass = 0x00;
                     byte errorCode = 0x00;
 
                     /// Decode FF Object
-                    if (enipTransaction.State == ENIPTransactionState.UpOk)
+                    if (enipTransaction.State == ENIPTransactionState.Success)
                     {
                         FFLinkFMSResponse ffLinkFMSResponse = new FFLinkFMSResponse();
                         ffLinkFMSResponse.RawData = enipTransaction.ResponseData;
@@ -1195,13 +1213,13 @@ namespace VeldeTix
 
 
                 // FMS Write
-                if (enipTransaction.SubType == ENIPTransactionSubType.APFmsWrite)
+                if (enipTransaction.SubType == ENIPTransactionSubType.FMSWriteRequest)
                 {
                     byte errorClass = 0x00;
                     byte errorCode = 0x00;
 
                     /// Decode FF Object
-                    if (enipTransaction.State == ENIPTransactionState.UpOk)
+                    if (enipTransaction.State == ENIPTransactionState.Success)
                     {
                         FFLinkFMSResponse ffLinkFMSResponse = new FFLinkFMSResponse();
                         ffLinkFMSResponse.RawData = enipTransaction.ResponseData;
@@ -1260,9 +1278,9 @@ namespace VeldeTix
                     return;
                 }
 
-                if (enipTransaction.SubType == ENIPTransactionSubType.APScanGeneralStatus)
+                if (enipTransaction.SubType == ENIPTransactionSubType.GeneralStatus)
                 {
-                    if (enipTransaction.State == ENIPTransactionState.UpOk)
+                    if (enipTransaction.State == ENIPTransactionState.Success)
                     {
                         // The scan path replaces the status object, while the Silent path in
                         // ProcessActionInternalResponse reuses it. Anyone holding the old
@@ -1287,9 +1305,9 @@ namespace VeldeTix
                     }
                 }
 
-                if (enipTransaction.SubType == ENIPTransactionSubType.APScanDeviceDiag)
+                if (enipTransaction.SubType == ENIPTransactionSubType.ScanNode)
                 {
-                    if (enipTransaction.State == ENIPTransactionState.UpOk)
+                    if (enipTransaction.State == ENIPTransactionState.Success)
                     {
                         FFLinkObjectH1DeviceDiagnostics ffLinkObjectH1DeviceDiagnostics = new FFLinkObjectH1DeviceDiagnostics();
                         ffLinkObjectH1DeviceDiagnostics.RawData = enipTransaction.ResponseData;
@@ -1330,9 +1348,9 @@ namespace VeldeTix
         /// </summary>
         private void ProcessActionInternalResponse(ENIPTransaction enipTransaction)
         {
-            if (enipTransaction.SubType == ENIPTransactionSubType.APInternalUpConnect)
+            if (enipTransaction.SubType == ENIPTransactionSubType.InternalUpConnect)
             {
-                if (enipTransaction.State != ENIPTransactionState.UpOk)
+                if (enipTransaction.State != ENIPTransactionState.Success)
                 {
                     LogErrorEvent("ProcessActionInternalResponse - InternalUpConnect Failed");
                     return;
@@ -1342,9 +1360,9 @@ namespace VeldeTix
                 return;
             }
 
-            if (enipTransaction.SubType == ENIPTransactionSubType.APScanGeneralStatus)
+            if (enipTransaction.SubType == ENIPTransactionSubType.GeneralStatus)
             {
-                if (enipTransaction.State != ENIPTransactionState.UpOk)
+                if (enipTransaction.State != ENIPTransactionState.Success)
                 {
                     LogErrorEvent("ProcessActionInternalResponse - General Status Failed");
                     return;
@@ -1363,9 +1381,9 @@ namespace VeldeTix
                 return;
             }
 
-            if (enipTransaction.SubType == ENIPTransactionSubType.APInternalPCDGeneralStatus)
+            if (enipTransaction.SubType == ENIPTransactionSubType.PCDStatus)
             {
-                if (enipTransaction.State != ENIPTransactionState.UpOk)
+                if (enipTransaction.State != ENIPTransactionState.Success)
                 {
                     LogErrorEvent("ProcessActionInternalResponse - PCD Status Failed");
                     return;
@@ -1382,9 +1400,9 @@ namespace VeldeTix
                 return;
             }
 
-            if (enipTransaction.SubType == ENIPTransactionSubType.APInternalFFLinkBusStatistics)
+            if (enipTransaction.SubType == ENIPTransactionSubType.BusStatus)
             {
-                if (enipTransaction.State != ENIPTransactionState.UpOk)
+                if (enipTransaction.State != ENIPTransactionState.Success)
                 {
                     LogErrorEvent("ProcessActionInternalResponse - Bus Status Failed");
                     return;
@@ -1466,8 +1484,8 @@ namespace VeldeTix
             // Silent with channel "Internal" means no child callback is involved. The connect
             // response still goes through ProcessActionConnectionResponse, which needs a client
             // with CommRef "999" on that channel.
-            scanConnectRequestTransaction.ResponseAction = ENIPResponseAction.Silent;
-            scanConnectRequestTransaction.SubType = ENIPTransactionSubType.APInternalUpConnect;
+            scanConnectRequestTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
+            scanConnectRequestTransaction.SubType = ENIPTransactionSubType.InternalUpConnect;
 
             bool scanTransRes = UpStreamConnectRequest(scanConnectRequestTransaction);
             if (!scanTransRes)
@@ -1481,10 +1499,10 @@ namespace VeldeTix
         public bool RequestFFLinkGeneralStatusUpdate()
         {
             ENIPTransaction enipTransaction = new ENIPTransaction();
-            enipTransaction.ResponseAction = ENIPResponseAction.Silent;
+            enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
             // Silent reuses the scan's general-status subtype. ProcessActionInternalResponse
             // refreshes the same status object without starting a scan.
-            enipTransaction.SubType = ENIPTransactionSubType.APScanGeneralStatus;
+            enipTransaction.SubType = ENIPTransactionSubType.GeneralStatus;
             enipTransaction.Service = 0x0e;
             enipTransaction.ClassId = 0x0434;
             enipTransaction.InstanceId = 1;
@@ -1497,8 +1515,8 @@ namespace VeldeTix
         public bool RequestFFLinkBusStatusUpdate()
         {
             ENIPTransaction enipTransaction = new ENIPTransaction();
-            enipTransaction.ResponseAction = ENIPResponseAction.Silent;
-            enipTransaction.SubType = ENIPTransactionSubType.APInternalFFLinkBusStatistics;
+            enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
+            enipTransaction.SubType = ENIPTransactionSubType.BusStatus;
             enipTransaction.Service = 0x0e;
             enipTransaction.ClassId = 0x0434;
             enipTransaction.InstanceId = 1;
@@ -1511,8 +1529,8 @@ namespace VeldeTix
         public bool RequestFFLinkPCDStatusUpdate()
         {
             ENIPTransaction enipTransaction = new ENIPTransaction();
-            enipTransaction.ResponseAction = ENIPResponseAction.Silent;
-            enipTransaction.SubType = ENIPTransactionSubType.APInternalPCDGeneralStatus;
+            enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
+            enipTransaction.SubType = ENIPTransactionSubType.PCDStatus;
             enipTransaction.Service = 0x0e;
             enipTransaction.ClassId = 0x0404;
             enipTransaction.InstanceId = 1;
@@ -1646,7 +1664,7 @@ namespace VeldeTix
 
 
             string attributeValue = null;
-            if (!XMLHelper.GetAttributeValueFromXml(xmlDocument, "FDTBasicChannel", "fdt:id", ref attributeValue))
+            if (!XMLHelper.GetAttributeValueFromXml(xmlDocument, "FDTBasicChannel", "fdt:id", out attributeValue))
             {
                 LogInfoEvent("SetChannelParameters - Error - No FDTBasicChannel ID");
                 return false;
@@ -1661,7 +1679,7 @@ namespace VeldeTix
                 return false;
             }
             // A document without a tag attribute keeps the old tag and still returns true.
-            if (XMLHelper.GetAttributeValueFromXml(xmlDocument, "FDTBasicChannel", "fdt:tag", ref attributeValue))
+            if (XMLHelper.GetAttributeValueFromXml(xmlDocument, "FDTBasicChannel", "fdt:tag", out attributeValue))
             {
                 channelTag = attributeValue;
                 base.DTMDeviceConfig.SetParameterItemValue(channelName + "_ChannelTag", channelTag);
@@ -1849,8 +1867,8 @@ namespace VeldeTix
             LogInfoEvent("SendScanRequest (" + eNIPChannel.ChannelName + ") - Node : " + node.ToString());
 
             ENIPTransaction enipTransaction = new ENIPTransaction();
-            enipTransaction.ResponseAction = ENIPResponseAction.Scanning;
-            enipTransaction.SubType = ENIPTransactionSubType.APScanDeviceDiag;
+            enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
+            enipTransaction.SubType = ENIPTransactionSubType.ScanNode;
             enipTransaction.Service = 0x0e;
             enipTransaction.ClassId = 0x0435;
             enipTransaction.InstanceId = node;

@@ -1,0 +1,84 @@
+using System;
+using System.Threading;
+using GatewaySim;
+using VeldeTix;
+using Xunit;
+
+namespace UnitTests
+{
+    // VeldeTixDTM: the FF gateway through the parent communication DTM the frame hands it on "online".
+    [Collection("Gateway")]
+    public class VeldeTixTests : IDisposable
+    {
+        GatewayServer server = Gateway.Start("ff", 20, 21);
+
+        public void Dispose()
+        {
+            server.Stop();
+        }
+
+        [Fact]
+        public void ChildConnectOpensTheLinkAndFmsGoesThroughTheParent()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online", "child", "connect", "20");
+            Assert.Contains("ConnectResponse", host.Child.LastResponse);
+            Assert.True(host.Online);
+            Assert.True(((VeldeTixDTM)host.Dtm).UpConnectionOpen);
+            Gateway.Run(host, "child", "identify", "20");
+            Assert.Contains("pdTag=\"H1_DEVICE_20\"", host.Child.LastResponse);
+            Gateway.Run(host, "child", "write", "258", "2", "11", "child", "read", "258", "0");
+            Assert.Contains("data=\"08111908\"", host.Child.LastResponse);
+        }
+
+        [Fact]
+        public void ScanOpensTheLinkAndAScanOnTheOpenLinkCompletes()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online", "scan");
+            Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
+            Assert.True(((VeldeTixDTM)host.Dtm).UpConnectionOpen);
+            host.LastScanResponse = "";
+            Gateway.Run(host, "scan");
+            Assert.Contains("nodeAddress=\"20\"", host.LastScanResponse);
+            Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
+        }
+
+        [Fact]
+        public void ObserveValuesComeThroughTheParent()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online");
+            var dtm = (VeldeTixDTM)host.Dtm;
+            Assert.True(dtm.InternalRequestUpConnection());
+            for (int i = 0; i < 50 && !dtm.UpConnectionOpen; i++) Thread.Sleep(100);
+            Assert.True(dtm.RequestFFLinkGeneralStatusUpdate());
+            Assert.True(dtm.RequestFFLinkBusStatusUpdate());
+            Assert.True(dtm.RequestFFLinkPCDStatusUpdate());
+            for (int i = 0; i < 50 && (dtm.PCDObjectGeneralStatus == null || dtm.FFLinkObjectBusStatistics == null); i++) Thread.Sleep(100);
+            Assert.True(dtm.FFLinkObjectGeneralStatus.SlavesLiveList[20]);
+            Assert.False(dtm.FFLinkObjectGeneralStatus.SlavesLiveList[22]);
+            Assert.NotNull(dtm.FFLinkObjectBusStatistics);
+            Assert.NotNull(dtm.PCDObjectGeneralStatus);
+        }
+
+        [Fact]
+        public void AnotherGatewaysIdentityAbortsTheChildConnect()
+        {
+            server.Stop();
+            server = Gateway.Start("pa", 20);
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online", "child", "connect", "20");
+            Assert.StartsWith("aborted", host.Child.LastResponse);
+            Assert.False(host.Online);
+            Assert.False(((VeldeTixDTM)host.Dtm).UpConnectionOpen);
+        }
+
+        [Fact]
+        public void NoConnectionStatusClosesTheLink()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online", "child", "connect", "20", "child", "initiate", "20");
+            Assert.True(((VeldeTixDTM)host.Dtm).UpConnectionOpen);
+            server.Stop();
+            Gateway.Run(host, "child", "read", "258", "0");
+            Assert.Contains("FmsServiceError", host.Child.LastResponse);
+            Assert.False(((VeldeTixDTM)host.Dtm).UpConnectionOpen);
+        }
+    }
+}
