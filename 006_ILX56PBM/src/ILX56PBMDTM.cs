@@ -213,7 +213,7 @@ namespace ILX56PBM
                 return false;
             }
 
-            base.SetDTMState(DTMState.Activation);
+            base.SetDTMState(DTMState.Online);
 
             byte slaveAddress;
             byte api;
@@ -277,7 +277,7 @@ namespace ILX56PBM
             // Fill in the ENIP Transaction.
             ENIPTransaction enipTransaction = new ENIPTransaction();
 
-            enipTransaction.ResponseAction = ENIPResponseAction.ConnectResponse;
+            enipTransaction.ResponseAction = ENIPResponseAction.ConnectionResponse;
 
             enipTransaction.InvokeID = invokeId;
             enipTransaction.CommRef = client.CommRef;
@@ -341,9 +341,9 @@ namespace ILX56PBM
 
             // Only Class 2 read and write are translated. Any other decoded type leaves
             // validTransaction false, and the request is rejected.
-            if (pspbTransactionType == ProfibusTransactionType.ClassTwoRead)
+            if (pspbTransactionType == ProfibusTransactionType.ReadRequest)
             {
-                enipTransaction.SubType = ENIPTransactionSubType.ClassTwoRead;
+                enipTransaction.SubType = ENIPTransactionSubType.Class2ReadRequest;
 
                 enipTransaction.Service = 0x4F;  // Class 2 read
                 PSPBDPV1Class2ReadRequest pSPBDPV1Class2ReadRequest = new PSPBDPV1Class2ReadRequest();
@@ -363,9 +363,9 @@ namespace ILX56PBM
                 validTransaction = true;
             }
 
-            if (pspbTransactionType == ProfibusTransactionType.ClassTwoWrite)
+            if (pspbTransactionType == ProfibusTransactionType.WriteRequest)
             {
-                enipTransaction.SubType = ENIPTransactionSubType.ClassTwoWrite;
+                enipTransaction.SubType = ENIPTransactionSubType.Class2WriteRequest;
 
                 enipTransaction.Service = 0x50;  // Class 2 Write
                 PSPBDPV1Class2WriteRequest pSPBDPV1Class2WriteRequest = new PSPBDPV1Class2WriteRequest();
@@ -425,7 +425,7 @@ namespace ILX56PBM
             // Dispatch uses the ResponseAction stored when the request was queued. Scan responses
             // are only logged, because scan results are collected by polling in
             // InstanceScanIntervalRefresh.
-            if (enipTransaction.ResponseAction == ENIPResponseAction.ConnectResponse)
+            if (enipTransaction.ResponseAction == ENIPResponseAction.ConnectionResponse)
             {
                 ProcessActionConnectionResponse(eNIPChannel, channelName, enipTransaction);
             }
@@ -457,7 +457,7 @@ namespace ILX56PBM
 
             // Transaction State
 
-            if ((enipTransaction.State == ENIPTransactionState.TransactionSuccess) &&
+            if ((enipTransaction.State == ENIPTransactionState.Success) &&
                 (enipTransaction.Service == 0x4D))   // Establish Connection
             {
                 // Set flag to indicate we have come online as DTM
@@ -562,7 +562,7 @@ namespace ILX56PBM
                 this.LogInfoEvent("ProcessActionTransactionResponse - 1");
 
                 // Check Transaction State
-                if (enipTransaction.State == ENIPTransactionState.TransactionSuccess)
+                if (enipTransaction.State == ENIPTransactionState.Success)
                 {
                     if ((enipTransaction.Service == 0x4F) ||   // Class 2 read
                         (enipTransaction.Service == 0x50))     // Class 2 Write
@@ -571,7 +571,7 @@ namespace ILX56PBM
                         this.LogXML("ProcessActionTransactionResponse DATA SubType: " + enipTransaction.SubType.ToString(),
                                     ArrayHelper.ConvertArrayToHexString(enipTransaction.ResponseData));
 
-                        if (enipTransaction.SubType == ENIPTransactionSubType.ClassTwoRead)
+                        if (enipTransaction.SubType == ENIPTransactionSubType.Class2ReadRequest)
                         {
                             PSPBDPV1Class2ReadResponse pSPBDPV1Class2ReadResponse = new PSPBDPV1Class2ReadResponse();
 
@@ -590,7 +590,7 @@ namespace ILX56PBM
 
                                 // A Class 1 timeout status is only logged. The read response is
                                 // still forwarded, carrying the decoded error code.
-                                if (dpStatus == PSPXMDPStatus.profibusStatusClass1Timeout)
+                                if (dpStatus == PSPXMDPStatus.Timeout)
                                 {
                                     LogErrorEvent("ProcessActionTransactionResponse  DPV1 Class2 Read Response has DP Status == Timeout");
                                 }
@@ -619,7 +619,7 @@ namespace ILX56PBM
                                 return;
                             }
                         }
-                        else if (enipTransaction.SubType == ENIPTransactionSubType.ClassTwoWrite)
+                        else if (enipTransaction.SubType == ENIPTransactionSubType.Class2WriteRequest)
                         {
                             PSPBDPV1Class2WriteResponse pSPBDPV1Class2WriteResponse = new PSPBDPV1Class2WriteResponse();
 

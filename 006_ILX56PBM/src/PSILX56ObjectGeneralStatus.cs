@@ -745,7 +745,7 @@ namespace ILX56PBM.CIPObjects
             byteIndex += 1;
 
             //Mode
-            mode = ILX56PBMHelper.GetMode(rawData[byteIndex]);
+            mode = (PSILX56Mode)PLX51PBMHelper.GetMode(rawData[byteIndex]);
             byteIndex += 1;
 
             //Utilization

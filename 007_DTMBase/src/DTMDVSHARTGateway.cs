@@ -39,6 +39,15 @@ namespace DTMBase
             logInstanceName = "DTM";
 
             LogInfoEvent("Entering DTMHARTEMI constructor");
+            // Created by its own class name (it has no ProgId), the gateway describes itself; a
+            // derived DTM sets its own configuration and then calls ConfigureDTMCommsAndChannels.
+            if (GetType() == typeof(DTMDVSHARTGateway))
+            {
+                DTMDeviceConfig = new Components.DTMDeviceConfig { ShortName = "DVS HART Gateway", LongName = "DVS HART Gateway", ProductName = "DVS-HART-Gateway", Descriptor = "EtherNet/IP 8 channel HART gateway", ChannelCount = 8, DTMFolder = @"Sydenex\DTM" };
+                DTMDeviceConfig.AddFunction("Configuration", 0x34, "fdtConfiguration", "Sydenex.GatewayConfigurationUC", "04CF44DC-7FAA-466E-83A3-C35F38EA89C1", false, false);
+                DTMDeviceConfig.AddFunction("Observe", 0x04, "fdtObserve", "Sydenex.HART8ChObserveUC", "FC51C0C8-E238-4249-ABC8-3B511C3BDE0C", true, false);
+                ConfigureDTMCommsAndChannels();
+            }
         }
 
         // CLASS METHODS
@@ -348,7 +357,7 @@ namespace DTMBase
             ENIPClient eNIPClient;
 
             XNamespace deviceInformationXMLNameSpace = DTMDeviceConfig.DeviceServiceResponseNamespace;
-            XNamespace deviceInformationNameSpace = DTMDeviceConfig.DeviceServiceResponseNamespace;
+            XNamespace deviceInformationNameSpace = DTMDeviceConfig.DeviceInformationNamespace;
             HARTLongAddress longAddress;
             XElement emiDeviceEntryXElement;
             XElement responseXElement;
@@ -386,7 +395,7 @@ namespace DTMBase
                     XElement hartAddressXElement;
 
                     emiDeviceEntryXElement = new XElement(deviceInformationXMLNameSpace + "EMIDeviceEntry", new XAttribute(XNamespace.Xmlns + "DeviceInformation", deviceInformationNameSpace.NamespaceName));
-                    responseXElement = new XElement(deviceInformationXMLNameSpace + "Response", new XAttribute(deviceInformationNameSpace + "Tag", enipTransaction.Tag), new XAttribute("ResponseCode", responseCode), new XAttribute("xmlns", "uri:fdt:2007"), new XAttribute("CommRef", enipTransaction.CommRef));
+                    responseXElement = new XElement(deviceInformationXMLNameSpace + "Response", new XAttribute(deviceInformationNameSpace + "Tag", enipTransaction.Tag), new XAttribute("ResponseCode", responseCode), new XAttribute("CommRef", enipTransaction.CommRef));
                     hartProductDescriptionXElement = new XElement(deviceInformationXMLNameSpace + "HARTProductDescription", new XAttribute("manufacturerId", longAddress.ManufacturerId), new XAttribute("deviceTypeId", longAddress.DeviceTypeId), new XAttribute("address1", longAddress.Address1), new XAttribute("address2", longAddress.Address2), new XAttribute("address3", longAddress.Address3));
                     hartAddressXElement = new XElement(deviceInformationXMLNameSpace + "HARTAddress", new XAttribute("address", enipTransaction.SlaveAddress));
                     responseXElement.Add(hartProductDescriptionXElement);
@@ -665,7 +674,7 @@ namespace DTMBase
 
             // Process input
             XNamespace deviceInformationXMLNameSpace = DTMDeviceConfig.DeviceServiceResponseNamespace;
-            XNamespace deviceInformationNameSpace = DTMDeviceConfig.DeviceServiceResponseNamespace;
+            XNamespace deviceInformationNameSpace = DTMDeviceConfig.DeviceInformationNamespace;
 
             // This takes the CommRef from the first ENIPMessage element. If the frame has no such
             // element, FirstOrDefault returns null and this line throws.

@@ -75,6 +75,15 @@ namespace DTMBase
             deviceTimer.Elapsed += new ElapsedEventHandler(deviceTimerElapsed);
             deviceTimer.Enabled = true;
             LogInfoEvent("Creating DTM");
+            // Created by its own class name (it has no ProgId), the gateway describes itself; a
+            // derived DTM sets its own configuration and then calls ConfigureDTMCommsAndChannels.
+            if (GetType() == typeof(DTMHARTGateway))
+            {
+                DTMDeviceConfig = new Components.DTMDeviceConfig { ShortName = "HART Gateway", LongName = "HART Gateway", ProductName = "HART-Gateway", Descriptor = "EtherNet/IP HART gateway", ChannelCount = 4, DTMFolder = @"Sydenex\DTM" };
+                DTMDeviceConfig.AddFunction("Configuration", 0x34, "fdtConfiguration", "Sydenex.GatewayConfigurationUC", "04CF44DC-7FAA-466E-83A3-C35F38EA89C1", false, false);
+                DTMDeviceConfig.AddFunction("Observe", 0x04, "fdtObserve", "Sydenex.HARTObserveUC", "2FF90A70-8016-46ED-BA6B-9895A061BCF2", true, false);
+                ConfigureDTMCommsAndChannels();
+            }
         }
         
         /// <summary>

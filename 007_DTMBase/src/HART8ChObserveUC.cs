@@ -237,7 +237,7 @@ namespace DTMBase
                 // ToString("") gives the same text as ToString() with no format.
                 lblHARTStatsTxCount.Text = objHARTStatistics[channel].HARTTxCount.ToString("");
                 lblHARTStatsRxCount.Text = objHARTStatistics[channel].HARTRxCount.ToString("");
-                lblHARTStatsCommsErrors.Text = objHARTStatistics[channel].CommandErrors.ToString("");
+                lblHARTStatsCommsErrors.Text = objHARTStatistics[channel].CommunicationErrors.ToString("");
                 lblHARTStatsTimeOutErrors.Text = objHARTStatistics[channel].TimeoutErrors.ToString("");
                 lblHARTStatsDeviceOfflineCount.Text = objHARTStatistics[channel].DeviceOfflineCount.ToString("");
                 lblHARTStatsRelayTxCount.Text = objHARTStatistics[channel].RelayMessageTxCount.ToString("");

@@ -307,7 +307,7 @@ namespace DTMBase
                 // An empty format string gives the default formatting, the same as ToString().
                 this.lblHARTStatsTxCount.Text = hartPointObjectHartStats[channel].HARTTxCount.ToString("") ;
                 this.lblHARTStatsRxCount.Text = hartPointObjectHartStats[channel].HARTRxCount.ToString("");
-                this.lblHARTStatsCommsErrors.Text = hartPointObjectHartStats[channel].CommandErrors.ToString("");
+                this.lblHARTStatsCommsErrors.Text = hartPointObjectHartStats[channel].CommunicationErrors.ToString("");
                 this.lblHARTStatsTimeOutErrors.Text = hartPointObjectHartStats[channel].TimeOutErrors.ToString("");
                 this.lblHARTStatsRelayTxCount.Text = hartPointObjectHartStats[channel].RelayMessageTxCount.ToString("");
                 this.lblHARTStatsRelayRxCount.Text = hartPointObjectHartStats[channel].RelayMessageRxCount.ToString("");
@@ -374,6 +374,7 @@ namespace DTMBase
                 RefreshStatusBox(this.lblDSAnalogOutputSaturated, hartPointObjectDeviceStatus[channel].HartStatus.AnalogOutputSaturated, false);
                 RefreshStatusBox(this.lblDSVairableOutOfLimits, hartPointObjectDeviceStatus[channel].HartStatus.VariableOutOfLimits, false);
                 RefreshStatusBox(this.lblDSPVOutOfLimits, hartPointObjectDeviceStatus[channel].HartStatus.PVOutOfLimits, false);
+                this.lblDSCommandError.Text = hartPointObjectDeviceStatus[channel].HartStatus.CommandError;
             }
            
             // Set the Status Icon images and text.

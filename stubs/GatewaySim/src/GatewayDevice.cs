@@ -78,6 +78,8 @@ namespace GatewaySim
             // e.g. if (kind == "pa") PALinkServices.Register(this);
             if (kind == "pa") PALinkServices.Register(this);
             if (kind == "ff") FFLinkServices.Register(this);
+            if (kind == "ilx56") ILX56Services.Register(this);
+            if (kind == "hart" || kind == "hart8") HARTServices.Register(this);
         }
 
         /// <summary>

@@ -1,0 +1,320 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+using Jigfdt.Fdt100;
+using DTMBase;
+using DTMBase.Interfaces;
+using DTMUtilities;
+using PLX51PBM;
+
+using ILX56PBM.CIPObjects;
+
+namespace ILX56PBM
+{
+    /// <summary>
+    /// Observe function of ILX56PBMDTM: shows the module's Profibus master state, settings and
+    /// flags and its station lists. Each tick of the refresh timer reads the master general
+    /// status (0x432/1/1) through the DTM. The layout is built in code.
+    /// </summary>
+    [Guid("7A02A9BB-49C5-414E-A8A1-1F2D938ACB92")]
+    [ProgId("BelveVik.ILX56PBMObserveUC")]
+    [ClassInterface(ClassInterfaceType.None)]
+    [ComVisible(true)]
+    public class ILX56PBMObserveUC : UserControl, IDtmActiveXControl, IAPActiveXFunctions
+    {
+        private const ushort MasterClass = 0x432;
+
+        private string logClassName;
+        private string logInstanceName;
+        private DTM dtm;
+        private IDtm iDtm;
+        private bool released;
+        private string invokeId;
+        private bool localLockedStatus;
+
+        private PSILX56ObjectGeneralStatus generalStatus = new PSILX56ObjectGeneralStatus();
+
+        private Timer timerRefresh;
+        private Label lblDeviceName;
+        private Label lblStatus;
+        private Label lblMaster;
+        private ListBox[] stationLists;
+
+        private static readonly string[] stationListNames = { "Configured", "Live", "Data Exch.", "Alarm", "Diagnosis" };
+
+        public ILX56PBMObserveUC()
+        {
+            logClassName = this.GetType().Name;
+            // The creation time tells the log lines of different instances apart.
+            logInstanceName = DateTime.Now.ToString();
+            released = false;
+            BuildLayout();
+            this.Load += new EventHandler(UserControl_Load);
+        }
+
+        #region Layout
+
+        private void BuildLayout()
+        {
+            this.SuspendLayout();
+            this.Size = new Size(720, 270);
+
+            lblDeviceName = AddLabel(this, 12, 12, 400, 20, "");
+            lblDeviceName.Font = new Font(this.Font, FontStyle.Bold);
+            lblStatus = AddLabel(this, 600, 12, 100, 20, "Offline");
+            lblStatus.Name = "lblStatus";
+
+            GroupBox groupMaster = AddGroup("Profibus Master", 12, 40, 340, 220);
+            lblMaster = AddLabel(groupMaster, 10, 20, 320, 190, "");
+            lblMaster.Name = "lblMaster";
+
+            // One list a station list of the general status, each under its own heading.
+            GroupBox groupStations = AddGroup("Stations", 364, 40, 340, 220);
+            stationLists = new ListBox[stationListNames.Length];
+            for (int i = 0; i < stationLists.Length; i++)
+            {
+                AddLabel(groupStations, 8 + i * 66, 20, 64, 16, stationListNames[i]);
+                stationLists[i] = new ListBox();
+                stationLists[i].Name = "lst" + stationListNames[i].Replace(" ", "").Replace(".", "");
+                stationLists[i].SetBounds(8 + i * 66, 38, 60, 172);
+                stationLists[i].IntegralHeight = false;
+                groupStations.Controls.Add(stationLists[i]);
+            }
+
+            timerRefresh = new Timer();
+            timerRefresh.Interval = 1000;
+            timerRefresh.Tick += new EventHandler(timerRefresh_Tick);
+            this.ResumeLayout(false);
+        }
+
+        private GroupBox AddGroup(string text, int left, int top, int width, int height)
+        {
+            GroupBox group = new GroupBox();
+            group.Text = text;
+            group.SetBounds(left, top, width, height);
+            this.Controls.Add(group);
+            return group;
+        }
+
+        private static Label AddLabel(Control parent, int left, int top, int width, int height, string text)
+        {
+            Label label = new Label();
+            label.AutoSize = false;
+            label.SetBounds(left, top, width, height);
+            label.Text = text;
+            parent.Controls.Add(label);
+            return label;
+        }
+
+        #endregion
+
+        #region Control Specific Code
+
+        /// <summary>
+        /// Binds to a DTM without registering with it or asking for the data-set lock.
+        /// </summary>
+        public void Test(IDtm mapIDtm)
+        {
+            released = false;
+            iDtm = mapIDtm;
+            dtm = (DTM)iDtm;
+            InitialSetup();
+        }
+
+        private void InitialSetup()
+        {
+            LogInfoEvent("InitialSetup");
+            lblDeviceName.Text = dtm.DTMDeviceConfig.LongName + " - " + dtm.DTMDeviceConfig.Descriptor;
+            RefreshStatus();
+            timerRefresh.Enabled = true;
+        }
+
+        /// <summary>
+        /// Reads the master general status and shows it. A failed read or decode shows "No data"
+        /// and leaves the station lists as they were. Returns true when it decoded.
+        /// </summary>
+        public bool RefreshStatus()
+        {
+            lblStatus.Text = (dtm.DTMState == DTMState.Online) ? "Online" : "Offline";
+
+            byte[] data = new byte[0];
+            bool masterRead = dtm.InstanceGetCIPAttributeSingle(MasterClass, 1, 1, ref data);
+            if (masterRead)
+            {
+                generalStatus.RawData = data;
+                masterRead = generalStatus.Decode();
+            }
+            if (!masterRead)
+            {
+                LogErrorEvent("RefreshStatus - 0x432/1/1 Read or Decode Failed, " + data.Length + " bytes");
+                lblMaster.Text = "No data";
+                return false;
+            }
+
+            lblMaster.Text = MasterText();
+            bool[][] lists = { generalStatus.SlavesProgList, generalStatus.SlavesLiveList, generalStatus.SlavesDataExchangeActive, generalStatus.SlavesAlarmList, generalStatus.SlavesDiagList };
+            for (int i = 0; i < stationLists.Length; i++)
+            {
+                FillStationList(stationLists[i], lists[i]);
+            }
+            return true;
+        }
+
+        private string MasterText()
+        {
+            PSILX56ObjectGeneralStatus s = generalStatus;
+            List<string> flags = new List<string>();
+            if (s.ConfigValid) flags.Add("Config Valid");
+            if (s.Owned) flags.Add("Owned");
+            if (s.PLCModeRun) flags.Add("Run Mode");
+            if (s.SlaveModeActive) flags.Add("Slave Mode");
+            if (s.DuplicateDPStation) flags.Add("Duplicate Station");
+            if (s.ProfibusFieldbusError) flags.Add("Fieldbus Error");
+            if (s.ProfibusDeviceError) flags.Add("Device Error");
+
+            return "State: " + s.ProfibusState
+                + "\nFlags: " + (flags.Count == 0 ? "none" : string.Join(", ", flags))
+                + "\nMode: " + s.ModeString + "   Redundancy: " + s.ModuleRedundancyString
+                + "\nMaster Address: " + s.MasterNodeAddress + "   Baud: " + PLX51PBMHelper.GetBAUDString(s.MasterBAUDRate)
+                + "\nBus Utilization: " + (s.ProfibusBandwidthUtilization / 100.0).ToString("0.00") + " %"
+                + "\nIO Bytes/s: " + s.IOBytesPerSecond
+                + "\nAcyclic Clients: " + s.AcyclicRequestClientcount
+                + "\nConfiguration CRC: 0x" + s.MasterConfigCRC.ToString("X4")
+                + "\nStation Lists CRC: 0x" + s.SlaveListStatusCRC.ToString("X4");
+        }
+
+        /// <summary>
+        /// Lists the station addresses whose flag is set; the list is rewritten only when it
+        /// changes, so the selection and scroll position stay between ticks.
+        /// </summary>
+        private static void FillStationList(ListBox listBox, bool[] flags)
+        {
+            List<string> stations = new List<string>();
+            for (int i = 0; flags != null && i < flags.Length; i++)
+            {
+                if (flags[i]) stations.Add(i.ToString());
+            }
+            string key = string.Join(",", stations);
+            if ((listBox.Tag as string) == key) return;
+
+            listBox.Tag = key;
+            listBox.BeginUpdate();
+            listBox.Items.Clear();
+            listBox.Items.AddRange(stations.ToArray());
+            listBox.EndUpdate();
+        }
+
+        #endregion
+
+        #region IDtmActiveXControl
+
+        /// <summary>
+        /// Host entry point: registers this control with the DTM under invokeId, asks for the
+        /// data-set lock and starts the refresh.
+        /// </summary>
+        public bool Init(string mapInvokeId, string functionCall, IDtm mapIDtm)
+        {
+            invokeId = mapInvokeId;
+            released = false;
+            LogInfoEvent("Init - invokeId=" + invokeId);
+            LogXML("FunctionCall:", functionCall);
+
+            iDtm = mapIDtm;
+            dtm = (DTM)iDtm;
+            dtm.RegisterActiveX(this, invokeId);
+            localLockedStatus = dtm.RequestLockDataSet();
+
+            InitialSetup();
+            LogInfoEvent("Init Complete");
+            return true;
+        }
+
+        /// <summary>
+        /// Stops the timer first, so no tick reaches the DTM during release, and tells the DTM
+        /// once that the control is ready to close.
+        /// </summary>
+        public bool PrepareToRelease()
+        {
+            LogInfoEvent("PrepareToRelease - invokeId=" + invokeId + " released=" + released);
+            timerRefresh.Enabled = false;
+            if (!released)
+            {
+                dtm.OnApplicationReadyToClose(invokeId, this);
+            }
+            released = true;
+            return true;
+        }
+
+        public void UpdateDataSetLockStatus(bool locked)
+        {
+            LogInfoEvent("UpdateDataSetLockStatus : " + (locked ? "TRUE" : "FALSE"));
+            localLockedStatus = locked;
+        }
+
+        /// <summary>
+        /// Deregisters with the invokeId given to Init, then asks the frame to close the control.
+        /// </summary>
+        public void CloseActiveXControl()
+        {
+            LogInfoEvent("CloseActiveXControl - invokeId=" + invokeId);
+            timerRefresh.Enabled = false;
+            dtm.DeregisterActiveX(invokeId);
+            dtm.RequestApplicationClose(invokeId);
+        }
+
+        #endregion
+
+        #region Event Handlers
+
+        private void UserControl_Load(object sender, EventArgs e)
+        {
+            LogInfoEvent("UserControl_Load");
+            this.Dock = DockStyle.Fill;
+            // Without a parent form, as in a test, closing is not observed.
+            if (this.ParentForm != null)
+            {
+                this.ParentForm.FormClosing += new FormClosingEventHandler(ParentForm_FormClosing);
+            }
+        }
+
+        private void ParentForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            LogInfoEvent("ParentForm_FormClosing");
+            timerRefresh.Enabled = false;
+            if (!released)
+            {
+                dtm.RequestApplicationClose(invokeId);
+            }
+        }
+
+        private void timerRefresh_Tick(object sender, EventArgs e)
+        {
+            if (dtm == null || released) return;
+            RefreshStatus();
+        }
+
+        #endregion
+
+        #region Logging Functions
+
+        private void LogXML(string heading, string xmlString)
+        {
+            LogCentral.LogXML(logClassName, logInstanceName, heading, xmlString);
+        }
+
+        private void LogInfoEvent(string message)
+        {
+            LogCentral.LogInfoEvent(logClassName, logInstanceName, message);
+        }
+
+        private void LogErrorEvent(string message)
+        {
+            LogCentral.LogErrorEvent(logClassName, logInstanceName, message);
+        }
+
+        #endregion
+    }
+}
