@@ -1,8 +1,5 @@
 using DTMBase;
-using DTMBase.Interfaces;
-using DTMUtilities;
 using FFLinkObjects.CIPObjects;
-using Jigfdt.Fdt100;
 using PALinkObjects;
 using System;
 using System.Drawing;
@@ -21,17 +18,8 @@ namespace GalsaRo
    [ProgId("Sydenex.GalsaRoObserveUC")]
    [ComVisible(true)]
    [ClassInterface(ClassInterfaceType.None)]
-   public class GalsaRoObserveUC : UserControl, IDtmActiveXControl, IAPActiveXFunctions
+   public class GalsaRoObserveUC : ObserveUC
    {
-      private string logClassName;
-      private string logInstanceName;
-      private DTM dtm;
-      private IDtm iDtm;
-      private bool released;
-      private string invokeId;
-      private bool localLockedStatus;
-
-      private Timer timerRefresh;
       private PictureBox picDevice;
       private Label lblName;
       private Label lblOnline;
@@ -41,12 +29,9 @@ namespace GalsaRo
       private Button cmdClose;
 
       public GalsaRoObserveUC()
+         : base(requestLock: true, dropDtmOnFormClosing: true)
       {
          InitializeComponent();
-         logClassName = "GalsaRoObserveUC";
-         logInstanceName = DateTime.Now.ToString("HHmmssfff");
-         released = false;
-         this.Load += new EventHandler(UserControl_Load);
       }
 
       private void InitializeComponent()
@@ -65,8 +50,6 @@ namespace GalsaRo
          grpPlatform.Controls.Add(lblPlatform);
          cmdClose = new Button { Text = "Close", Location = new Point(356, 292), Size = new Size(80, 26) };
          cmdClose.Click += new EventHandler(cmdClose_Click);
-         timerRefresh = new Timer { Interval = 1000 };
-         timerRefresh.Tick += new EventHandler(timerRefresh_Tick);
 
          Controls.AddRange(new Control[] { picDevice, lblName, lblOnline, grpLiveList, grpStatistics, grpPlatform, cmdClose });
          Name = "GalsaRoObserveUC";
@@ -74,20 +57,15 @@ namespace GalsaRo
          MinimumSize = Size;
       }
 
-      private void InitialSetup(bool allowEdits)
+      protected override void InitialSetup()
       {
-         LogInfoEvent("InitialSetup");
-         picDevice.Image = dtm.DeviceImage;
-         lblName.Text = dtm.DTMDeviceConfig.LongName;
-         PeriodicRefresh();
-         // Started last, so the first tick finds dtm and the controls in place.
-         timerRefresh.Enabled = true;
+         picDevice.Image = Dtm.DeviceImage;
+         lblName.Text = Dtm.DTMDeviceConfig.LongName;
       }
 
-      private void PeriodicRefresh()
+      protected override void RefreshValues()
       {
-         if (dtm == null) { return; }
-         lblOnline.Text = (dtm.DTMState == DTMState.Online || dtm.DTMState == DTMState.GoingOnline) ? "Online" : "Offline";
+         lblOnline.Text = (Dtm.DTMState == DTMState.Online || Dtm.DTMState == DTMState.GoingOnline) ? "Online" : "Offline";
          RefreshLiveList();
          RefreshStatistics();
          RefreshPlatform();
@@ -100,7 +78,7 @@ namespace GalsaRo
       {
          byte[] data = new byte[0];
          FFLinkObjectGeneralStatus generalStatus = new FFLinkObjectGeneralStatus();
-         if (dtm.InstanceGetCIPAttributeSingle(0x434, 1, 1, ref data)) { generalStatus.RawData = data; }
+         if (Dtm.InstanceGetCIPAttributeSingle(0x434, 1, 1, ref data)) { generalStatus.RawData = data; }
          if (generalStatus.RawData == null || !generalStatus.Decode())
          {
             if (lstLiveList.Items.Count == 0) { lstLiveList.Items.Add("No data"); }
@@ -123,7 +101,7 @@ namespace GalsaRo
       {
          byte[] data = new byte[0];
          FFLinkObjectBusStatistics statistics = new FFLinkObjectBusStatistics();
-         if (!dtm.InstanceGetCIPAttributeSingle(0x434, 1, 2, ref data)) { lblStatistics.Text = "No data"; return; }
+         if (!Dtm.InstanceGetCIPAttributeSingle(0x434, 1, 2, ref data)) { lblStatistics.Text = "No data"; return; }
          statistics.RawData = data;
          if (!statistics.Decode()) { lblStatistics.Text = "No data"; return; }
          lblStatistics.Text = "FMS requests: " + statistics.FMSRequests.ToString() + "\r\n" +
@@ -136,7 +114,7 @@ namespace GalsaRo
       {
          byte[] data = new byte[0];
          PCDObjectGeneralStatus pcdStatus = new PCDObjectGeneralStatus();
-         if (!dtm.InstanceGetCIPAttributeSingle(0x404, 1, 1, ref data)) { lblPlatform.Text = "No data"; return; }
+         if (!Dtm.InstanceGetCIPAttributeSingle(0x404, 1, 1, ref data)) { lblPlatform.Text = "No data"; return; }
          pcdStatus.RawData = data;
          if (!pcdStatus.Decode()) { lblPlatform.Text = "No data"; return; }
          TimeSpan uptime = TimeSpan.FromSeconds(pcdStatus.Uptime);
@@ -146,119 +124,5 @@ namespace GalsaRo
                             "Ethernet: port 1 " + (pcdStatus.EthPort1Status.LinkUp ? "up" : "down") + ", port 2 " + (pcdStatus.EthPort2Status.LinkUp ? "up" : "down") + "\r\n" +
                             "EtherNet/IP clients: " + pcdStatus.ENIPClientCount.ToString();
       }
-
-      private void DeleteLocalReferences()
-      {
-         LogInfoEvent("DeleteLocalReferences");
-         // The timer is stopped first, so no tick uses dtm after this.
-         timerRefresh.Enabled = false;
-         dtm = null;
-         iDtm = null;
-      }
-
-      #region -- IDtmActiveXControl --
-
-      public bool Init(string mapInvokeId, string functionCall, IDtm mapIDtm)
-      {
-         invokeId = mapInvokeId;
-         released = false;
-         LogInfoEvent("Init:invokeId=" + invokeId);
-         LogXML("Init:functionCall", functionCall);
-
-         iDtm = mapIDtm;
-         dtm = (DTM)iDtm;
-
-         dtm.RegisterActiveX(this, invokeId);
-         bool hasLock = dtm.RequestLockDataSet();
-         // Observe only shows values, so the edit flag changes nothing here.
-         InitialSetup(dtm.UserInformation.Administrator && hasLock);
-         LogInfoEvent("Init Complete");
-         return true;
-      }
-
-      public bool PrepareToRelease()
-      {
-         LogInfoEvent("PrepareToRelease: invokeId=" + invokeId + " released=" + released.ToString());
-         timerRefresh.Enabled = false;
-         if (!released)
-         {
-            dtm.OnApplicationReadyToClose(invokeId, this);
-         }
-         released = true;
-         return true;
-      }
-
-      public void UpdateDataSetLockStatus(bool locked)
-      {
-         LogInfoEvent("UpdateDataSetLockStatus " + locked.ToString());
-         localLockedStatus = locked;
-      }
-
-      public void CloseActiveXControl()
-      {
-         LogInfoEvent("CloseActiveXControl invokeID=" + invokeId);
-         timerRefresh.Enabled = false;
-         dtm.DeregisterActiveX(invokeId);
-         dtm.RequestApplicationClose(invokeId);
-      }
-
-      #endregion
-
-      #region Event handlers
-
-      private void timerRefresh_Tick(object sender, EventArgs e)
-      {
-         PeriodicRefresh();
-      }
-
-      private void cmdClose_Click(object sender, EventArgs e)
-      {
-         LogInfoEvent("cmdClose_Click");
-         CloseActiveXControl();
-      }
-
-      private void UserControl_Load(object sender, EventArgs e)
-      {
-         LogInfoEvent("UserControl_Load");
-         this.Dock = DockStyle.Fill;
-         if (this.ParentForm != null)
-            this.ParentForm.FormClosing += new FormClosingEventHandler(ParentForm_FormClosing);
-      }
-
-      /// <summary>
-      /// A window closed before the DTM released the control asks the DTM to close it, then
-      /// drops the references.
-      /// </summary>
-      private void ParentForm_FormClosing(object sender, FormClosingEventArgs e)
-      {
-         LogInfoEvent("ParentForm_FormClosing");
-         timerRefresh.Enabled = false;
-         if (!released && dtm != null)
-         {
-            dtm.RequestApplicationClose(invokeId);
-         }
-         DeleteLocalReferences();
-      }
-
-      #endregion
-
-      #region -- Log handlers --
-
-      private void LogXML(string heading, string xmlString)
-      {
-         LogCentral.LogXML(logClassName, logInstanceName, heading, xmlString);
-      }
-
-      private void LogInfoEvent(string message)
-      {
-         LogCentral.LogInfoEvent(logClassName, logInstanceName, message);
-      }
-
-      private void LogErrorEvent(string message)
-      {
-         LogCentral.LogErrorEvent(logClassName, logInstanceName, message);
-      }
-
-      #endregion
    }
 }

@@ -3,10 +3,8 @@ using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using Jigfdt.Fdt100;
 
 using DTMBase;
-using DTMBase.Interfaces;
 using FFLinkObjects.CIPObjects;
 
 namespace VeldeTix
@@ -21,32 +19,29 @@ namespace VeldeTix
     [ProgId("Sydenex.VeldeTixObserveUC")]
     [ClassInterface(ClassInterfaceType.None)]
     [ComVisible(true)]
-    public class VeldeTixObserveUC : UserControl, IDtmActiveXControl, IAPActiveXFunctions
+    public class VeldeTixObserveUC : ObserveUC
     {
-        private string logClassName;
-        private string logInstanceName;
-        private VeldeTixDTM dtm;
-        private IDtm iDtm;
-        private bool released;
-        private string invokeId;
-        private bool localLockedStatus;
         // Ticks left before the up connection is asked for again while it stays closed.
         private int connectRetryTicks;
 
-        private Timer timerRefresh;
         private PictureBox picDevice;
         private Label lblDeviceName;
         private Label lblStatus;
         private ListView lstStatus;
         private Button cmdClose;
 
+        /// <summary>
+        /// The view edits nothing, so Init does not ask for the data-set lock.
+        /// </summary>
         public VeldeTixObserveUC()
+            : base(requestLock: false, dropDtmOnFormClosing: true)
         {
             InitializeComponent();
-            logClassName = this.GetType().Name;
-            logInstanceName = DateTime.Now.ToString();
-            released = false;
-            this.Load += new EventHandler(UserControl_Load);
+        }
+
+        private VeldeTixDTM VeldeTixDtm
+        {
+            get { return (VeldeTixDTM)Dtm; }
         }
 
         private void InitializeComponent()
@@ -67,9 +62,6 @@ namespace VeldeTix
             lstStatus.Columns.Add("Item", 200);
             lstStatus.Columns.Add("Value", 260);
 
-            timerRefresh = new Timer() { Interval = 1000 };
-            timerRefresh.Tick += new EventHandler(timerRefresh_Tick);
-
             this.Controls.Add(lstStatus);
             this.Controls.Add(panelTop);
             this.Controls.Add(panelBottom);
@@ -78,30 +70,27 @@ namespace VeldeTix
             this.Name = "VeldeTixObserveUC";
         }
 
-        private void InitialSetup()
+        protected override void InitialSetup()
         {
-            LogInfoEvent("InitialSetup");
-            picDevice.Image = dtm.DeviceImage;
-            lblDeviceName.Text = dtm.DTMDeviceConfig.LongName + " - " + dtm.DTMDeviceConfig.GetParameterItemValue("IpAddress");
+            picDevice.Image = Dtm.DeviceImage;
+            lblDeviceName.Text = Dtm.DTMDeviceConfig.LongName + " - " + Dtm.DTMDeviceConfig.GetParameterItemValue("IpAddress");
             connectRetryTicks = 0;
-            PeriodicRefresh();
-            timerRefresh.Enabled = true;
         }
 
         /// <summary>
         /// Shows what the last answers left in the DTM, then asks for the next ones.
         /// </summary>
-        private void PeriodicRefresh()
+        protected override void RefreshValues()
         {
-            bool upOpen = dtm.UpConnectionOpen;
-            lblStatus.Text = (dtm.DTMState == DTMState.Online && upOpen) ? "Online" : (upOpen ? "Connected" : "Offline");
+            bool upOpen = VeldeTixDtm.UpConnectionOpen;
+            lblStatus.Text = (Dtm.DTMState == DTMState.Online && upOpen) ? "Online" : (upOpen ? "Connected" : "Offline");
             ShowValues();
 
             if (upOpen)
             {
-                dtm.RequestFFLinkGeneralStatusUpdate();
-                dtm.RequestFFLinkBusStatusUpdate();
-                dtm.RequestFFLinkPCDStatusUpdate();
+                VeldeTixDtm.RequestFFLinkGeneralStatusUpdate();
+                VeldeTixDtm.RequestFFLinkBusStatusUpdate();
+                VeldeTixDtm.RequestFFLinkPCDStatusUpdate();
                 return;
             }
             // A connect answer can take a while (a device that does not answer), so a closed
@@ -109,7 +98,7 @@ namespace VeldeTix
             if (connectRetryTicks <= 0)
             {
                 LogInfoEvent("PeriodicRefresh - requesting the up connection");
-                dtm.InternalRequestUpConnection();
+                VeldeTixDtm.InternalRequestUpConnection();
                 connectRetryTicks = 5;
             }
             connectRetryTicks--;
@@ -117,9 +106,9 @@ namespace VeldeTix
 
         private void ShowValues()
         {
-            FFLinkObjectGeneralStatus general = dtm.FFLinkObjectGeneralStatus;
-            FFLinkObjectBusStatistics bus = dtm.FFLinkObjectBusStatistics;
-            PALinkObjects.PCDObjectGeneralStatus pcd = dtm.PCDObjectGeneralStatus;
+            FFLinkObjectGeneralStatus general = VeldeTixDtm.FFLinkObjectGeneralStatus;
+            FFLinkObjectBusStatistics bus = VeldeTixDtm.FFLinkObjectBusStatistics;
+            PALinkObjects.PCDObjectGeneralStatus pcd = VeldeTixDtm.PCDObjectGeneralStatus;
             // The general status object exists from the start; it has data once RawData is set.
             bool generalValid = general != null && general.RawData != null;
 
@@ -150,128 +139,5 @@ namespace VeldeTix
             }
             return string.Join(", ", Enumerable.Range(0, liveList.Length).Where(i => liveList[i]).Select(i => i.ToString()));
         }
-
-        private void cmdClose_Click(object sender, EventArgs e)
-        {
-            LogInfoEvent("cmdClose_Click");
-            CloseActiveXControl();
-        }
-
-        private void DeleteLocalReferences()
-        {
-            LogInfoEvent("DeleteLocalReferences");
-            dtm = null;
-            iDtm = null;
-        }
-
-        #region -- IDtmActiveXControl --
-
-        /// <summary>
-        /// Registers this control under invokeId and starts the refresh. The view edits nothing,
-        /// so it does not ask for the data-set lock.
-        /// </summary>
-        public bool Init(string mapInvokeId, string functionCall, IDtm mapIDtm)
-        {
-            invokeId = mapInvokeId;
-            released = false;
-            LogInfoEvent("Init:invokeId=" + invokeId);
-            LogXML("Init:functionCall", functionCall);
-
-            iDtm = mapIDtm;
-            dtm = (VeldeTixDTM)iDtm;
-
-            dtm.RegisterActiveX(this, invokeId);
-            InitialSetup();
-
-            LogInfoEvent("Init Complete");
-            return true;
-        }
-
-        public bool PrepareToRelease()
-        {
-            LogInfoEvent("PrepareToRelease: invokeId=" + invokeId + " released=" + released.ToString());
-            // No tick may reach the DTM while the control is being released.
-            timerRefresh.Enabled = false;
-            if (!released)
-            {
-                dtm.OnApplicationReadyToClose(invokeId, this);
-            }
-            released = true;
-            return true;
-        }
-
-        public void UpdateDataSetLockStatus(bool locked)
-        {
-            LogInfoEvent("UpdateDataSetLockStatus " + locked.ToString());
-            localLockedStatus = locked;
-        }
-
-        public void CloseActiveXControl()
-        {
-            LogInfoEvent("CloseActiveXControl invokeID=" + invokeId);
-            dtm.DeregisterActiveX(invokeId);
-            dtm.RequestApplicationClose(invokeId);
-        }
-
-        #endregion
-
-        #region Event handlers
-
-        private void UserControl_Load(object sender, EventArgs e)
-        {
-            LogInfoEvent("UserControl_Load");
-            this.Dock = DockStyle.Fill;
-            if (this.ParentForm != null)
-            {
-                this.ParentForm.FormClosing += new FormClosingEventHandler(ParentForm_FormClosing);
-            }
-        }
-
-        private void ParentForm_FormClosing(object sender, FormClosingEventArgs e)
-        {
-            LogInfoEvent("ParentForm_FormClosing");
-            timerRefresh.Enabled = false;
-            if (!released && dtm != null)
-            {
-                dtm.RequestApplicationClose(invokeId);
-            }
-            // The close request above still needs dtm.
-            DeleteLocalReferences();
-        }
-
-        private void timerRefresh_Tick(object sender, EventArgs e)
-        {
-            if (dtm == null)
-            {
-                timerRefresh.Enabled = false;
-                return;
-            }
-            PeriodicRefresh();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                timerRefresh.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
-        #endregion
-
-        #region -- Log handlers --
-
-        private void LogXML(string heading, string xmlString)
-        {
-            DTMUtilities.LogCentral.LogXML(logClassName, logInstanceName, heading, xmlString);
-        }
-
-        private void LogInfoEvent(string message)
-        {
-            DTMUtilities.LogCentral.LogInfoEvent(logClassName, logInstanceName, message);
-        }
-
-        #endregion
     }
 }

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 
 using Jigfdt.Fdt100;
 using DTMBase;
-using DTMBase.Interfaces;
-using DTMUtilities;
 
 using PALinkObjects;
 
@@ -23,24 +21,15 @@ namespace SolriNix
 	[ProgId("Sydenex.SolriNixObserveUC")]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComVisible(true)]
-	public class SolriNixObserveUC : UserControl, IDtmActiveXControl, IAPActiveXFunctions
+	public class SolriNixObserveUC : ObserveUC
 	{
 		private const ushort MasterClass = 0x432;
 		private const ushort ModuleClass = 0x404;
-
-		private string logClassName;
-		private string logInstanceName;
-		private DTM dtm;
-		private IDtm iDtm;
-		private bool released;
-		private string invokeId;
-		private bool localLockedStatus;
 
 		private PALinkObjectGeneralStatus generalStatus = new PALinkObjectGeneralStatus();
 		private PALinkObjectPAStatistics busPower = new PALinkObjectPAStatistics();
 		private PCDObjectGeneralStatus moduleStatus = new PCDObjectGeneralStatus();
 
-		private Timer timerRefresh;
 		private Label lblDeviceName;
 		private Label lblStatus;
 		private Label lblMaster;
@@ -50,14 +39,14 @@ namespace SolriNix
 
 		private static readonly string[] stationListNames = { "Configured", "Live", "Data Exch.", "Alarm", "Diagnosis" };
 
+		/// <summary>
+		/// Init asks for the data-set lock; observing needs no edits, so the lock only follows
+		/// the other controls' handshake. The control keeps its DTM when its form closes.
+		/// </summary>
 		public SolriNixObserveUC()
+			: base(requestLock: true, dropDtmOnFormClosing: false)
 		{
-			logClassName = this.GetType().Name;
-			// The creation time tells the log lines of different instances apart.
-			logInstanceName = DateTime.Now.ToString();
-			released = false;
 			BuildLayout();
-			this.Load += new EventHandler(UserControl_Load);
 		}
 
 		#region Layout
@@ -92,9 +81,6 @@ namespace SolriNix
 				groupStations.Controls.Add(stationLists[i]);
 			}
 
-			timerRefresh = new Timer();
-			timerRefresh.Interval = 1000;
-			timerRefresh.Tick += new EventHandler(timerRefresh_Tick);
 			this.ResumeLayout(false);
 		}
 
@@ -127,18 +113,17 @@ namespace SolriNix
 		/// </summary>
 		public void Test(IDtm mapIDtm)
 		{
-			released = false;
-			iDtm = mapIDtm;
-			dtm = (DTM)iDtm;
-			InitialSetup();
+			StartUnregistered(mapIDtm);
 		}
 
-		private void InitialSetup()
+		protected override void InitialSetup()
 		{
-			LogInfoEvent("InitialSetup");
-			lblDeviceName.Text = dtm.DTMDeviceConfig.LongName + " - " + dtm.DTMDeviceConfig.Descriptor;
+			lblDeviceName.Text = Dtm.DTMDeviceConfig.LongName + " - " + Dtm.DTMDeviceConfig.Descriptor;
+		}
+
+		protected override void RefreshValues()
+		{
 			RefreshStatus();
-			timerRefresh.Enabled = true;
 		}
 
 		/// <summary>
@@ -148,7 +133,7 @@ namespace SolriNix
 		/// </summary>
 		public bool RefreshStatus()
 		{
-			lblStatus.Text = (dtm.DTMState == DTMState.Online) ? "Online" : "Offline";
+			lblStatus.Text = (Dtm.DTMState == DTMState.Online) ? "Online" : "Offline";
 
 			bool masterRead = ReadAttribute(MasterClass, 1, data => { generalStatus.RawData = data; return generalStatus.Decode(); });
 			bool powerRead = ReadAttribute(MasterClass, 7, data => { busPower.RawData = data; return busPower.Decode(); });
@@ -176,7 +161,7 @@ namespace SolriNix
 		private bool ReadAttribute(ushort classId, ushort attributeId, Func<byte[], bool> decode)
 		{
 			byte[] data = new byte[0];
-			if (!dtm.InstanceGetCIPAttributeSingle(classId, 1, attributeId, ref data))
+			if (!Dtm.InstanceGetCIPAttributeSingle(classId, 1, attributeId, ref data))
 			{
 				LogErrorEvent("ReadAttribute - 0x" + classId.ToString("X") + "/1/" + attributeId + " Failed");
 				return false;
@@ -264,115 +249,6 @@ namespace SolriNix
 			listBox.Items.Clear();
 			listBox.Items.AddRange(stations.ToArray());
 			listBox.EndUpdate();
-		}
-
-		#endregion
-
-		#region IDtmActiveXControl
-
-		/// <summary>
-		/// Host entry point: registers this control with the DTM under invokeId, asks for the
-		/// data-set lock and starts the refresh. Observing needs no edits, so the lock only
-		/// follows the other controls' handshake.
-		/// </summary>
-		public bool Init(string mapInvokeId, string functionCall, IDtm mapIDtm)
-		{
-			invokeId = mapInvokeId;
-			released = false;
-			LogInfoEvent("Init - invokeId=" + invokeId);
-			LogXML("FunctionCall:", functionCall);
-
-			iDtm = mapIDtm;
-			dtm = (DTM)iDtm;
-			dtm.RegisterActiveX(this, invokeId);
-			localLockedStatus = dtm.RequestLockDataSet();
-
-			InitialSetup();
-			LogInfoEvent("Init Complete");
-			return true;
-		}
-
-		/// <summary>
-		/// Stops the timer first, so no tick reaches the DTM during release, and tells the DTM
-		/// once that the control is ready to close.
-		/// </summary>
-		public bool PrepareToRelease()
-		{
-			LogInfoEvent("PrepareToRelease - invokeId=" + invokeId + " released=" + released);
-			timerRefresh.Enabled = false;
-			if (!released)
-			{
-				dtm.OnApplicationReadyToClose(invokeId, this);
-			}
-			released = true;
-			return true;
-		}
-
-		public void UpdateDataSetLockStatus(bool locked)
-		{
-			LogInfoEvent("UpdateDataSetLockStatus : " + (locked ? "TRUE" : "FALSE"));
-			localLockedStatus = locked;
-		}
-
-		/// <summary>
-		/// Deregisters with the invokeId given to Init, then asks the frame to close the control.
-		/// </summary>
-		public void CloseActiveXControl()
-		{
-			LogInfoEvent("CloseActiveXControl - invokeId=" + invokeId);
-			timerRefresh.Enabled = false;
-			dtm.DeregisterActiveX(invokeId);
-			dtm.RequestApplicationClose(invokeId);
-		}
-
-		#endregion
-
-		#region Event Handlers
-
-		private void UserControl_Load(object sender, EventArgs e)
-		{
-			LogInfoEvent("UserControl_Load");
-			this.Dock = DockStyle.Fill;
-			// Without a parent form, as in a test, closing is not observed.
-			if (this.ParentForm != null)
-			{
-				this.ParentForm.FormClosing += new FormClosingEventHandler(ParentForm_FormClosing);
-			}
-		}
-
-		private void ParentForm_FormClosing(object sender, FormClosingEventArgs e)
-		{
-			LogInfoEvent("ParentForm_FormClosing");
-			timerRefresh.Enabled = false;
-			if (!released)
-			{
-				dtm.RequestApplicationClose(invokeId);
-			}
-		}
-
-		private void timerRefresh_Tick(object sender, EventArgs e)
-		{
-			if (dtm == null || released) return;
-			RefreshStatus();
-		}
-
-		#endregion
-
-		#region Logging Functions
-
-		private void LogXML(string heading, string xmlString)
-		{
-			LogCentral.LogXML(logClassName, logInstanceName, heading, xmlString);
-		}
-
-		private void LogInfoEvent(string message)
-		{
-			LogCentral.LogInfoEvent(logClassName, logInstanceName, message);
-		}
-
-		private void LogErrorEvent(string message)
-		{
-			LogCentral.LogErrorEvent(logClassName, logInstanceName, message);
 		}
 
 		#endregion

@@ -3,10 +3,8 @@ using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using Jigfdt.Fdt100;
 
 using DTMBase;
-using DTMBase.Interfaces;
 
 namespace ZalteNor
 {
@@ -20,32 +18,29 @@ namespace ZalteNor
 	[ProgId("Sydenex.ZalteNorObserveUC")]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComVisible(true)]
-	public class ZalteNorObserveUC : UserControl, IDtmActiveXControl, IAPActiveXFunctions
+	public class ZalteNorObserveUC : ObserveUC
 	{
-		private string logClassName;
-		private string logInstanceName;
-		private ZalteNorDTM dtm;
-		private IDtm iDtm;
-		private bool released;
-		private string invokeId;
-		private bool localLockedStatus;
 		// Ticks left before the up connection is asked for again while it stays closed.
 		private int connectRetryTicks;
 
-		private Timer timerRefresh;
 		private PictureBox picDevice;
 		private Label lblDeviceName;
 		private Label lblStatus;
 		private ListView lstStatus;
 		private Button cmdClose;
 
+		/// <summary>
+		/// The view edits nothing, so Init does not ask for the data-set lock.
+		/// </summary>
 		public ZalteNorObserveUC()
+			: base(requestLock: false, dropDtmOnFormClosing: true)
 		{
 			InitializeComponent();
-			logClassName = this.GetType().Name;
-			logInstanceName = DateTime.Now.ToString();
-			released = false;
-			this.Load += new EventHandler(UserControl_Load);
+		}
+
+		private ZalteNorDTM ZalteNorDtm
+		{
+			get { return (ZalteNorDTM)Dtm; }
 		}
 
 		private void InitializeComponent()
@@ -66,9 +61,6 @@ namespace ZalteNor
 			lstStatus.Columns.Add("Item", 200);
 			lstStatus.Columns.Add("Value", 260);
 
-			timerRefresh = new Timer() { Interval = 1000 };
-			timerRefresh.Tick += new EventHandler(timerRefresh_Tick);
-
 			this.Controls.Add(lstStatus);
 			this.Controls.Add(panelTop);
 			this.Controls.Add(panelBottom);
@@ -77,30 +69,27 @@ namespace ZalteNor
 			this.Name = "ZalteNorObserveUC";
 		}
 
-		private void InitialSetup()
+		protected override void InitialSetup()
 		{
-			LogInfoEvent("InitialSetup");
-			picDevice.Image = dtm.DeviceImage;
-			lblDeviceName.Text = dtm.DTMDeviceConfig.LongName + " - " + dtm.DTMDeviceConfig.GetParameterItemValue("IpAddress");
+			picDevice.Image = Dtm.DeviceImage;
+			lblDeviceName.Text = Dtm.DTMDeviceConfig.LongName + " - " + Dtm.DTMDeviceConfig.GetParameterItemValue("IpAddress");
 			connectRetryTicks = 0;
-			PeriodicRefresh();
-			timerRefresh.Enabled = true;
 		}
 
 		/// <summary>
 		/// Shows what the last answers left in the DTM, then asks for the next ones.
 		/// </summary>
-		private void PeriodicRefresh()
+		protected override void RefreshValues()
 		{
-			bool upOpen = dtm.UpConnectionOpen;
-			lblStatus.Text = (dtm.DTMState == DTMState.Online && upOpen) ? "Online" : (upOpen ? "Connected" : "Offline");
+			bool upOpen = ZalteNorDtm.UpConnectionOpen;
+			lblStatus.Text = (Dtm.DTMState == DTMState.Online && upOpen) ? "Online" : (upOpen ? "Connected" : "Offline");
 			ShowValues();
 
 			if (upOpen)
 			{
-				dtm.RequestPALinkGeneralStatusUpdate();
-				dtm.RequestPALinkBusStatusUpdate();
-				dtm.RequestPALinkPCDStatusUpdate();
+				ZalteNorDtm.RequestPALinkGeneralStatusUpdate();
+				ZalteNorDtm.RequestPALinkBusStatusUpdate();
+				ZalteNorDtm.RequestPALinkPCDStatusUpdate();
 				return;
 			}
 			// A connect answer can take a while (a device that does not answer), so a closed
@@ -108,7 +97,7 @@ namespace ZalteNor
 			if (connectRetryTicks <= 0)
 			{
 				LogInfoEvent("PeriodicRefresh - requesting the up connection");
-				dtm.InternalRequestUpConnection();
+				ZalteNorDtm.InternalRequestUpConnection();
 				connectRetryTicks = 5;
 			}
 			connectRetryTicks--;
@@ -116,9 +105,9 @@ namespace ZalteNor
 
 		private void ShowValues()
 		{
-			PALinkObjects.PALinkObjectGeneralStatus general = dtm.PALinkObjectGeneralStatus;
-			PALinkObjects.PALinkObjectPAStatistics bus = dtm.PALinkObjectBusStatistics;
-			PALinkObjects.PCDObjectGeneralStatus pcd = dtm.PCDObjectGeneralStatus;
+			PALinkObjects.PALinkObjectGeneralStatus general = ZalteNorDtm.PALinkObjectGeneralStatus;
+			PALinkObjects.PALinkObjectPAStatistics bus = ZalteNorDtm.PALinkObjectBusStatistics;
+			PALinkObjects.PCDObjectGeneralStatus pcd = ZalteNorDtm.PCDObjectGeneralStatus;
 			// The general status object exists from the start; it has data once RawData is set.
 			bool generalValid = general != null && general.RawData != null;
 
@@ -153,128 +142,5 @@ namespace ZalteNor
 			}
 			return string.Join(", ", Enumerable.Range(0, liveList.Length).Where(i => liveList[i]).Select(i => i.ToString()));
 		}
-
-		private void cmdClose_Click(object sender, EventArgs e)
-		{
-			LogInfoEvent("cmdClose_Click");
-			CloseActiveXControl();
-		}
-
-		private void DeleteLocalReferences()
-		{
-			LogInfoEvent("DeleteLocalReferences");
-			dtm = null;
-			iDtm = null;
-		}
-
-		#region -- IDtmActiveXControl --
-
-		/// <summary>
-		/// Registers this control under invokeId and starts the refresh. The view edits nothing,
-		/// so it does not ask for the data-set lock.
-		/// </summary>
-		public bool Init(string mapInvokeId, string functionCall, IDtm mapIDtm)
-		{
-			invokeId = mapInvokeId;
-			released = false;
-			LogInfoEvent("Init:invokeId=" + invokeId);
-			LogXML("Init:functionCall", functionCall);
-
-			iDtm = mapIDtm;
-			dtm = (ZalteNorDTM)iDtm;
-
-			dtm.RegisterActiveX(this, invokeId);
-			InitialSetup();
-
-			LogInfoEvent("Init Complete");
-			return true;
-		}
-
-		public bool PrepareToRelease()
-		{
-			LogInfoEvent("PrepareToRelease: invokeId=" + invokeId + " released=" + released.ToString());
-			// No tick may reach the DTM while the control is being released.
-			timerRefresh.Enabled = false;
-			if (!released)
-			{
-				dtm.OnApplicationReadyToClose(invokeId, this);
-			}
-			released = true;
-			return true;
-		}
-
-		public void UpdateDataSetLockStatus(bool locked)
-		{
-			LogInfoEvent("UpdateDataSetLockStatus " + locked.ToString());
-			localLockedStatus = locked;
-		}
-
-		public void CloseActiveXControl()
-		{
-			LogInfoEvent("CloseActiveXControl invokeID=" + invokeId);
-			dtm.DeregisterActiveX(invokeId);
-			dtm.RequestApplicationClose(invokeId);
-		}
-
-		#endregion
-
-		#region Event handlers
-
-		private void UserControl_Load(object sender, EventArgs e)
-		{
-			LogInfoEvent("UserControl_Load");
-			this.Dock = DockStyle.Fill;
-			if (this.ParentForm != null)
-			{
-				this.ParentForm.FormClosing += new FormClosingEventHandler(ParentForm_FormClosing);
-			}
-		}
-
-		private void ParentForm_FormClosing(object sender, FormClosingEventArgs e)
-		{
-			LogInfoEvent("ParentForm_FormClosing");
-			timerRefresh.Enabled = false;
-			if (!released && dtm != null)
-			{
-				dtm.RequestApplicationClose(invokeId);
-			}
-			// The close request above still needs dtm.
-			DeleteLocalReferences();
-		}
-
-		private void timerRefresh_Tick(object sender, EventArgs e)
-		{
-			if (dtm == null)
-			{
-				timerRefresh.Enabled = false;
-				return;
-			}
-			PeriodicRefresh();
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing)
-			{
-				timerRefresh.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
-		#endregion
-
-		#region -- Log handlers --
-
-		private void LogXML(string heading, string xmlString)
-		{
-			DTMUtilities.LogCentral.LogXML(logClassName, logInstanceName, heading, xmlString);
-		}
-
-		private void LogInfoEvent(string message)
-		{
-			DTMUtilities.LogCentral.LogInfoEvent(logClassName, logInstanceName, message);
-		}
-
-		#endregion
 	}
 }

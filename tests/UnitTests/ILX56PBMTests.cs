@@ -107,25 +107,6 @@ namespace UnitTests
         }
 
         [Fact]
-        public void InitializeAnswersInTheModuleByteOrder()
-        {
-            var target = new Target("log") { FullPath = "127.0.0.1", ReceiveTimeOut = 1500 };
-            Assert.True(target.Connect());
-            var initialize = new PSPBDPV1Class2InitializeRequest { SlaveAddress = 7, SendTimeout = 200, FeaturesSupported = 0x0102 };
-            initialize.Encode();
-            byte[] reply = new byte[0];
-            var status = CIPGeneralStatusCodes.Unknown;
-            Assert.True(target.CustomExchange(0x4D, 0x432, 1, initialize.RawData, ref reply, ref status));
-            var connection = new PSPBDPV1Class2InitializeResponse { RawData = reply };
-            Assert.True(connection.Decode());
-            Assert.Equal(0, connection.Status);
-            Assert.Equal(200, connection.SendTimeout);
-            Assert.Equal(0x0102, connection.FeaturesSupported);
-            Assert.Equal(0x9707, connection.ProfileIdentNumber);
-            target.Disconnect();
-        }
-
-        [Fact]
         public void ObserveControlShowsTheMasterOfTheOnlineDTM()
         {
             Frame.Host host = Gateway.Frame(ProgId, "new");

@@ -174,28 +174,24 @@ namespace GatewaySim
 
         /// <summary>
         /// Get_Attribute_Single on class 0x404: attribute 1 is the 81-byte platform status
-        /// (PCDObjectGeneralStatus) with the uptime in seconds since the server started.
+        /// (PlatformStatus) with the uptime in seconds since the server started.
         /// </summary>
         public GenericResponse GetPlatformStatus(CipRequest request)
         {
             if (request.InstanceId != 1) return GatewayDevice.Reply(request, CIPGeneralStatusCodes.ObjectDoesNotExist);
             if (request.AttributeId != 1) return GatewayDevice.Reply(request, CIPGeneralStatusCodes.AttributeNotSupported);
-            byte[] data = new byte[81];
-            DateTime now = DateTime.Now;
-            BitConverter.GetBytes((uint)uptime.Elapsed.TotalSeconds).CopyTo(data, 0);
-            BitConverter.GetBytes((ushort)now.Year).CopyTo(data, 4);
-            data[6] = (byte)now.Month; data[7] = (byte)now.Day; data[8] = (byte)now.Hour; data[9] = (byte)now.Minute; data[10] = (byte)now.Second;
-            BitConverter.GetBytes((uint)1000).CopyTo(data, 11);         // process cycles
-            BitConverter.GetBytes(35.0f).CopyTo(data, 15);              // temperature
-            new byte[] { 0x02, 0x00, 0x00, 0x00, 0x00, 0x02 }.CopyTo(data, 19);
-            new byte[] { 0x02, 0x00, 0x00, 0x00, 0x00, 0x02 }.CopyTo(data, 25);
-            data[33] = 1;                                               // port 1 link up
-            BitConverter.GetBytes((ushort)1).CopyTo(data, 38);          // TCP clients
-            data[40] = 1;                                               // EtherNet/IP clients
-            data[42] = device.Identity.MajorRev; data[43] = device.Identity.MinorRev;
-            Encoding.ASCII.GetBytes("boot").CopyTo(data, 44);
-            data[76] = device.Identity.MajorRev; data[77] = device.Identity.MinorRev;
-            return GatewayDevice.Reply(request, CIPGeneralStatusCodes.Success, data);
+            PlatformStatus status = new PlatformStatus();
+            status.Uptime = (uint)uptime.Elapsed.TotalSeconds;
+            status.ProcessCycles = 1000;
+            status.Temperature = 35.0f;
+            status.HardwareMac = new byte[] { 0x02, 0x00, 0x00, 0x00, 0x00, 0x02 };
+            status.SystemMac = new byte[] { 0x02, 0x00, 0x00, 0x00, 0x00, 0x02 };
+            status.TcpClients = 1;
+            status.EnipClients = 1;
+            status.BootLoaderMajor = device.Identity.MajorRev; status.BootLoaderMinor = device.Identity.MinorRev;
+            status.BootLoaderName = "boot";
+            status.FirmwareMajor = device.Identity.MajorRev; status.FirmwareMinor = device.Identity.MinorRev;
+            return GatewayDevice.Reply(request, CIPGeneralStatusCodes.Success, status.Encode());
         }
 
         /// <summary>
