@@ -524,7 +524,7 @@ namespace VeldeTix
 
             // This runs whether the connect succeeded or failed. The transaction's State tells the
             // handler which. Connect responses come here directly and never pass through
-            // InstanceOnENIPResponse or its Silent branch.
+            // InstanceOnENIPResponse or its InternalObjects branch.
             FTENIPChannel eNIPChannel = eNIPComm.GetChannelFromName(enipTransaction.ChannelName);
             ProcessActionConnectionResponse(eNIPChannel, enipTransaction.ChannelName, enipTransaction);
         }
@@ -888,7 +888,7 @@ namespace VeldeTix
                 scanConnectRequestTransaction.SubType = ENIPTransactionSubType.InternalUpConnect;
 
                 // With no link yet, the scan starts with a connect.
-                // ProcessActionConnectionResponse recognises Scanning plus APInternalUpConnect and
+                // ProcessActionConnectionResponse recognises ScanResponse plus InternalUpConnect and
                 // queues the general-status read that drives the scan.
                 bool scanTransRes = UpStreamConnectRequest(scanConnectRequestTransaction);
                 if (!scanTransRes)
@@ -932,7 +932,7 @@ namespace VeldeTix
         {
             LogInfoEvent("InstanceOnENIPResponse - Action " + enipTransaction.ResponseAction);
 
-            // Silent transactions come from the Request... methods and have no channel or child
+            // InternalObjects transactions come from the Request... methods and have no channel or child
             // behind them. They are handled before the channel lookup, so they need no
             // ChannelName.
             if (enipTransaction.ResponseAction == ENIPResponseAction.InternalObjects)
@@ -1282,7 +1282,7 @@ namespace VeldeTix
                 {
                     if (enipTransaction.State == ENIPTransactionState.Success)
                     {
-                        // The scan path replaces the status object, while the Silent path in
+                        // The scan path replaces the status object, while the InternalObjects path in
                         // ProcessActionInternalResponse reuses it. Anyone holding the old
                         // reference from the property keeps stale data after a scan.
                         fFLinkObjectGeneralStatus = new FFLinkObjectGeneralStatus();
@@ -1344,7 +1344,7 @@ namespace VeldeTix
         }
 
         /// <summary>
-        /// Applies Silent responses to the cached status objects. No child callback is involved.
+        /// Applies InternalObjects responses to the cached status objects. No child callback is involved.
         /// </summary>
         private void ProcessActionInternalResponse(ENIPTransaction enipTransaction)
         {
@@ -1481,7 +1481,7 @@ namespace VeldeTix
             scanConnectRequestTransaction.ChannelName = "Internal";
             scanConnectRequestTransaction.InvokeID = "999";
             scanConnectRequestTransaction.CommRef = "999";
-            // Silent with channel "Internal" means no child callback is involved. The connect
+            // InternalObjects with channel "Internal" means no child callback is involved. The connect
             // response still goes through ProcessActionConnectionResponse, which needs a client
             // with CommRef "999" on that channel.
             scanConnectRequestTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
@@ -1500,7 +1500,7 @@ namespace VeldeTix
         {
             ENIPTransaction enipTransaction = new ENIPTransaction();
             enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
-            // Silent reuses the scan's general-status subtype. ProcessActionInternalResponse
+            // InternalObjects reuses the scan's general-status subtype. ProcessActionInternalResponse
             // refreshes the same status object without starting a scan.
             enipTransaction.SubType = ENIPTransactionSubType.GeneralStatus;
             enipTransaction.Service = 0x0e;

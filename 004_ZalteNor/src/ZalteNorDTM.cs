@@ -818,7 +818,7 @@ namespace ZalteNor
 
 		/// <summary>
 		/// This queues service 77 on class 1074 instance 1. Its result is handled under
-		/// Class2Initialize in ProcessActionTransactionResponse, which alone sends the child's
+		/// Class2Connect in ProcessActionTransactionResponse, which alone sends the child's
 		/// OnConnectResponse.
 		/// </summary>
 		public bool SendClass2Request(FTENIPChannel eNIPChannel, Byte busAddress, string invokeId, string commRef)
@@ -1391,7 +1391,7 @@ namespace ZalteNor
 			LogInfoEvent("InternalRequestUpConnection ==> Up Connection Request");
 
 			ENIPTransaction enipTransaction = new ENIPTransaction();
-			// The channel name and ids here are fixed markers. The RequestInternalSubAction route
+			// The channel name and ids here are fixed markers. The InternalObjects route
 			// handles the result before any channel lookup.
 			enipTransaction.ChannelName = "Internal";
 			enipTransaction.InvokeID = "999";
@@ -1804,7 +1804,7 @@ namespace ZalteNor
 
 
 			// Without an up connection, only a connect is sent here. The scan start itself is
-			// issued from ProcessActionScanResponse once the InternalConnect result arrives.
+			// issued from ProcessActionScanResponse once the InternalUpConnect result arrives.
 			if (UpConnectionOpen == false)
 			{
 				LogInfoEvent("InstanceScanRequest - " + channelName + " ==> Requires Up Connection Request");
@@ -2028,8 +2028,8 @@ namespace ZalteNor
 			// ENIP Transaction
 			//
 			ENIPTransaction enipTransaction = new ENIPTransaction();
-			// The abort reuses the scan/ScanStart routing. ProcessActionScanResponse has no
-			// ScanStart branch, so the response to the abort is dropped without a callback to any
+			// The abort reuses the scan/ScanNode routing. ProcessActionScanResponse has no
+			// ScanNode branch, so the response to the abort is dropped without a callback to any
 			// child.
 			enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
 			enipTransaction.SubType = ENIPTransactionSubType.ScanNode;

@@ -585,7 +585,7 @@ namespace ILX56PBM
                             {
                                 this.LogInfoEvent("ProcessActionTransactionResponse  DPV1 Status: " + ProfibusHelper.GetDPStatus(pSPBDPV1Class2ReadResponse.Status).ToString());
 
-                                // If DPStatus = profibusStatusClass1Timeout, Check if Master is online.
+                                // If DPStatus = Timeout, Check if Master is online.
                                 PSPXMDPStatus dpStatus = ProfibusHelper.GetDPStatus(pSPBDPV1Class2ReadResponse.Status);
 
                                 // A Class 1 timeout status is only logged. The read response is
