@@ -504,7 +504,7 @@ namespace DTMBase
 
                 XElement xFunction = new XElement(xmlns + "FunctionActiveXLocalMethod",
                     new XAttribute(ss + "protocol", "54"),
-                    new XAttribute(ss + "space", strScanName)
+                    new XAttribute(ss + "space", strEmpty)
                     );
 
 
