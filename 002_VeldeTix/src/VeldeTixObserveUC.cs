@@ -130,14 +130,5 @@ namespace VeldeTix
         {
             lstStatus.Items.Add(new ListViewItem(new string[] { name, value ?? "-" }));
         }
-
-        private static string LiveStations(bool[] liveList)
-        {
-            if (liveList == null)
-            {
-                return "";
-            }
-            return string.Join(", ", Enumerable.Range(0, liveList.Length).Where(i => liveList[i]).Select(i => i.ToString()));
-        }
     }
 }

@@ -84,25 +84,6 @@ namespace SolriNix
 			this.ResumeLayout(false);
 		}
 
-		private GroupBox AddGroup(string text, int left, int top, int width, int height)
-		{
-			GroupBox group = new GroupBox();
-			group.Text = text;
-			group.SetBounds(left, top, width, height);
-			this.Controls.Add(group);
-			return group;
-		}
-
-		private static Label AddLabel(Control parent, int left, int top, int width, int height, string text)
-		{
-			Label label = new Label();
-			label.AutoSize = false;
-			label.SetBounds(left, top, width, height);
-			label.Text = text;
-			parent.Controls.Add(label);
-			return label;
-		}
-
 		#endregion
 
 		#region Control Specific Code
@@ -228,27 +209,6 @@ namespace SolriNix
 				+ "\nClass 1 Owned: " + (m.CIPClass1Owned ? "Yes" : "No") + "   DLR: " + (m.DLRStatus.Enabled ? m.DLRStatus.Topology.ToString() : "Off")
 					+ "   NTP: " + (m.NTPStatus.Enabled ? (m.NTPStatus.Locked ? "Locked" : "On") : "Off")
 				+ "\nSD Card: " + (m.SDCardStatus.Inserted ? "Inserted" : "None");
-		}
-
-		/// <summary>
-		/// Lists the station addresses whose flag is set; the list is rewritten only when it
-		/// changes, so the selection and scroll position stay between ticks.
-		/// </summary>
-		private static void FillStationList(ListBox listBox, bool[] flags)
-		{
-			List<string> stations = new List<string>();
-			for (int i = 0; flags != null && i < flags.Length; i++)
-			{
-				if (flags[i]) stations.Add(i.ToString());
-			}
-			string key = string.Join(",", stations);
-			if ((listBox.Tag as string) == key) return;
-
-			listBox.Tag = key;
-			listBox.BeginUpdate();
-			listBox.Items.Clear();
-			listBox.Items.AddRange(stations.ToArray());
-			listBox.EndUpdate();
 		}
 
 		#endregion

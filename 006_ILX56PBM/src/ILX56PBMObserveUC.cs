@@ -76,25 +76,6 @@ namespace ILX56PBM
             this.ResumeLayout(false);
         }
 
-        private GroupBox AddGroup(string text, int left, int top, int width, int height)
-        {
-            GroupBox group = new GroupBox();
-            group.Text = text;
-            group.SetBounds(left, top, width, height);
-            this.Controls.Add(group);
-            return group;
-        }
-
-        private static Label AddLabel(Control parent, int left, int top, int width, int height, string text)
-        {
-            Label label = new Label();
-            label.AutoSize = false;
-            label.SetBounds(left, top, width, height);
-            label.Text = text;
-            parent.Controls.Add(label);
-            return label;
-        }
-
         #endregion
 
         #region Control Specific Code
@@ -169,27 +150,6 @@ namespace ILX56PBM
                 + "\nAcyclic Clients: " + s.AcyclicRequestClientcount
                 + "\nConfiguration CRC: 0x" + s.MasterConfigCRC.ToString("X4")
                 + "\nStation Lists CRC: 0x" + s.SlaveListStatusCRC.ToString("X4");
-        }
-
-        /// <summary>
-        /// Lists the station addresses whose flag is set; the list is rewritten only when it
-        /// changes, so the selection and scroll position stay between ticks.
-        /// </summary>
-        private static void FillStationList(ListBox listBox, bool[] flags)
-        {
-            List<string> stations = new List<string>();
-            for (int i = 0; flags != null && i < flags.Length; i++)
-            {
-                if (flags[i]) stations.Add(i.ToString());
-            }
-            string key = string.Join(",", stations);
-            if ((listBox.Tag as string) == key) return;
-
-            listBox.Tag = key;
-            listBox.BeginUpdate();
-            listBox.Items.Clear();
-            listBox.Items.AddRange(stations.ToArray());
-            listBox.EndUpdate();
         }
 
         #endregion

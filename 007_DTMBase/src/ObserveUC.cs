@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 using DTMBase.Interfaces;
@@ -221,6 +223,62 @@ namespace DTMBase
                 timerRefresh.Dispose();
             }
             base.Dispose(disposing);
+        }
+
+        #endregion
+
+        #region -- Layout and display helpers --
+
+        protected GroupBox AddGroup(string text, int left, int top, int width, int height)
+        {
+            GroupBox group = new GroupBox();
+            group.Text = text;
+            group.SetBounds(left, top, width, height);
+            this.Controls.Add(group);
+            return group;
+        }
+
+        protected static Label AddLabel(Control parent, int left, int top, int width, int height, string text)
+        {
+            Label label = new Label();
+            label.AutoSize = false;
+            label.SetBounds(left, top, width, height);
+            label.Text = text;
+            parent.Controls.Add(label);
+            return label;
+        }
+
+        /// <summary>
+        /// Lists the station addresses whose flag is set; the list is rewritten only when it
+        /// changes, so the selection and scroll position stay between ticks.
+        /// </summary>
+        protected static void FillStationList(ListBox listBox, bool[] flags)
+        {
+            List<string> stations = new List<string>();
+            for (int i = 0; flags != null && i < flags.Length; i++)
+            {
+                if (flags[i]) stations.Add(i.ToString());
+            }
+            string key = string.Join(",", stations);
+            if ((listBox.Tag as string) == key) return;
+
+            listBox.Tag = key;
+            listBox.BeginUpdate();
+            listBox.Items.Clear();
+            listBox.Items.AddRange(stations.ToArray());
+            listBox.EndUpdate();
+        }
+
+        /// <summary>
+        /// The station addresses whose flag is set, comma separated.
+        /// </summary>
+        protected static string LiveStations(bool[] liveList)
+        {
+            if (liveList == null)
+            {
+                return "";
+            }
+            return string.Join(", ", Enumerable.Range(0, liveList.Length).Where(i => liveList[i]).Select(i => i.ToString()));
         }
 
         #endregion
