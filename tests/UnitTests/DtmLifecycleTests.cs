@@ -113,6 +113,25 @@ namespace UnitTests
             Assert.True(diagnosis.Verify());
         }
 
+        [Theory]
+        [InlineData("Sydenex.FFLinkDTM")]
+        [InlineData("Sydenex.FFLinkFTDTM")]
+        [InlineData("Sydenex.PALinkDTM")]
+        [InlineData("Sydenex.PALinkFTDTM")]
+        [InlineData("BelveVik.ILX56PBMDTM")]
+        [InlineData("DTMBase.DTMHARTGateway")]
+        [InlineData("DTMBase.DTMDVSHARTGateway")]
+        public void ChildOnTheChannelsProtocolIsAccepted(string progId)
+        {
+            var host = new Frame.Host();
+            Assert.True(host.Create(progId));
+            Assert.True(host.Run("new", new Frame.Steps(new string[0])));
+            object index = 1;
+            IFdtChannel channel = ((IDtmChannel)host.Dtm).GetChannels().get_Item(ref index);
+            host.AddToTopology("PT_03", new Frame.ChildDevice("PT_03", 3, ((IFdtCommunication)channel).GetSupportedProtocols()));
+            Assert.True(((IFdtChannelSubTopology)channel).ValidateAddChild("PT_03"));
+        }
+
         [Fact]
         public void ReleaseReportsToTheFrame()
         {

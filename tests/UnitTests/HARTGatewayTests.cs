@@ -107,6 +107,16 @@ namespace UnitTests
             Assert.False(host.Child.LastAccepted);
         }
 
+        [Theory]
+        [InlineData(Hart)]
+        [InlineData(Dvs)]
+        public void AbortedChildTakesNoMoreCommands(string dtm)
+        {
+            Start(dtm);
+            Run("online", "child", "connect", "3", "child", "abort", "child", "command", "1");
+            Assert.False(host.Child.LastAccepted);
+        }
+
         [Fact]
         public void HARTObserveControlShowsThePointDevice()
         {

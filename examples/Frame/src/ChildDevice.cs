@@ -1,6 +1,7 @@
 // The example frame's child device DTM: it talks to its station through the DTM's channel with
 // the request documents of the channel's protocol, and prints the responses it gets.
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml.Linq;
@@ -14,6 +15,8 @@ namespace Frame
         static readonly XNamespace AsrData = "urn:x-siemens:tia.engineering.ou:13.0.0.0";
         static readonly XNamespace FF = "x-schema:FDTFFH1CommunicationSchema.xml";
         static readonly XNamespace HartGateway = "http://www.hartcomm.org/hart7/schema/2009-12-18/xmlHartGateway.xsd";
+        static readonly XNamespace EmiDeviceEntry = "http://www.zaldato.com/xsd/netIdentDTM/emiDeviceEntry";
+        static readonly XNamespace Information = "x-schema:DTMInformationSchema.xml";
         static readonly XNamespace NetworkCommon = "http://publictechnology.net/Common/PSTSchemas/NetworkCommon2";
         static readonly XNamespace Templates = "http://publictechnology.net/Common/PSTSchemas/Templates2";
         static readonly XNamespace Dpv1 = "x-schema:FDTProfibusDPV1CommunicationSchema.xml";
@@ -81,12 +84,12 @@ namespace Frame
                 case "disconnect":
                     accepted = channel.DisconnectRequest(invokeId, IsFF
                         ? Frame(new XElement(FF + "DisconnectRequest", new XAttribute("communicationReference", CommRef)))
-                        : IsHART ? HARTRelease().ToString()
+                        : IsHART ? HARTRelease(responseSpace + "ENIPMessage").ToString()
                         : Frame(new XElement(Asr + "DisconnectRequest", new XAttribute("SlaveAddress", address), new XAttribute("CommRibRef", CommRef))));
                     break;
                 case "abort":
                     channel.Abort(IsFF ? Frame(new XElement(FF + "AbortRequest", new XAttribute("communicationReference", CommRef)))
-                        : IsHART ? HARTRelease().ToString()
+                        : IsHART ? HARTRelease(EmiDeviceEntry + "Request").ToString()
                         : Frame(new XElement(Asr + "FDT", new XElement(Asr + "AbortRequest", new XAttribute("Val", CommRef)),
                             new XElement(Dpv1 + "Abort", new XAttribute("communicationReference", CommRef)))));
                     Program.Print("child abort", "sent");
@@ -158,12 +161,13 @@ namespace Frame
 
         /// <summary>
         /// Where the HART gateways read the CommRef of a disconnect or abort: an xmlHartGateway
-        /// element, or for the 8 channel gateway an ENIPMessage in its connect response's namespace.
+        /// element, or for the 8 channel gateway the element named (an ENIPMessage in its connect
+        /// response's namespace for a disconnect, a Request in the EmiDeviceEntry one for an abort).
         /// </summary>
-        private XElement HARTRelease()
+        private XElement HARTRelease(XName eightChannel)
         {
             return Protocols.Contains("hartcomm") ? new XElement(HartGateway + "xmlHartGateway", new XAttribute("CommRef", CommRef))
-                : new XElement(responseSpace + "ENIPMessage", new XAttribute("CommRef", CommRef));
+                : new XElement(eightChannel, new XAttribute("CommRef", CommRef));
         }
 
         private string Frame(XElement request)
@@ -214,9 +218,18 @@ namespace Frame
 
         #region The child's own DTM interfaces, as the parent DTM reads them
 
+        /// <summary>
+        /// The child's own information, as a device DTM on the channel's protocol gives it: its
+        /// name and the network whose protocol it speaks (the last the parent names, the fieldbus).
+        /// </summary>
         public string GetInformation()
         {
-            return Protocols;
+            string protocol = XDocument.Parse(Protocols).Descendants().SelectMany(e => e.Attributes())
+                .Where(a => a.Name.LocalName == "busCategory" || a.Name.LocalName == "protocolId" || a.Name.LocalName == "ProtocolIdentification")
+                .Select(a => a.Value).LastOrDefault();
+            return new XElement(Information + "DtmInformation",
+                new XElement(Information + "DtmInfo", new XAttribute("name", (IsFF ? "FF" : IsHART ? "HART" : "Profibus") + "DTM"), new XAttribute("tag", SystemTag)),
+                new XElement(Information + "network", new XAttribute("protocol", protocol))).ToString();
         }
 
         public string GetParameters(string parameterPath)

@@ -24,6 +24,7 @@ namespace Frame
         private IDtm dtm;
         private ChildDevice child;
         private int invokeCount;
+        private string scanInvokeId = "";
         private readonly AutoResetEvent scanAnswered = new AutoResetEvent(false);
         private readonly Dictionary<string, IDtm> topology = new Dictionary<string, IDtm>();
         private readonly Dictionary<string, Form> windows = new Dictionary<string, Form>();
@@ -110,11 +111,23 @@ namespace Frame
                     Program.Print("ReleaseCommunication", dtm.ReleaseCommunication());
                     break;
                 case "scan":
-                    Program.Print("ScanRequest", ((IFdtChannelScan)Channel()).ScanRequest(NextInvokeId()));
-                    if (!scanAnswered.WaitOne(60000))
+                    scanInvokeId = NextInvokeId();
+                    scanAnswered.Reset();
+                    bool scanning = ((IFdtChannelScan)Channel()).ScanRequest(scanInvokeId);
+                    Program.Print("ScanRequest", scanning);
+                    int scanWait = 60000;
+                    if (int.TryParse(steps.Peek(), out int given))
                     {
-                        Program.Print("scan", "no scan response within 60 s");
+                        steps.Next();
+                        scanWait = given;
                     }
+                    if (scanning && !scanAnswered.WaitOne(scanWait))
+                    {
+                        Program.Print("scan", "no scan response within " + scanWait + " ms");
+                    }
+                    break;
+                case "cancel":
+                    Program.Print("CancelAction", ((IFdtChannelScan)Channel()).CancelAction(scanInvokeId));
                     break;
                 case "child":
                     if (child == null)

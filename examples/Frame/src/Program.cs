@@ -43,7 +43,7 @@ namespace Frame
         const string Usage =
 @"usage: Frame PROGID|CLASS STEP...
 steps: new | load FILE | save FILE | info | functions | params | setparams [tag=T] [path=P]
-       channel | online | offline | scan | child connect ADDR [dpv0] | child read SLOT INDEX
+       channel | online | offline | scan [MS] | cancel | child connect ADDR [dpv0] | child read SLOT INDEX
        child write SLOT INDEX HEX | child command CMD [HEX] | child disconnect | child abort | addchild TAG ADDR
        compare FILE | verify | open FUNCTION [MS] | release | wait MS";
 
