@@ -219,8 +219,8 @@ namespace GalsaRo
                                             string invokeId, string protocolId, string fieldbusFrame)
       {
          LogInfoEvent("InstanceConnectRequest - " + channelName);
-         // The main target connection and the product-name check are done only once. Later
-         // connects on an already connected target skip both.
+         // The main target connection and the product-name check are done only while the target
+         // is not connected. A wrong product is disconnected again and the DTM reported offline.
          if (!eNIPComm.MainTargetConnected)
          {
             LogInfoEvent("InstanceConnectRequest - Main Target Not Connected Yet - Connection....");
@@ -236,6 +236,7 @@ namespace GalsaRo
             if (eNIPComm.TargetProductName != "FF Link/B")
             {
                LogErrorEvent("InstanceSetCommunication - Target ProductName Mismatch.");
+               DisconnectMain();
                return (false);
             }
          }

@@ -176,7 +176,7 @@ namespace SolriNix
         {
             LogInfoEvent("InstanceConnectRequest - " + channelName + "  - CurrentDTMState: " + DTMState);
 			// The gateway is connected and its product name checked only when the main target is
-			// not yet connected. Later connects skip the check.
+			// not yet connected. A wrong product is disconnected again and the DTM reported offline.
 			if (!eNIPComm.MainTargetConnected)
 			{
 				LogInfoEvent("InstanceConnectRequest - Main Target Not Connected Yet - Connection....");
@@ -192,6 +192,7 @@ namespace SolriNix
 				if(eNIPComm.TargetProductName != "PA Link/B")
 				{
 					LogErrorEvent("InstanceSetCommunication - Target ProductName Mismatch.");
+					DisconnectMain();
 					return false;
 				}
 			}

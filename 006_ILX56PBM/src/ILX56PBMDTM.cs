@@ -168,8 +168,8 @@ namespace ILX56PBM
 
             LogInfoEvent("InstanceConnectRequest - " + channelName);
 
-            // The main target is connected lazily by the first connect request. The product name
-            // check runs only at that moment, not on later connects.
+            // The main target is connected lazily by a connect request, and the product name is
+            // checked at that moment; a wrong product is disconnected again.
             if (!eNIPComm.MainTargetConnected)
             {
                 LogInfoEvent("InstanceConnectRequest - Main Target Not Connected Yet - Connection....");
@@ -184,11 +184,12 @@ namespace ILX56PBM
 
                 LogInfoEvent("InstanceConnectRequest - Target ProductName = " + eNIPComm.TargetProductName);
 
-                // This rejects a gateway that reports a different product than this DTM describes.
-                // The main connection stays open after the mismatch.
+                // This rejects a gateway that reports a different product than this DTM describes,
+                // and closes the main connection again.
                 if (eNIPComm.TargetProductName != base.DTMDeviceConfig.ProductName)
                 {
                     LogErrorEvent("InstanceSetCommunication - Target ProductName Mismatch.");
+                    DisconnectMain();
                     return false;
                 }
             }

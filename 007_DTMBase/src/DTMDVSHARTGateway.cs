@@ -132,11 +132,12 @@ namespace DTMBase
 
             LogInfoEvent("Target connected ok, target is: " + eNIPComm.TargetProductName);
 
-            // A connection to the wrong product returns false, but the online flag set by
-            // ConnectMain stays true.
+            // A connection to the wrong product is closed again, which clears the online flag set
+            // by ConnectMain, and returns false.
             if (eNIPComm.TargetProductName != DTMDeviceConfig.ProductName)
             {
                 LogErrorEvent("Target does not match DTM");
+                DisconnectMain();
                 return false;
             }
 
@@ -178,6 +179,7 @@ namespace DTMBase
                 if (eNIPComm.TargetProductName != "DVS-HART-Gateway")
                 {
                     LogErrorEvent("Target does not match DTM");
+                    DisconnectMain();
                     return false;
                 }
             }

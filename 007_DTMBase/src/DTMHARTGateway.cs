@@ -182,13 +182,14 @@ namespace DTMBase
             if (!(this.ConnectMain()))
                 return false;
             // Going online requires both a successful connection and a target whose product name
-            // matches this DTM's configured product name exactly. Otherwise the call returns
-            // false, even though ConnectMain has already set the online flag true.
+            // matches this DTM's configured product name exactly. Otherwise the main connection
+            // is closed again, the online flag cleared, and the call returns false.
             LogInfoEvent("InstanceSetCommunication() - eNIPComm.MainTargetProductName : " + this.eNIPComm.TargetProductName);
             // The comparison is an exact, case-sensitive string match.
             if (this.eNIPComm.TargetProductName != this.DTMDeviceConfig.ProductName)
             {
                 LogErrorEvent("Mismatch on device type connected");
+                DisconnectMain();
                 return false;
             }
             this.SetOnlineFlag(true);
@@ -223,6 +224,7 @@ namespace DTMBase
                 if (eNIPComm.TargetProductName != this.DTMDeviceConfig.ProductName)
                 {
                     LogErrorEvent("InstanceConnectRequest()  - Mismatch on device type connected");
+                    DisconnectMain();
                     return false;
                 }
             }

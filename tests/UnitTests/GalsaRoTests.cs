@@ -43,5 +43,22 @@ namespace UnitTests
             Assert.Contains("nodeAddress=\"20\"", host.LastScanResponse);
             Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
         }
+
+        [Fact]
+        public void AnotherGatewayIsRefused()
+        {
+            GatewayServer pa = Gateway.Start("pa", 20);
+            try
+            {
+                Frame.Host host = Gateway.Frame("Sydenex.FFLinkDTM", "new", "child", "connect", "20");
+                Assert.False(host.Child.LastAccepted);
+                Gateway.Run(host, "child", "connect", "20");
+                Assert.False(host.Child.LastAccepted);
+            }
+            finally
+            {
+                pa.Stop();
+            }
+        }
     }
 }

@@ -64,7 +64,11 @@ namespace UnitTests
             Run("release");
             server.Stop();
             Start(dtm, "Other Gateway");
+            Run("child", "connect", "3", "child", "connect", "3");
+            Assert.False(host.Child.LastAccepted);
             Assert.False(host.Dtm.SetCommunication(null));
+            Run("child", "connect", "3");
+            Assert.False(host.Child.LastAccepted);
         }
 
         [Theory]

@@ -99,6 +99,8 @@ namespace UnitTests
             {
                 Gateway.Run(host, "child", "connect", "3");
                 Assert.False(host.Child.LastAccepted);
+                Gateway.Run(host, "child", "connect", "3");
+                Assert.False(host.Child.LastAccepted);
             }
             finally
             {
