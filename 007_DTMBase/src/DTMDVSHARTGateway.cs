@@ -224,6 +224,7 @@ namespace DTMBase
             if (eNIPClient == null)
             {
                 eNIPClient = new ENIPClient();
+                eNIPClient.SlaveAddress = slaveAddress;
                 eNIPChannel.ClientList.Add(eNIPClient);
             }
 

@@ -264,9 +264,8 @@ namespace DTMBase
             ENIPClient thisClient = (ENIPClient)thisChannel.GetClientFromSlaveAddress(slaveAddress);
             if (thisClient == null)
             {
-                // A new client's slave address is not set here. That address is only carried on
-                // the transaction.
                 thisClient = new ENIPClient();
+                thisClient.SlaveAddress = slaveAddress;
                 thisChannel.ClientList.Add(thisClient);
             }
             // Shorthand reference for the connection for the callbacks

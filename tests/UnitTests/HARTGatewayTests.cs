@@ -121,6 +121,20 @@ namespace UnitTests
             Assert.False(host.Child.LastAccepted);
         }
 
+        [Theory]
+        [InlineData(Hart)]
+        [InlineData(Dvs)]
+        public void AChildOnStation0LeavesTheChildOnStation3ItsClient(string dtm)
+        {
+            Start(dtm);
+            Run("online", "child", "connect", "3");
+            string station3 = host.Child.CommRef;
+            Run("child", "connect", "0");
+            host.Child.CommRef = station3;
+            Run("child", "command", "1");
+            Assert.Contains("41DC0000", host.Child.LastResponse);
+        }
+
         [Fact]
         public void HARTObserveControlShowsThePointDevice()
         {
