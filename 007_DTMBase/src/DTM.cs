@@ -296,7 +296,8 @@ namespace DTMBase
                     case DTMState.Online:
                     case DTMState.GoingOnline:
                         // The state becomes GoingOffline, not an offline state;
-                        // OnDisconnectResponse or OnAbort later moves it to CommunicationSet.
+                        // PrepareToReleaseCommunication, or ENIPComm after the gateway drops,
+                        // then moves it on to CommunicationSet.
                         dtmState = DTMState.GoingOffline;
 
                         LogInfoEvent("Calling OnOnlineStateChange");

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using DTMBase;
 using GatewaySim;
@@ -133,6 +134,21 @@ namespace UnitTests
             host.Child.CommRef = station3;
             Run("child", "command", "1");
             Assert.Contains("41DC0000", host.Child.LastResponse);
+        }
+
+        [Fact]
+        public void AChildConnectsAgainAfterTheGatewayDrops()
+        {
+            Start(Hart);
+            Run("child", "connect", "3");
+            int port = server.Port;
+            server.Stop();
+            Assert.True(SpinWait.SpinUntil(() => !host.Online, 5000));
+            server = new GatewayServer(new GatewayDevice("hart", new byte[] { 3 }), port);
+            server.Start();
+            Run("child", "connect", "3");
+            Assert.True(host.Child.LastAccepted);
+            Assert.Contains("Status=\"OK\"", host.Child.LastResponse);
         }
 
         [Fact]

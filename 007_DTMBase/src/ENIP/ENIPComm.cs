@@ -343,7 +343,8 @@ namespace DTMBase.ENIP
 
 		/// <summary>
 		/// The busy flag blocks ConnectMain and ConnectChannel while the DTM is set offline and the
-		/// main target disconnects; it clears again only if neither call throws.
+		/// targets disconnect; it clears again only if none of these calls throws. The DTM is left in
+		/// CommunicationSet, so the next child connect reopens the main link.
 		/// </summary>
 		private void UnexpectedConnectionFailure()
 		{
@@ -354,6 +355,9 @@ namespace DTMBase.ENIP
 
 			dtm.SetOnlineFlag(false);
 			DisconnectMain();
+			foreach (ENIPChannel ch in eNIPChannelList)
+				DisconnectChannel(ch);
+			dtm.SetDTMState(DTMState.CommunicationSet);
 			
 			LogInfoEvent("Unexpected connection failure complete");
 			commShutdownBusy = false;
