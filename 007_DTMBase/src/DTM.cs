@@ -1704,6 +1704,9 @@ namespace DTMBase
                 LogInfoEvent("OnApplicationReadyToClose, usercontrol is null");
             }
 
+            // A control the frame closed takes no more lock updates or close requests.
+            DeregisterActiveX(invokeId);
+
             LogInfoEvent("OnApplicationReadyToClose - dtm.applicationClosed() " + invokeId);
             // The frame is told the application closed before the control is disposed, so the
             // frame does not reference a disposed control while handling the event.

@@ -96,6 +96,14 @@ namespace UnitTests
         }
 
         [Fact]
+        public void AControlTheFrameClosedTakesNoLockUpdate()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.PALinkDTM", "new", "open", "Configuration", "100");
+            // The dialog, disposed with its window, would throw on the unlock.
+            ((IFdtEvents)host.Dtm).OnUnlockDataSet("DTM1", "");
+        }
+
+        [Fact]
         public void CompareFindsDifferencesAndVerifyFollowsTheData()
         {
             var host = new Frame.Host();
