@@ -155,12 +155,12 @@ namespace DTMBase
                 // Only a successful read and decode with an entry for this channel lets the
                 // measured values be written. Otherwise the labels keep their last text and the
                 // icons switch to image 4.
-                if ((channel < objGeneralStatus.ChannelStatus.Length) && (objGeneralStatus.ChannelStatus != null) && (objGeneralStatus.ChannelStatus[channel] != null))
+                if ((objGeneralStatus.ChannelStatus != null) && (channel < objGeneralStatus.ChannelStatus.Length) && (objGeneralStatus.ChannelStatus[channel] != null))
                 {
                     overallStatus = true;
                 }
             }
-            PSH8ObjectChannelsStatus chStatus = objGeneralStatus.ChannelStatus[channel];
+            PSH8ObjectChannelsStatus chStatus = overallStatus ? objGeneralStatus.ChannelStatus[channel] : null;
             Image image;
             if (overallStatus)
             {
@@ -178,6 +178,11 @@ namespace DTMBase
             picScaledValue.Image = image;
             picCurrentValue.Image = image;
             picVoltageValue.Image = image;
+            if (!overallStatus)
+            {
+                RefreshHARTStatistics(channel);
+                return;
+            }
 
             // An open loop is checked first, so it is shown even when the shorted flag is also
             // set.

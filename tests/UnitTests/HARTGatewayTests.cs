@@ -181,6 +181,14 @@ namespace UnitTests
             }
         }
 
+        [Fact]
+        public void HART8ChObserveControlOpensWithTheGatewayUnreachable()
+        {
+            Start(Dvs);
+            server.Stop();
+            Run("online", "open", "Observe", "100");
+        }
+
         [Theory]
         [InlineData(Hart, "CommRef=\"\"")]
         [InlineData(Dvs, "CommunicationError")]
