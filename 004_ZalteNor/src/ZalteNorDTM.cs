@@ -992,7 +992,7 @@ namespace ZalteNor
 		}
 
 		/// <summary>
-		/// A failed upstream connect is reported to the child at once with error code "000000". A
+		/// A failed upstream connect is reported to the child at once with error code "D70000". A
 		/// successful one defers the child's answer until the Class 2 initiate completes.
 		/// </summary>
 		private void ProcessActionConnectionResponse(FTENIPChannel eNIPChannel, string channelName, ENIPTransaction enipTransaction)
@@ -1021,7 +1021,7 @@ namespace ZalteNor
 			else // Return Response Message Failure
 			{
 				LogErrorEvent("ProcessActionConnectionResponse - Up Connection Failed Failed");
-				response = ProfibusHelper.EncodeProfibusDPV1ConnectionResponse(false, enipTransaction.CommRef, eNIPClient.API, enipTransaction.SlaveAddress, "000000");
+				response = ProfibusHelper.EncodeProfibusDPV1ConnectionResponse(false, enipTransaction.CommRef, eNIPClient.API, enipTransaction.SlaveAddress, "D70000");
 				LogXML("ProcessActionConnectionResponse - Failure - InvokeId " + enipTransaction.InvokeID, response);
 				eNIPClient.CallBack.OnConnectResponse(enipTransaction.InvokeID, response);
 			}
@@ -1046,7 +1046,7 @@ namespace ZalteNor
 					if (enipTransaction.State != ENIPTransactionState.Success)
 					{
 						LogErrorEvent("ProcessActionTransactionResponse - Class 2 CIP Failed");
-						response = ProfibusHelper.EncodeProfibusDPV1ConnectionResponse(false, enipTransaction.CommRef, eNIPClient.API, enipTransaction.SlaveAddress, "000000");
+						response = ProfibusHelper.EncodeProfibusDPV1ConnectionResponse(false, enipTransaction.CommRef, eNIPClient.API, enipTransaction.SlaveAddress, "D70000");
 						LogXML("ProcessActionTransactionResponse - OnConnectResponse - InvokeId " + enipTransaction.InvokeID, response);
 						eNIPClient.CallBack.OnConnectResponse(enipTransaction.InvokeID, response);
 						return;

@@ -46,10 +46,10 @@ namespace UnitTests
         {
             server.Stop();
             Frame.Host host = Gateway.Frame("Sydenex.PALinkFTDTM", "new", "online", "child", "connect", "3");
-            Assert.Contains("ErrorCode=", host.Child.LastResponse);
+            Assert.Contains("ErrorCode=\"D70000\"", host.Child.LastResponse);
             server = Gateway.Start("ff", 3);
             host = Gateway.Frame("Sydenex.PALinkFTDTM", "new", "online", "child", "connect", "3");
-            Assert.Contains("ErrorCode=", host.Child.LastResponse);
+            Assert.Contains("ErrorCode=\"D70000\"", host.Child.LastResponse);
             Assert.False(host.Online);
         }
     }
