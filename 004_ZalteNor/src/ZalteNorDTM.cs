@@ -789,11 +789,9 @@ namespace ZalteNor
 			if (UpConnectionOpen)
 			{
 				LogInfoEvent("InstanceConnectRequest - Up Conneciton Already Open - Sending Class 2 Request");
-				// SendClass2Request returns true whether or not UpAddTransaction queued the
-				// initiate. The child only hears back through OnConnectResponse once the initiate
-				// result arrives.
-				SendClass2Request(eNIPChannel, busAddress, invokeId, eNIPClient.CommRef);
-				return (true);
+				// SendClass2Request returns whether UpAddTransaction queued the initiate. The
+				// child only hears back through OnConnectResponse once the initiate result arrives.
+				return (SendClass2Request(eNIPChannel, busAddress, invokeId, eNIPClient.CommRef));
 			}
 			//
 			// Create a Persistent Transaction
@@ -858,8 +856,7 @@ namespace ZalteNor
 
 			LogXML("SendClass2Request " , enipTransaction.GetDebugString());
 
-			this.UpAddTransaction(enipTransaction);
-			return true;
+			return this.UpAddTransaction(enipTransaction);
 		}
 		public override bool InstanceTransactionRequest(string channelName, string invokeId, string fieldbusFrame)
 		{
@@ -945,8 +942,7 @@ namespace ZalteNor
 
 				LogXML("InstanceTransactionRequest - (" + channelName + ")" , enipTransaction.GetDebugString());
 
-				UpAddTransaction(enipTransaction);
-				return (true);
+				return (UpAddTransaction(enipTransaction));
 			}
 			LogErrorEvent("InstanceTransactionRequest - (" + channelName + ") INvalid Transaction - Returning False");
 			return (false);

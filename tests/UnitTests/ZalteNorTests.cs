@@ -29,6 +29,17 @@ namespace UnitTests
         }
 
         [Fact]
+        public void NoConnectionStatusRefusesLaterRequests()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.PALinkFTDTM", "new", "online", "child", "connect", "3");
+            server.Stop();
+            Gateway.Run(host, "child", "read", "1", "30");
+            Assert.StartsWith("aborted", host.Child.LastResponse);
+            Gateway.Run(host, "child", "read", "1", "30");
+            Assert.False(host.Child.LastAccepted);
+        }
+
+        [Fact]
         public void ObserveValuesComeThroughTheParent()
         {
             Frame.Host host = Gateway.Frame("Sydenex.PALinkFTDTM", "new", "online");
