@@ -1170,6 +1170,7 @@ namespace ZalteNor
 					// Failed to Start a Scan on the ENIP Target -  Up / Down Connection are Closed
 					//
 					LogErrorEvent("ProcessActionScanResponse - SendScanRequest Connection Failed.");
+					eNIPChannel.ScanBusy = false;
 					return;
 				}
 				//
@@ -1831,6 +1832,7 @@ namespace ZalteNor
 				if (!result)
 				{
 					LogInfoEvent("InstanceScanRequest - " + channelName + " Failed - UpStreamConnectRequest Failed");
+					eNIPChannel.ScanBusy = false;
 					return (false);
 				}
 				LogInfoEvent("InstanceScanRequest - " + channelName + " - Returning True");

@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using GatewaySim;
+using Jigfdt.Fdt100;
 using Xunit;
 using ZalteNor;
 
@@ -37,6 +38,23 @@ namespace UnitTests
             Assert.StartsWith("aborted", host.Child.LastResponse);
             Gateway.Run(host, "child", "read", "1", "30");
             Assert.False(host.Child.LastAccepted);
+        }
+
+        [Fact]
+        public void AScanWhoseConnectFailedCanStartAgain()
+        {
+            server.Stop();
+            Frame.Host host = Gateway.Frame("Sydenex.PALinkFTDTM", "new");
+            object index = 1;
+            var channel = (IFdtChannelScan)((IDtmChannel)host.Dtm).GetChannels().get_Item(ref index);
+            // No parent yet: the upstream connect is refused at once.
+            Assert.False(channel.ScanRequest("1"));
+            Gateway.Run(host, "online");
+            // The gateway is down: the connect fails later, and each failure ends the scan.
+            Assert.True(channel.ScanRequest("2"));
+            bool again = false;
+            for (int i = 0; i < 50 && !(again = channel.ScanRequest("3")); i++) Thread.Sleep(100);
+            Assert.True(again);
         }
 
         [Fact]
