@@ -1008,11 +1008,6 @@ namespace ZalteNor
 				// OnConnectResponse sent after that initiate completes then answers the child's
 				// own connect request.
 				SendClass2Request(eNIPChannel, enipTransaction.SlaveAddress, enipTransaction.InvokeID, eNIPClient.CommRef);
-				// Class2Active is set when the initiate is queued, not when the gateway confirms
-				// it. Only this path sets it. A connect made while the up connection is already
-				// open leaves it unchanged, so InstancePrepareToReleaseCommunication sends no
-				// abort for that client.
-				eNIPClient.Class2Active = true;
 			}
 			else // Return Response Message Failure
 			{
@@ -1063,6 +1058,9 @@ namespace ZalteNor
 					// The connection reference is stored only after a successful decode. Read,
 					// write and abort requests for this client all send this value.
 					eNIPClient.ConnectionReference = iResponse.ConnectionReference;
+					// Marks the client so InstancePrepareToReleaseCommunication aborts its Class 2
+					// connection.
+					eNIPClient.Class2Active = true;
 
 					LogErrorEvent("ProcessActionTransactionResponse - Class 2 Response Ok");
 					response = ProfibusHelper.EncodeProfibusDPV1ConnectionResponse(true, enipTransaction.CommRef, eNIPClient.API, enipTransaction.SlaveAddress, "000000");

@@ -58,6 +58,19 @@ namespace UnitTests
         }
 
         [Fact]
+        public void ReleaseAbortsEveryClass2Connection()
+        {
+            Gateway.Frame("Sydenex.PALinkFTDTM", "new", "online", "child", "connect", "3", "child", "disconnect", "child", "connect", "3", "release");
+            // The gateway's general status counts its open Class 2 connections (byte 95).
+            var target = new LORBETO.Target("") { FullPath = "127.0.0.1" };
+            Assert.True(target.Connect());
+            byte[] raw = new byte[0];
+            var cip = LORBETO.CIP.CIPGeneralStatusCodes.Unknown;
+            for (int i = 0; i < 20 && target.GetAttributeSingle(0x432, 1, 1, ref raw, ref cip) && raw[95] != 0; i++) Thread.Sleep(100);
+            Assert.Equal(0, raw[95]);
+        }
+
+        [Fact]
         public void ObserveValuesComeThroughTheParent()
         {
             Frame.Host host = Gateway.Frame("Sydenex.PALinkFTDTM", "new", "online");
