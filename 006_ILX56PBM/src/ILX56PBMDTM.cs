@@ -241,6 +241,7 @@ namespace ILX56PBM
             if (client == null)
             {
                 client = new ENIPClient();
+                client.SlaveAddress = slaveAddress;
                 eNIPChannel.ClientList.Add(client);
             }
 

@@ -5,6 +5,7 @@ using DTMBase;
 using GatewaySim;
 using ILX56PBM;
 using ILX56PBM.CIPObjects;
+using Jigfdt.Fdt100;
 using LORBETO;
 using LORBETO.CIP;
 using PLX51PBM.CIPObjects;
@@ -59,6 +60,18 @@ namespace UnitTests
             Gateway.Run(host, "child", "abort");
             Gateway.Run(host, "child", "read", "1", "20");
             Assert.False(host.Child.LastAccepted);
+        }
+
+        [Fact]
+        public void AConnectToStationZeroLeavesTheOtherStationsClient()
+        {
+            Frame.Host host = Gateway.Frame(ProgId, "new", "child", "connect", "3");
+            Frame.ChildDevice station3 = host.Child;
+            Gateway.Run(host, "addchild", "C2", "0", "child", "connect", "0");
+            object index = 1;
+            station3.Run((IFdtCommunication)((IDtmChannel)host.Dtm).GetChannels().get_Item(ref index), "read", new Frame.Steps(new[] { "", "1", "20" }));
+            Assert.True(station3.LastAccepted);
+            Assert.Contains("byteArray=\"03011416\"", station3.LastResponse);
         }
 
         [Fact]
