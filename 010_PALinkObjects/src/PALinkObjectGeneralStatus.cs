@@ -329,10 +329,9 @@ namespace PALinkObjects
 
             offset++;
 
-            // The optional interface byte is read only when the buffer is longer than this test
-            // requires. Otherwise primaryInterface keeps its earlier value, which is EtherNetIP on
-            // a new instance.
-            if(rawData.Length > offset + 1)
+            // The optional interface byte is read only when the buffer carries it. Otherwise
+            // primaryInterface keeps its earlier value, which is EtherNetIP on a new instance.
+            if(rawData.Length > offset)
             {
                 primaryInterface = GetPALinkInterfaceType(rawData[offset]);
                 offset++;

@@ -45,16 +45,18 @@ namespace UnitTests
         [Fact]
         public void PALinkGeneralStatusDecodesStateAndLiveList()
         {
-            byte[] raw = new byte[96];
+            byte[] raw = new byte[97];
             raw[1] = 0x01;              // status bit 8: OPERATIONAL
             raw[6] = 2;                 // master node address
             raw[27 + 5 / 8] = 1 << 5;   // station 5 in the live list
+            raw[96] = 1;                // the optional primary interface: Modbus TCP Slave
             var status = new PALinkObjectGeneralStatus { RawData = raw };
             Assert.True(status.Decode());
             Assert.Equal("OPERATIONAL", status.ProfibusState);
             Assert.Equal(2, status.MasterNodeAddress);
             Assert.True(status.SlavesLiveList[5]);
             Assert.False(status.SlavesLiveList[4]);
+            Assert.Equal(PALinkInterfaceType.ModbusTCPSlave, status.PrimaryInterface);
             Assert.False(new PALinkObjectGeneralStatus { RawData = new byte[95] }.Decode());
         }
 
