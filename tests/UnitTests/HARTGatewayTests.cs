@@ -143,7 +143,7 @@ namespace UnitTests
             Run("child", "connect", "3");
             int port = server.Port;
             server.Stop();
-            Assert.True(SpinWait.SpinUntil(() => !host.Online, 5000));
+            Assert.True(SpinWait.SpinUntil(() => ((DTM)host.Dtm).DTMState == DTMState.CommunicationSet, 5000));
             server = new GatewayServer(new GatewayDevice("hart", new byte[] { 3 }), port);
             server.Start();
             Run("child", "connect", "3");

@@ -357,10 +357,10 @@ namespace DTMBase.ENIP
 			DisconnectMain();
 			foreach (ENIPChannel ch in eNIPChannelList)
 				DisconnectChannel(ch);
-			dtm.SetDTMState(DTMState.CommunicationSet);
 			
 			LogInfoEvent("Unexpected connection failure complete");
 			commShutdownBusy = false;
+			dtm.SetDTMState(DTMState.CommunicationSet);
 		}
 		
 		/// <summary>
