@@ -542,6 +542,8 @@ namespace GalsaRo
                if (enipTransaction.State != ENIPTransactionState.Success)
                {
                   LogErrorEvent("ProcessActionTransactionResponse - GetDiagnosticsForSMIdentify Failed");
+                  xmlResponse = FoundationFieldbusHelper.EncodeH1SmIdentifyResponseFailXML(enipTransaction.CommRef, "noCommunication", "0");
+                  eNIPClient.CallBack.OnTransactionResponse(enipTransaction.InvokeID, xmlResponse);
                   return;
                }
 
@@ -550,6 +552,8 @@ namespace GalsaRo
                if (!h1Diag.Decode())
                {
                   LogErrorEvent("ProcessActionTransactionResponse - h1Diag Decode Failed");
+                  xmlResponse = FoundationFieldbusHelper.EncodeH1SmIdentifyResponseFailXML(enipTransaction.CommRef, "noCommunication", "0");
+                  eNIPClient.CallBack.OnTransactionResponse(enipTransaction.InvokeID, xmlResponse);
                   return;
                }
                xmlResponse = FoundationFieldbusHelper.EncodeH1SmIdentifyResponseXML(enipTransaction.CommRef, h1Diag.DeviceTag, h1Diag.DeviceId);
@@ -562,6 +566,8 @@ namespace GalsaRo
                if (enipTransaction.State != ENIPTransactionState.Success)
                {
                   LogErrorEvent("ProcessActionTransactionResponse - FMS Initiate Failed");
+                  xmlResponse = FoundationFieldbusHelper.EncodeH1FmsInitiateResponseFailXML(enipTransaction.CommRef);
+                  eNIPClient.CallBack.OnTransactionResponse(enipTransaction.InvokeID, xmlResponse);
                   return;
                }
 
@@ -570,6 +576,8 @@ namespace GalsaRo
                if (!h1Diag.Decode())
                {
                   LogErrorEvent("ProcessActionTransactionResponse - FMS Initiate h1Diag Decode Failed");
+                  xmlResponse = FoundationFieldbusHelper.EncodeH1FmsInitiateResponseFailXML(enipTransaction.CommRef);
+                  eNIPClient.CallBack.OnTransactionResponse(enipTransaction.InvokeID, xmlResponse);
                   return;
                }
                xmlResponse = FoundationFieldbusHelper.EncodeH1FmsInitiateResponseXML(enipTransaction.CommRef,

@@ -37,6 +37,15 @@ namespace UnitTests
         }
 
         [Fact]
+        public void AFailedIdentifyOrInitiateIsAnswered()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkDTM", "new", "child", "connect", "33", "child", "identify", "33");
+            Assert.Contains("SmIdentifyError", host.Child.LastResponse);
+            Gateway.Run(host, "child", "initiate", "33");
+            Assert.Contains("FmsInitiateError", host.Child.LastResponse);
+        }
+
+        [Fact]
         public void ScanListsTheH1Devices()
         {
             Frame.Host host = Gateway.Frame("Sydenex.FFLinkDTM", "new", "child", "connect", "20", "scan");
