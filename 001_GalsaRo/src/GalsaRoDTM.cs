@@ -789,11 +789,13 @@ namespace GalsaRo
                   else
                   {
                      LogErrorEvent("ProcessActionScanResponse - General Status Decode Failed");
+                     SendScanRequestNext(eNIPChannel);
                   }
                }
                else
                {
                   LogErrorEvent("ProcessActionScanResponse - General Status Read Failed");
+                  SendScanRequestNext(eNIPChannel);
                }
             }
 
@@ -822,6 +824,7 @@ namespace GalsaRo
                else
                {
                   LogErrorEvent("ProcessActionScanResponse - Scan Node Failed");
+                  SendScanRequestNext(eNIPChannel);
                }
             }
 

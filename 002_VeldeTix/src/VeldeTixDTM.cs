@@ -982,6 +982,14 @@ namespace VeldeTix
             {
                 LogInfoEvent("ProcessActionConnectionResponse - Connection request was for Scan Request");
 
+                // A failed connect queues nothing: the scan ends at once with an empty list.
+                if (enipTransaction.State != ENIPTransactionState.Success)
+                {
+                    LogErrorEvent("ProcessActionConnectionResponse - Up Connection Failed - " + enipTransaction.CommRef);
+                    SendScanRequestNext(eNIPChannel);
+                    return;
+                }
+
                 byte liveListIndex = 0;
 
                 ENIPTransaction scanInitiateTransaction = new ENIPTransaction();
@@ -1297,11 +1305,13 @@ namespace VeldeTix
                         else
                         {
                             LogErrorEvent("ProcessActionScanResponse - General Status Decode Failed");
+                            SendScanRequestNext(eNIPChannel);
                         }
                     }
                     else
                     {
                         LogErrorEvent("ProcessActionScanResponse - General Status Read Failed");
+                        SendScanRequestNext(eNIPChannel);
                     }
                 }
 
@@ -1323,14 +1333,14 @@ namespace VeldeTix
                             LogErrorEvent("ProcessActionScanResponse - Device Diag Decode Failed");
                         }
 
-                        // The scan advances only on a successful read. A failed node read, or a
-                        // failed or undecodable general status, sends nothing further, so ScanBusy
-                        // stays set until a cancel.
+                        // A failed node read, or a failed or undecodable general status, goes on
+                        // the same way, so the scan always ends and clears ScanBusy.
                         SendScanRequestNext(eNIPChannel);
                     }
                     else
                     {
                         LogErrorEvent("ProcessActionScanResponse - Scan Node Failed");
+                        SendScanRequestNext(eNIPChannel);
                     }
                 }
                 // After the last node the index is past the list, so this reports 100% and
@@ -1880,7 +1890,9 @@ namespace VeldeTix
             enipTransaction.SlaveAddress = node;
             enipTransaction.ChannelName = eNIPChannel.ChannelName;
 
-            UpAddTransaction(enipTransaction);
+            // A refused request skips this node as a failed read does.
+            if (!UpAddTransaction(enipTransaction))
+                SendScanRequestNext(eNIPChannel);
 
             return true;
         }

@@ -1,5 +1,6 @@
 using System;
 using GatewaySim;
+using LORBETO.CIP;
 using Xunit;
 
 namespace UnitTests
@@ -8,7 +9,7 @@ namespace UnitTests
     [Collection("Gateway")]
     public class GalsaRoTests : IDisposable
     {
-        readonly GatewayServer server = Gateway.Start("ff", 20, 21);
+        GatewayServer server = Gateway.Start("ff", 20, 21);
 
         public void Dispose()
         {
@@ -43,6 +44,21 @@ namespace UnitTests
             Assert.Contains("SmIdentifyError", host.Child.LastResponse);
             Gateway.Run(host, "child", "initiate", "33");
             Assert.Contains("FmsInitiateError", host.Child.LastResponse);
+        }
+
+        [Fact]
+        public void AScanWhoseReadsFailEndsAndALaterScanRuns()
+        {
+            // The gateway refuses the live-list read.
+            server.Device.AddHandler(0x0E, 0x434, request => GatewayDevice.Reply(request, CIPGeneralStatusCodes.ObjectDoesNotExist));
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkDTM", "new", "child", "connect", "20", "scan");
+            Assert.Contains("ScanResponse", host.LastScanResponse);
+            server.Stop();
+            server = Gateway.Start("ff", 20, 21);
+            // Live, but its diagnostics can't be read.
+            server.Device.Stations.Add(15);
+            Gateway.Run(host, "scan");
+            Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
         }
 
         [Fact]

@@ -43,6 +43,15 @@ namespace UnitTests
         }
 
         [Fact]
+        public void AScanOnABadPathIsAnsweredAndALaterScanRuns()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "setparams", "path=127.0.0.2", "online", "scan");
+            Assert.Contains("ScanResponse", host.LastScanResponse);
+            Gateway.Run(host, "setparams", "path=127.0.0.1", "scan");
+            Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
+        }
+
+        [Fact]
         public void ObserveValuesComeThroughTheParent()
         {
             Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online");
