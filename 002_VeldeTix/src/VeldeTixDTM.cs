@@ -815,11 +815,7 @@ namespace VeldeTix
                 enipTransaction.SlaveAddress = eNIPClient.SlaveAddress;
 
                 LogXML("InstanceTransactionRequest - (" + channelName + ")", enipTransaction.GetDebugString());
-                UpAddTransaction(enipTransaction);
-
-                LogInfoEvent("InstanceTransactionRequest - Returning True");
-                return true;
-
+                return UpAddTransaction(enipTransaction);
             }
             else
             {

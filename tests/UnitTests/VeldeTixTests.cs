@@ -88,6 +88,8 @@ namespace UnitTests
             Gateway.Run(host, "child", "read", "258", "0");
             Assert.Contains("FmsServiceError", host.Child.LastResponse);
             Assert.False(((VeldeTixDTM)host.Dtm).UpConnectionOpen);
+            Gateway.Run(host, "child", "read", "258", "0");
+            Assert.False(host.Child.LastAccepted);
         }
     }
 }
