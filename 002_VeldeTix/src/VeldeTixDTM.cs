@@ -460,8 +460,9 @@ namespace VeldeTix
 
         public override void UpStreamOnAbort(string commRef)
         {
-            // This only logs. upConnectionOpen and the online flag stay as they were.
             LogInfoEvent("UpStreamOnAbort - commRef: " + commRef);
+            upConnectionOpen = false;
+            SetOnlineFlag(false);
             return;
 
         }

@@ -578,6 +578,8 @@ namespace ZalteNor
 		public override void UpStreamOnAbort(string commRef)
 		{
 			LogInfoEvent("UpStreamOnAbort - commRef: " + commRef);
+			upConnectionOpen = false;
+			this.SetOnlineFlag(false);
 		}
 
 		public override void UpStreamOnConnectResponse(string invokeId, string response)

@@ -52,6 +52,19 @@ namespace UnitTests
         }
 
         [Fact]
+        public void TheParentsAbortClosesTheLink()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online", "child", "connect", "20");
+            server.Stop();
+            // The parent communication DTM aborts the link it lost.
+            ((VeldeTixDTM)host.Dtm).UpFTCommEvents.OnAbort("");
+            Assert.False(host.Online);
+            server = Gateway.Start("ff", 20, 21);
+            Gateway.Run(host, "online", "child", "connect", "20", "child", "identify", "20");
+            Assert.Contains("pdTag=\"H1_DEVICE_20\"", host.Child.LastResponse);
+        }
+
+        [Fact]
         public void ObserveValuesComeThroughTheParent()
         {
             Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online");

@@ -71,6 +71,20 @@ namespace UnitTests
         }
 
         [Fact]
+        public void TheParentsAbortClosesTheLink()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.PALinkFTDTM", "new", "online", "child", "connect", "3");
+            server.Stop();
+            // The parent communication DTM aborts the link it lost.
+            ((ZalteNorDTM)host.Dtm).UpFTCommEvents.OnAbort("");
+            Assert.False(host.Online);
+            server = Gateway.Start("pa", 3, 5, 7);
+            host.Child.LastResponse = "";
+            Gateway.Run(host, "online", "child", "connect", "3");
+            Assert.Contains("StatusTag=\"OK\"", host.Child.LastResponse);
+        }
+
+        [Fact]
         public void ObserveValuesComeThroughTheParent()
         {
             Frame.Host host = Gateway.Frame("Sydenex.PALinkFTDTM", "new", "online");
