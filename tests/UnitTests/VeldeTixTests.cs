@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using GatewaySim;
+using LORBETO.CIP;
 using VeldeTix;
 using Xunit;
 
@@ -48,6 +49,24 @@ namespace UnitTests
             Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "setparams", "path=127.0.0.2", "online", "scan");
             Assert.Contains("ScanResponse", host.LastScanResponse);
             Gateway.Run(host, "setparams", "path=127.0.0.1", "scan");
+            Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
+        }
+
+        [Fact]
+        public void AScanWhoseLinkIsAbortedEndsAndALaterScanRuns()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online");
+            // The parent aborts the link as the gateway is asked for a station's diagnostics.
+            server.Device.AddHandler(0x0E, 0x435, request =>
+            {
+                ((VeldeTixDTM)host.Dtm).UpFTCommEvents.OnAbort("");
+                return GatewayDevice.Reply(request, CIPGeneralStatusCodes.ObjectDoesNotExist);
+            });
+            Gateway.Run(host, "scan");
+            Assert.Contains("ScanResponse", host.LastScanResponse);
+            server.Stop();
+            server = Gateway.Start("ff", 20, 21);
+            Gateway.Run(host, "online", "scan");
             Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
         }
 
