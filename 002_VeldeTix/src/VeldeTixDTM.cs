@@ -856,6 +856,7 @@ namespace VeldeTix
             eNIPChannel.ScanCurrentNode = eNIPChannel.ScanStartNode;
             eNIPChannel.ScanBusy = true;
             eNIPChannel.ScanComplete = false;
+            eNIPChannel.StartTimer();
 
             scanDeviceList = new List<byte>();
             scanDeviceIndex = 0;

@@ -35,10 +35,12 @@ namespace UnitTests
         public void ScanOpensTheLinkAndAScanOnTheOpenLinkCompletes()
         {
             Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online", "scan");
+            WaitForScanResponse(host, "nodeAddress=\"21\"");
             Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
             Assert.True(((VeldeTixDTM)host.Dtm).UpConnectionOpen);
             host.LastScanResponse = "";
             Gateway.Run(host, "scan");
+            WaitForScanResponse(host, "nodeAddress=\"21\"");
             Assert.Contains("nodeAddress=\"20\"", host.LastScanResponse);
             Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
         }
@@ -49,6 +51,7 @@ namespace UnitTests
             Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "setparams", "path=127.0.0.2", "online", "scan");
             Assert.Contains("ScanResponse", host.LastScanResponse);
             Gateway.Run(host, "setparams", "path=127.0.0.1", "scan");
+            WaitForScanResponse(host, "nodeAddress=\"21\"");
             Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
         }
 
@@ -67,6 +70,7 @@ namespace UnitTests
             server.Stop();
             server = Gateway.Start("ff", 20, 21);
             Gateway.Run(host, "online", "scan");
+            WaitForScanResponse(host, "nodeAddress=\"21\"");
             Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
         }
 
@@ -81,6 +85,19 @@ namespace UnitTests
             server = Gateway.Start("ff", 20, 21);
             Gateway.Run(host, "online", "child", "connect", "20", "child", "identify", "20");
             Assert.Contains("pdTag=\"H1_DEVICE_20\"", host.Child.LastResponse);
+        }
+
+        [Fact]
+        public void AScanReportsWhileItRuns()
+        {
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online");
+            // The gateway answers nothing for 1.2 s as the scan starts.
+            var busy = new ManualResetEvent(false);
+            new Thread(() => { lock (server.Device.Lock) { busy.Set(); Thread.Sleep(1200); } }).Start();
+            busy.WaitOne();
+            Gateway.Run(host, "scan");
+            Assert.Contains("ScanResponse", host.LastScanResponse);
+            Assert.DoesNotContain("nodeAddress", host.LastScanResponse);
         }
 
         [Fact]
@@ -122,6 +139,15 @@ namespace UnitTests
             Assert.False(((VeldeTixDTM)host.Dtm).UpConnectionOpen);
             Gateway.Run(host, "child", "read", "258", "0");
             Assert.False(host.Child.LastAccepted);
+        }
+
+        /// <summary>
+        /// A scan reports what it has found while it runs: this waits (at most 5 s) for the report
+        /// with that text.
+        /// </summary>
+        static void WaitForScanResponse(Frame.Host host, string text)
+        {
+            for (int i = 0; i < 50 && !host.LastScanResponse.Contains(text); i++) Thread.Sleep(100);
         }
     }
 }
