@@ -1771,7 +1771,8 @@ namespace VeldeTix
                 return false;
             }
 
-            eNIPChannel.RemoveAllScanTransactions();
+            // The scan's transactions wait on this DTM's own stack, not on the channel's list.
+            eNIPTransactionStack.RemoveAll(delegate(ENIPTransaction r) { return r.ResponseAction == ENIPResponseAction.ScanResponse; });
             eNIPChannel.ScanBusy = false;
             eNIPChannel.ScanComplete = false;
 
