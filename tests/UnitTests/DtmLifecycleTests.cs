@@ -10,6 +10,7 @@ using Xunit;
 namespace UnitTests
 {
     // The offline jobs every DTM shares, run on SolriNixDTM with the example frame as container.
+    [Collection("Gateway")]
     public class DtmLifecycleTests
     {
         internal static T Configured<T>(Frame.Host host) where T : DTM, new()

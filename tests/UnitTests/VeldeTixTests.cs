@@ -75,6 +75,16 @@ namespace UnitTests
         }
 
         [Fact]
+        public void ACancelledScanAnswersNoMore()
+        {
+            for (byte station = 30; station < 250; station++) server.Device.Stations.Add(station);
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online", "scan", "100", "cancel");
+            host.LastScanResponse = "";
+            Thread.Sleep(2000);
+            Assert.Equal("", host.LastScanResponse);
+        }
+
+        [Fact]
         public void TheParentsAbortClosesTheLink()
         {
             Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online", "child", "connect", "20");
