@@ -1349,6 +1349,7 @@ namespace GalsaRo
          LogInfoEvent("DisconnectMain");
          eNIPComm.DisconnectMain();
          SetOnlineFlag(false);
+         SetDTMState(DTMState.CommunicationSet);
       }
 
       private bool GetFFLinkMasterStatus()

@@ -1231,6 +1231,7 @@ namespace SolriNix
             LogInfoEvent("DisconnectMain");
 			eNIPComm.DisconnectMain();
 			SetOnlineFlag(false);            
+			SetDTMState(DTMState.CommunicationSet);
 		}
 
         private bool GetPSPBMasterStatus()

@@ -1376,6 +1376,7 @@ namespace ILX56PBM
             LogInfoEvent("DisconnectMain");
             eNIPComm.DisconnectMain();
             SetOnlineFlag(false);
+            SetDTMState(DTMState.CommunicationSet);
         }
 
         private bool GetPSILX56MasterStatus()

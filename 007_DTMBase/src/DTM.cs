@@ -296,8 +296,8 @@ namespace DTMBase
                     case DTMState.Online:
                     case DTMState.GoingOnline:
                         // The state becomes GoingOffline, not an offline state;
-                        // PrepareToReleaseCommunication, or ENIPComm after the gateway drops,
-                        // then moves it on to CommunicationSet.
+                        // PrepareToReleaseCommunication, ENIPComm after the gateway drops, or
+                        // DisconnectMain after a refused gateway, then moves it on to CommunicationSet.
                         dtmState = DTMState.GoingOffline;
 
                         LogInfoEvent("Calling OnOnlineStateChange");

@@ -1074,6 +1074,7 @@ namespace DTMBase
             eNIPComm.DisconnectMain();
 
             SetOnlineFlag(false);
+            SetDTMState(DTMState.CommunicationSet);
         }
 
         private void LogString(string parm, string value)

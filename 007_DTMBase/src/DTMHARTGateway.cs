@@ -1123,6 +1123,7 @@ namespace DTMBase
             LogInfoEvent("DisconnectMain()");
             eNIPComm.DisconnectMain();
             SetOnlineFlag(false);
+            SetDTMState(DTMState.CommunicationSet);
         }
 
         /// <summary>

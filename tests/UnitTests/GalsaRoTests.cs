@@ -79,6 +79,10 @@ namespace UnitTests
                 Assert.False(host.Child.LastAccepted);
                 Gateway.Run(host, "child", "connect", "20");
                 Assert.False(host.Child.LastAccepted);
+                pa.Stop();
+                pa = Gateway.Start("ff", 20);
+                Gateway.Run(host, "child", "connect", "20");
+                Assert.True(host.Child.LastAccepted);
             }
             finally
             {

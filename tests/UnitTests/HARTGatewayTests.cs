@@ -70,6 +70,10 @@ namespace UnitTests
             Assert.False(host.Dtm.SetCommunication(null));
             Run("child", "connect", "3");
             Assert.False(host.Child.LastAccepted);
+            server.Stop();
+            server = Gateway.Start(Kind(dtm), 0, 3, 20);
+            Run("child", "connect", "3");
+            Assert.True(host.Child.LastAccepted);
         }
 
         [Theory]

@@ -114,6 +114,10 @@ namespace UnitTests
                 Assert.False(host.Child.LastAccepted);
                 Gateway.Run(host, "child", "connect", "3");
                 Assert.False(host.Child.LastAccepted);
+                pa.Stop();
+                pa = Gateway.Start("ilx56", 3);
+                Gateway.Run(host, "child", "connect", "3");
+                Assert.True(host.Child.LastAccepted);
             }
             finally
             {

@@ -88,6 +88,10 @@ namespace UnitTests
                 Assert.False(host.Child.LastAccepted);
                 Gateway.Run(host, "child", "connect", "3");
                 Assert.False(host.Child.LastAccepted);
+                ff.Stop();
+                ff = Gateway.Start("pa", 3);
+                Gateway.Run(host, "child", "connect", "3");
+                Assert.True(host.Child.LastAccepted);
             }
             finally
             {
