@@ -462,7 +462,7 @@ namespace VeldeTix
         {
             LogInfoEvent("UpStreamOnAbort - commRef: " + commRef);
             upConnectionOpen = false;
-            SetOnlineFlag(false);
+            OnAbort(commRef);
             return;
 
         }

@@ -579,7 +579,7 @@ namespace ZalteNor
 		{
 			LogInfoEvent("UpStreamOnAbort - commRef: " + commRef);
 			upConnectionOpen = false;
-			this.SetOnlineFlag(false);
+			this.OnAbort(commRef);
 		}
 
 		public override void UpStreamOnConnectResponse(string invokeId, string response)

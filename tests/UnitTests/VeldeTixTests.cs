@@ -93,7 +93,7 @@ namespace UnitTests
             ((VeldeTixDTM)host.Dtm).UpFTCommEvents.OnAbort("");
             Assert.False(host.Online);
             server = Gateway.Start("ff", 20, 21);
-            Gateway.Run(host, "online", "child", "connect", "20", "child", "identify", "20");
+            Gateway.Run(host, "child", "connect", "20", "child", "identify", "20");
             Assert.Contains("pdTag=\"H1_DEVICE_20\"", host.Child.LastResponse);
         }
 

@@ -80,7 +80,7 @@ namespace UnitTests
             Assert.False(host.Online);
             server = Gateway.Start("pa", 3, 5, 7);
             host.Child.LastResponse = "";
-            Gateway.Run(host, "online", "child", "connect", "3");
+            Gateway.Run(host, "child", "connect", "3");
             Assert.Contains("StatusTag=\"OK\"", host.Child.LastResponse);
         }
 
