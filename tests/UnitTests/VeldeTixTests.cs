@@ -79,6 +79,8 @@ namespace UnitTests
         {
             for (byte station = 30; station < 250; station++) server.Device.Stations.Add(station);
             Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online", "scan", "100", "cancel");
+            // A report already on its way as the scan is cancelled may still arrive.
+            Thread.Sleep(200);
             host.LastScanResponse = "";
             Thread.Sleep(2000);
             Assert.Equal("", host.LastScanResponse);
