@@ -37,8 +37,6 @@ namespace SolriNix
 		private Label lblModule;
 		private ListBox[] stationLists;
 
-		private static readonly string[] stationListNames = { "Configured", "Live", "Data Exch.", "Alarm", "Diagnosis" };
-
 		/// <summary>
 		/// Init asks for the data-set lock; observing needs no edits, so the lock only follows
 		/// the other controls' handshake. The control keeps its DTM when its form closes.
@@ -68,18 +66,8 @@ namespace SolriNix
 			lblModule = AddLabel(AddGroup("Module", 12, 250, 340, 210), 10, 20, 320, 180, "");
 			lblModule.Name = "lblModule";
 
-			// One list a station list of the general status, each under its own heading.
 			GroupBox groupStations = AddGroup("Stations", 364, 250, 340, 210);
-			stationLists = new ListBox[stationListNames.Length];
-			for (int i = 0; i < stationLists.Length; i++)
-			{
-				AddLabel(groupStations, 8 + i * 66, 20, 64, 16, stationListNames[i]);
-				stationLists[i] = new ListBox();
-				stationLists[i].Name = "lst" + stationListNames[i].Replace(" ", "").Replace(".", "");
-				stationLists[i].SetBounds(8 + i * 66, 38, 60, 160);
-				stationLists[i].IntegralHeight = false;
-				groupStations.Controls.Add(stationLists[i]);
-			}
+			stationLists = AddStationLists(groupStations, 160);
 
 			this.ResumeLayout(false);
 		}
@@ -126,11 +114,7 @@ namespace SolriNix
 
 			if (masterRead)
 			{
-				bool[][] lists = { generalStatus.SlavesProgList, generalStatus.SlavesLiveList, generalStatus.SlavesDataExchangeActive, generalStatus.SlavesAlarmList, generalStatus.SlavesDiagList };
-				for (int i = 0; i < stationLists.Length; i++)
-				{
-					FillStationList(stationLists[i], lists[i]);
-				}
+				FillStationLists(stationLists, generalStatus.SlavesProgList, generalStatus.SlavesLiveList, generalStatus.SlavesDataExchangeActive, generalStatus.SlavesAlarmList, generalStatus.SlavesDiagList);
 			}
 
 			return masterRead && powerRead && moduleRead;

@@ -32,8 +32,6 @@ namespace ILX56PBM
         private Label lblMaster;
         private ListBox[] stationLists;
 
-        private static readonly string[] stationListNames = { "Configured", "Live", "Data Exch.", "Alarm", "Diagnosis" };
-
         /// <summary>
         /// Init asks for the data-set lock; observing needs no edits, so the lock only follows
         /// the other controls' handshake. The control keeps its DTM when its form closes.
@@ -60,18 +58,8 @@ namespace ILX56PBM
             lblMaster = AddLabel(groupMaster, 10, 20, 320, 190, "");
             lblMaster.Name = "lblMaster";
 
-            // One list a station list of the general status, each under its own heading.
             GroupBox groupStations = AddGroup("Stations", 364, 40, 340, 220);
-            stationLists = new ListBox[stationListNames.Length];
-            for (int i = 0; i < stationLists.Length; i++)
-            {
-                AddLabel(groupStations, 8 + i * 66, 20, 64, 16, stationListNames[i]);
-                stationLists[i] = new ListBox();
-                stationLists[i].Name = "lst" + stationListNames[i].Replace(" ", "").Replace(".", "");
-                stationLists[i].SetBounds(8 + i * 66, 38, 60, 172);
-                stationLists[i].IntegralHeight = false;
-                groupStations.Controls.Add(stationLists[i]);
-            }
+            stationLists = AddStationLists(groupStations, 172);
 
             this.ResumeLayout(false);
         }
@@ -121,11 +109,7 @@ namespace ILX56PBM
             }
 
             lblMaster.Text = MasterText();
-            bool[][] lists = { generalStatus.SlavesProgList, generalStatus.SlavesLiveList, generalStatus.SlavesDataExchangeActive, generalStatus.SlavesAlarmList, generalStatus.SlavesDiagList };
-            for (int i = 0; i < stationLists.Length; i++)
-            {
-                FillStationList(stationLists[i], lists[i]);
-            }
+            FillStationLists(stationLists, generalStatus.SlavesProgList, generalStatus.SlavesLiveList, generalStatus.SlavesDataExchangeActive, generalStatus.SlavesAlarmList, generalStatus.SlavesDiagList);
             return true;
         }
 

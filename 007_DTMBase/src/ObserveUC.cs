@@ -248,11 +248,43 @@ namespace DTMBase
             return label;
         }
 
+        private static readonly string[] stationListNames = { "Configured", "Live", "Data Exch.", "Alarm", "Diagnosis" };
+
+        /// <summary>
+        /// One list a station list of a Profibus master's general status (configured, live, data
+        /// exchange, alarm, diagnosis), each under its own heading in the group.
+        /// </summary>
+        protected static ListBox[] AddStationLists(GroupBox group, int listHeight)
+        {
+            ListBox[] stationLists = new ListBox[stationListNames.Length];
+            for (int i = 0; i < stationLists.Length; i++)
+            {
+                AddLabel(group, 8 + i * 66, 20, 64, 16, stationListNames[i]);
+                stationLists[i] = new ListBox();
+                stationLists[i].Name = "lst" + stationListNames[i].Replace(" ", "").Replace(".", "");
+                stationLists[i].SetBounds(8 + i * 66, 38, 60, listHeight);
+                stationLists[i].IntegralHeight = false;
+                group.Controls.Add(stationLists[i]);
+            }
+            return stationLists;
+        }
+
+        /// <summary>
+        /// Fills each list of AddStationLists from the flags given in the same order.
+        /// </summary>
+        protected static void FillStationLists(ListBox[] stationLists, params bool[][] flags)
+        {
+            for (int i = 0; i < stationLists.Length; i++)
+            {
+                FillStationList(stationLists[i], flags[i]);
+            }
+        }
+
         /// <summary>
         /// Lists the station addresses whose flag is set; the list is rewritten only when it
         /// changes, so the selection and scroll position stay between ticks.
         /// </summary>
-        protected static void FillStationList(ListBox listBox, bool[] flags)
+        private static void FillStationList(ListBox listBox, bool[] flags)
         {
             List<string> stations = new List<string>();
             for (int i = 0; flags != null && i < flags.Length; i++)
