@@ -177,6 +177,7 @@ namespace Utilities {
 			// "AB" becomes 02 00 41 42.
 			System.Buffer.BlockCopy( BitConverter.GetBytes((UInt16)stdString.Length), 0, rslt, 0, 2 );
 			System.Buffer.BlockCopy( inf, 0, rslt, 2, stdString.Length );
+			PadArrayToEven( ref rslt );
 			return rslt;
 		} // -- end method --
 		

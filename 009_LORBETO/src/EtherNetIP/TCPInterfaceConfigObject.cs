@@ -69,7 +69,7 @@ namespace LORBETO.EtherNetIP {
             int pos = 0;
 
             byte[] hostNameBytes = ArrayHelper.StringToArray(this.domainName);
-            // 5 addresses x 4 bytes = 20. The name bytes follow with no padding added here.
+            // 5 addresses x 4 bytes = 20. The name bytes follow, padded to even by StringToArray.
             byte[] data = new byte[20 + hostNameBytes.Length];
 
             Buffer.BlockCopy(BitConverter.GetBytes(this.iPAddress), 0, data, pos, 4); pos = pos + 4;
