@@ -68,9 +68,9 @@ namespace Utilities
 		} // -- end method --
 		
 		public static bool GetCellCheckBoxValue( DataGridViewCell cell ) {
-			// The unboxing cast needs a bool value, so a checkbox cell holding another type throws
-			// here.
-			if ((cell != null) && (cell is DataGridViewCheckBoxCell) && (cell.Value != null) && ((bool)cell.Value == true) ) { return true; }
+			// The unboxing cast needs a bool value, so a checkbox cell holding another type returns
+			// false here.
+			if ((cell != null) && (cell is DataGridViewCheckBoxCell) && (cell.Value != null) && (cell.Value is bool) && ((bool)cell.Value == true) ) { return true; }
 			return false;
 		} // -- end method --
 
