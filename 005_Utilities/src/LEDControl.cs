@@ -232,6 +232,7 @@ namespace Utilities
             // The timer starts here and runs in every mode, so flashState keeps alternating even
             // while the LED is Solid or off.
             flashTimer.Enabled = true;
+            Disposed += (sender, e) => flashTimer.Dispose();
         }
 
         public void FlashPulse()
@@ -254,6 +255,7 @@ namespace Utilities
                 RedrawLED(g);
                 e.Graphics.DrawImageUnscaled(backBuffer, 0, 0);
             }
+            backBuffer.Dispose();
         }
 
         private void RedrawLED(Graphics g)
@@ -294,9 +296,11 @@ namespace Utilities
             // The base fill uses the dark colour. The gradient drawn next fades from the full
             // colour at the centre to transparent at the rim, which leaves the edges dark.
             if (shade)
-                g.FillEllipse(new SolidBrush(darkColor), r);
+                using (SolidBrush fill = new SolidBrush(darkColor))
+                    g.FillEllipse(fill, r);
             else
-                g.FillEllipse(new SolidBrush(color), r);
+                using (SolidBrush fill = new SolidBrush(color))
+                    g.FillEllipse(fill, r);
 
             if (shade)
             {
@@ -326,11 +330,16 @@ namespace Utilities
                     _reflectionBrush.SurroundColors = _surroundColor;
                     //Drawing reflection
                     g.FillEllipse(_reflectionBrush, _reflectionRectangle);
+                    _reflectionBrush.Dispose();
+                    _reflectionPath.Dispose();
                 }
+                brush.Dispose();
+                path.Dispose();
             }
 
             g.SetClip(ClientRectangle);
-            g.DrawEllipse(new Pen(Color.Black, 1), r);
+            using (Pen outline = new Pen(Color.Black, 1))
+                g.DrawEllipse(outline, r);
         }
 
         private void flashTimerElapsed(object sender, ElapsedEventArgs e)
