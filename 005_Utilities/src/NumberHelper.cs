@@ -76,10 +76,11 @@ namespace Utilities
         /// <param name="bitState">Value indicating whether the bit should be a 1 or 0.</param>
         public static void SetBitValue(ref UInt32 value, int bitAddress, bool bitState)
         {
-            // This only ORs the bit in. A false bitState leaves value unchanged, so a bit that is
-            // already 1 stays 1.
+            // A true bitState ORs the bit in; a false bitState clears it.
             if (bitState)
                 value = value | GetUInt32FromBit(bitAddress);
+            else
+                value = value & ~GetUInt32FromBit(bitAddress);
         }
 
         /// <summary>
@@ -92,6 +93,8 @@ namespace Utilities
         {
             if (bitState)
                 value = (ushort)(value | GetUInt16FromBit(bitAddress));
+            else
+                value = (ushort)(value & ~GetUInt16FromBit(bitAddress));
         }
 
         /// <summary>
@@ -104,6 +107,8 @@ namespace Utilities
         {
             if (bitState)
                 value = (byte)(value | GetByteFromBit(bitAddress));
+            else
+                value = (byte)(value & ~GetByteFromBit(bitAddress));
         }
 
         /// <summary>
@@ -162,7 +167,7 @@ namespace Utilities
             if (bitLength < 0 || _lastBit > 7)
                 return 0;
 
-            // Must start at zero, because SetBitValue can only set bits, never clear them.
+            // Must start at zero, because only the low bitLength bits are set below.
             byte _returnValue = 0;
             int _index = 0;
 
