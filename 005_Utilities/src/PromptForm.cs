@@ -164,7 +164,7 @@ namespace Utilities
             switch (this.config)
             {
                 // All three settings use cmdOk as the first button and only change its text. cmdNo
-                // is visible only in the three-button settings. Ok and OkCancel keep the designer
+                // is visible only in YesNo and the three-button settings. Ok and OkCancel keep the designer
                 // text "OK".
                 case PromptFormButtonConfig.Ok:
                     cmdOk.Visible = true;
@@ -189,10 +189,10 @@ namespace Utilities
                     break;
                 case PromptFormButtonConfig.YesNo:
                     cmdOk.Visible = true;
-                    cmdNo.Visible = false;
-                    cmdCancel.Visible = true;
+                    cmdNo.Visible = true;
+                    cmdCancel.Visible = false;
                     cmdOk.Left = middleleft;
-                    cmdCancel.Left = middleright;
+                    cmdNo.Left = middleright;
                     cmdOk.Text = "Yes";
                     break;
                 case PromptFormButtonConfig.DeleteCancel:
@@ -347,7 +347,7 @@ namespace Utilities
 
         private void cmdNo_Click(object sender, EventArgs e)
         {
-            // cmdNo is only visible in YesNoCancel and SaveNoSaveCancel. Every setting except
+            // cmdNo is only visible in YesNo, YesNoCancel and SaveNoSaveCancel. Every setting except
             // SaveNoSaveCancel reports No.
             if (this.config == PromptFormButtonConfig.SaveNoSaveCancel)
             {
