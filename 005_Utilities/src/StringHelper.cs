@@ -689,10 +689,10 @@ namespace Utilities
         /// <returns></returns>
         public static string ConvertLongitudeToDegMinSec(double longitude)
         {
-            string direction = "W";
+            string direction = "E";
             if (longitude < 0)
             {
-                direction = "E";
+                direction = "W";
                 longitude = longitude * (-1);
             }
 
