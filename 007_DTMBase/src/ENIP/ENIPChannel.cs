@@ -269,8 +269,8 @@ namespace DTMBase.ENIP
         
         /// <summary>
         /// Runs on a System.Timers.Timer thread pool callback, so the stack and list are touched
-        /// from more than one thread. lockObject guards this work, but AbortCommRef,
-        /// RemoveAllScanTransactions and the PrepareToRelease methods change the same lists without
+        /// from more than one thread. lockObject guards this work, AbortCommRef and
+        /// RemoveAllScanTransactions, but the PrepareToRelease methods change the same lists without
         /// taking it.
         /// </summary>
         void ProcessNextTransaction()
@@ -373,9 +373,9 @@ namespace DTMBase.ENIP
                     }
                 }//End if target is connected
 
-                // The transaction may already be gone if AbortCommRef or RemoveAllScanTransactions
-                // removed it during the exchange. In that case no response is reported to the DTM,
-                // because its commRef was aborted.
+                // The transaction may already be gone if the stack was cleared during the exchange
+                // by a method that does not take lockObject. In that case no response is reported
+                // to the DTM.
                 if (transactionStack.IndexOf(transaction)>-1)
                 {
                     transactionStack.Remove(transaction);
@@ -444,6 +444,8 @@ namespace DTMBase.ENIP
         /// </summary>
         public void AbortCommRef(string commRef)
         {
+            lock (lockObject)
+            {
             // Check for a committed transaction
             LogErrorEvent("Aborting Transacts for "+commRef+", Transaction Count = "+transactionStack.Count.ToString());
             
@@ -454,14 +456,18 @@ namespace DTMBase.ENIP
             
             clientList.RemoveAll(r => r.CommRef.ToUpper()==commRef.ToUpper());
             LogErrorEvent("ClientRef "+commRef+" Removed!" + "Client Count = "+clientList.Count.ToString());
+            }
         }
 
         public void RemoveAllScanTransactions()
         {
+            lock (lockObject)
+            {
             LogErrorEvent("Transaction Count = "+transactionStack.Count.ToString());
             
             transactionStack.RemoveAll(r => (r.ResponseAction==ENIPResponseAction.ScanResponse));
             LogErrorEvent("Transaction Count = "+transactionStack.Count.ToString());
+            }
         }
         
         /// <summary>
