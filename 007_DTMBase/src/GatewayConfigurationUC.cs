@@ -177,6 +177,8 @@ namespace DTMBase
         {
             LogInfoEvent("Allow Edits = " + allowEdits.ToString());
             this.txtCIPPath.Enabled = allowEdits;
+            this.cmdBrowse.Enabled = allowEdits;
+            this.cmdOk.Enabled = allowEdits;
         }
 
         private void AcceptEdits()
