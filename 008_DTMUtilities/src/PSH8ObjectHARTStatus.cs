@@ -208,6 +208,7 @@ namespace DTMUtilities
                 framingError = false;
                 checksumError = false;
                 rxBufferOverflow = false;
+                timeOut = false;
                 // The code includes bit 7's position, so only values below 128 reach
                 // GetCommandError through this branch.
                 commandError = GetCommandError(rde);

@@ -241,6 +241,7 @@ namespace DTMBase.HART8ChObjects
                 framingError = false;
                 checksumError = false;
                 rxBufferOverflow = false;
+                timeOut = false;
                 // In this branch byte 0 is a whole response code, not a set of bits, so it is
                 // looked up as a single value.
                 commandError = GetCommandError(statusByte0);
