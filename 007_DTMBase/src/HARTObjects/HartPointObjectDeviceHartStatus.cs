@@ -194,6 +194,7 @@ namespace DTMBase.HARTObjects
                 framingError = false;
                 checksumError = false;
                 rxBufferOverflow = false;
+                timeOut = false;
                 // Bit 7 is clear here, so the code passed on is between 0 and 127.
                 commandError = GetCommandError(rawStatus0);
             }
