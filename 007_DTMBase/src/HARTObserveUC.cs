@@ -348,7 +348,7 @@ namespace DTMBase
             // The status boxes are coloured from the cached object even when the read failed, so
             // they keep showing the last values read, or the all-clear of the object made in the
             // constructor.
-            if(hartPointObjectDeviceStatus[channel] != null)
+            if(channel < hartPointObjectDeviceStatus.Length && hartPointObjectDeviceStatus[channel] != null)
             {               
                 RefreshStatusBox(this.lblDSLoopOpen, hartPointObjectDeviceStatus[channel].LoopFault, false);
                 RefreshStatusBox(this.lblDSCurrentUnderrange, hartPointObjectDeviceStatus[channel].CurrentUnderrange, false);
