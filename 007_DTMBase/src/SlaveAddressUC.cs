@@ -62,9 +62,14 @@ namespace DTMBase
         /// </summary>
         private void AcceptEdits()
         {
-            // Text that StringHelper.ToByte cannot convert falls back to 0, and that 0 is saved as
-            // the node address.
+            // Text that StringHelper.ToByte cannot convert returns the given default; two different
+            // defaults tell it apart, and then nothing is saved so the current node address is kept.
             Byte nodeAddress = StringHelper.ToByte(txtNodeAddress.Text, (byte)0);
+            if (nodeAddress != StringHelper.ToByte(txtNodeAddress.Text, (byte)1))
+            {
+                LogWarningEvent("INI>NODE_ADDRESS_NOT_CONVERTED=" + txtNodeAddress.Text);
+                return;
+            }
             // Writes to the same channel and system tag that Init read from, so the saved address
             // goes to the slave that was shown.
             dtm.InstanceUpdateChildAddress(pendingSlaveAddChannel, pendingSlaveAddSystemTag, nodeAddress);

@@ -97,6 +97,24 @@ namespace UnitTests
         }
 
         [Fact]
+        public void ShortAddressDialogSetsTheChildAddressAndKeepsItForTextThatIsNoNumber()
+        {
+            // The FF DTM, as it reads a child's address back into the dialog.
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkDTM", "new", "addchild", "C1", "3");
+            var dialog = new SlaveAddressUC();
+            Assert.True(dialog.Init("ax1", "", host.Dtm));
+            var address = (System.Windows.Forms.TextBox)typeof(SlaveAddressUC).GetField("txtNodeAddress", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+            Assert.Equal("3", address.Text);
+            MethodInfo ok = typeof(SlaveAddressUC).GetMethod("cmdOk_Click", BindingFlags.NonPublic | BindingFlags.Instance);
+            address.Text = "abc";
+            ok.Invoke(dialog, new object[] { null, null });
+            Assert.Contains("busAddress=\"3\"", host.Child.GetParameters(""));
+            address.Text = "7";
+            ok.Invoke(dialog, new object[] { null, null });
+            Assert.Contains("busAddress=\"7\"", host.Child.GetParameters(""));
+        }
+
+        [Fact]
         public void AControlTheFrameClosedTakesNoLockUpdate()
         {
             Frame.Host host = Gateway.Frame("Sydenex.PALinkDTM", "new", "open", "Configuration", "100");
