@@ -245,6 +245,7 @@ namespace DTMBase
         private void toolRefresh_Click(object sender, EventArgs e)
         {
             browserUC.BrowserAbort();
+            browserUC.BrowserStart(fullPath, true, scanIP);
         }
 
         private void toolStop_Click(object sender, EventArgs e)
