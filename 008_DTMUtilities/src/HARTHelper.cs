@@ -329,6 +329,12 @@ namespace DTMUtilities
             // all but bodyLength are included in packetLength let's chop them off.
             int replyBodyLength = bodyLength - 2;
 
+            if (replyBodyLength < 0)
+            {
+                errorMsg = "Byte count " + bodyLength.ToString() + " is less than 2";
+                return (false);
+            }
+
             // if returned data less than packet length then not a complete reply
             if (rawReply.Length < bodyLength + 12)
             {
