@@ -371,6 +371,10 @@ namespace DTMUtilities
             {
                 refact_part1++;
             }
+            if (refact_part1 > ushort.MaxValue / 10)
+            {
+                refact_part1 = ushort.MaxValue / 10;
+            }
             //if less than maximum for 1 byte
             if (refact_part1 < 256)
             {
@@ -487,7 +491,7 @@ namespace DTMUtilities
                     // than asked for.
                     int curDelta = i * j - refact_part1;
 
-                    if (refact_part1 % i == 0 && i < 256 && j < 256)
+                    if (i * j == refact_part1 && i < 256 && j < 256)
                     {
                         parm2 = (byte)i;
                         parm3 = (byte)j;
