@@ -193,11 +193,12 @@ namespace DTMUtilities
 
             if (vaValueElement != null)
             {
-                // The value is written into the serialization nil attribute, and only when that
-                // attribute is already present. The element's text content is left unchanged.
+                // When the serialization nil attribute is present, it is removed and the value is
+                // written as the element's text content.
                 if (vaValueElement.Attribute("{http://schemas.microsoft.com/2003/10/Serialization/}nil") != null)
                 {
-                    vaValueElement.SetAttributeValue("{http://schemas.microsoft.com/2003/10/Serialization/}nil", variableValue);
+                    vaValueElement.SetAttributeValue("{http://schemas.microsoft.com/2003/10/Serialization/}nil", null);
+                    vaValueElement.Value = variableValue;
                 }
             }
             return vaXml.ToString();
