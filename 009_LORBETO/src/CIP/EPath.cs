@@ -372,6 +372,13 @@ namespace LORBETO.CIP
             // Assign the caller's offset value to the index of the next segment
             byteOffset = byteOffset + localByteOffset + linkLength;
 
+            // Check for pad byte
+            if (extendedLinkAddress && (localByteOffset + linkLength) % 2 > 0)
+            {
+                // The encoder always pads an extended link address segment to an even length
+                byteOffset = byteOffset + 1;
+            }
+
             // Success
             return true;
 
