@@ -187,10 +187,14 @@ namespace LORBETO.CIP
             reserved = rawData[count];
             count++;
 
+            // If the size byte claims more bytes than RawData holds, Decode returns false.
+            if (rawData.Length - count < applicationReplySize)
+            {
+                return false;
+            }
+
             applicationReply = new byte[applicationReplySize];
 
-            // If the size byte claims more bytes than RawData holds, BlockCopy throws
-            // ArgumentException instead of Decode returning false.
             Buffer.BlockCopy(rawData, count, applicationReply, 0, applicationReplySize);
 
             count += applicationReplySize;
