@@ -140,14 +140,17 @@ namespace LORBETO.EtherNetIP
          DataPos += 6;
 
          // Get Interface Counters Data
+         this.interfaceCounters.Encode();
          Buffer.BlockCopy(this.interfaceCounters.RawData, 0, Data, DataPos, 44);
          DataPos += 44;
         
          // Get Media Counters Data
+         this.mediaCounters.Encode();
          Buffer.BlockCopy(this.mediaCounters.RawData, 0, Data, DataPos, 48);
          DataPos += 48;
         
          // Get Interface Control Data
+         this.interfaceControl.Encode();
          Buffer.BlockCopy(this.interfaceControl.RawData, 0, Data, DataPos, 4);
          DataPos += 4;
 
