@@ -137,7 +137,7 @@ namespace LORBETO.EtherNetIP {
 
             // Skips the configuration by recomputing its length from the decoded domain name. This
             // assumes re-encoding the name gives the same byte count as was read.
-            pos = pos + 21 + ArrayHelper.StringToArray(this.configuration.DomainName).Length;
+            pos = pos + 20 + ArrayHelper.StringToArray(this.configuration.DomainName).Length;
             
             // The host name is optional. Too few bytes left means it is absent, which is not an
             // error.
