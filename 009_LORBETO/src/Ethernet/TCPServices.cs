@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net.Sockets;
 
 namespace LORBETO.Ethernet
@@ -297,6 +298,12 @@ namespace LORBETO.Ethernet
             catch (SocketException tcpConnectionException)
             {
                 Console.WriteLine("SocketException: {0}", tcpConnectionException);
+                connectedFlag = false;
+                return false;
+            }
+            catch (IOException tcpConnectionException)
+            {
+                Console.WriteLine("IOException: {0}", tcpConnectionException);
                 connectedFlag = false;
                 return false;
             }
