@@ -101,7 +101,14 @@ namespace LORBETO.Ethernet
                 // Every datagram goes to the limited broadcast address on DestinationPort. The
                 // send is never unicast.
                 var destinationEP = new IPEndPoint(IPAddress.Broadcast, destinationPort);
-                udpClient.Send(sendData, sendData.Length, destinationEP);
+                if (udpClient.Client.Connected)
+                {
+                    udpClient.Send(sendData, sendData.Length);
+                }
+                else
+                {
+                    udpClient.Send(sendData, sendData.Length, destinationEP);
+                }
                 return true;
             }
             catch (ArgumentNullException udpConnectionException)
