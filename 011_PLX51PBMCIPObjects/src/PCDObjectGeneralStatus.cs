@@ -372,11 +372,12 @@ namespace PLX51PBM.CIPObjects
 			cIPClass1Owned = NumberHelper.CheckBitValue(rawData[idx], 0); idx += 1;
 			dLRStatus.RawData = rawData[idx]; dLRStatus.Decode(); idx += 1;
 			nTPStatus.RawData = rawData[idx]; nTPStatus.Decode(); idx += 1;
-			// With exactly 81 bytes, all fields above are already set, but the result is false and
-			// the micro revision keeps its previous value.
+			// With exactly 81 bytes, all fields above are already set and the reply has no micro
+			// revision, so it reads as zero.
 			if (rawData.Length < 82)
 			{
-				return false;
+				mainExeMicroRev = 0;
+				return true;
 			}
 			mainExeMicroRev = rawData[idx]; idx += 1;
 			// A missing USB byte is not an error. The flag keeps its previous value.
