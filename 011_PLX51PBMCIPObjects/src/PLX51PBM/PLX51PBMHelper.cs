@@ -383,6 +383,7 @@ namespace PLX51PBM
             // input is raised to one unit.
             if (rawValue % 10 > 0) timeDesired++;
             if (timeDesired < 1) timeDesired = 1;
+            if (timeDesired > UInt16.MaxValue / 10) timeDesired = UInt16.MaxValue / 10;
 
             if (timeDesired < 256)
             { // simple solution
@@ -478,7 +479,7 @@ namespace PLX51PBM
                 int error = (x * y) - timeDesired;
 
                 // we have a product - perfect
-                if (((timeDesired % x) == 0) && (x < 256) && (y < 256))
+                if (((x * y) == timeDesired) && (x < 256) && (y < 256))
                 {
                     parm2 = (byte)x;
                     parm3 = (byte)y;
