@@ -9,7 +9,7 @@ using Xunit;
 
 namespace UnitTests
 {
-    // 012 FFLinkObjects and 008 FoundationFieldbusHelper, called the way GalsaRo and VeldeTix call them.
+    // FFLinkObjects and DTMUtilities' FoundationFieldbusHelper, called the way GalsaRo and VeldeTix call them.
     public class FFLinkObjectsTests
     {
         const string Ff = FoundationFieldbusHelper.FFH1Namespace;

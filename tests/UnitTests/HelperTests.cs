@@ -4,7 +4,7 @@ using Xunit;
 
 namespace UnitTests
 {
-    // 008 DTMUtilities and 011 PLX51PBM helpers, called the way the DTMs call them.
+    // DTMUtilities and PLX51PBM helpers, called the way the DTMs call them.
     public class HelperTests
     {
         const string Asr = "http://www.opc.org/DA/asrcommlink";

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace UnitTests
 {
-    // 005 Utilities, 009 LORBETO and 010 PALinkObjects through their own encoders and decoders.
+    // Utilities, LORBETO and PALinkObjects through their own encoders and decoders.
     public class LibraryTests
     {
         [Fact]

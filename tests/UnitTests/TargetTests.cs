@@ -8,7 +8,7 @@ using Xunit;
 
 namespace UnitTests
 {
-    // 009 LORBETO.Target against GatewaySim, started in this process on 127.0.0.1 with a free port.
+    // LORBETO.Target against GatewaySim, started in this process on 127.0.0.1 with a free port.
     [Collection("Gateway")]
     public class TargetTests : IDisposable
     {

@@ -2,8 +2,8 @@
 // one for the project's code to run. This file holds what the two Profibus masters share, the PA
 // gateway (kind "pa", PALinkServices) and the master module (kind "ilx56", ILX56Services): the
 // simulated stations with their records, and the DPV1 Class 2 services and station discovery of
-// the master object, class 0x432 instance 1. The PA layouts (PALinkObjects, 010) are big-endian,
-// the ILX56 ones (the PSPB classes, 011) little-endian; the few other differences are named where
+// the master object, class 0x432 instance 1. The PA layouts (PALinkObjects) are big-endian,
+// the ILX56 ones (the PSPB classes, PLX51PBM) little-endian; the few other differences are named where
 // the services are made.
 using System;
 using System.Collections.Generic;

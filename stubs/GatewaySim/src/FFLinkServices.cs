@@ -3,7 +3,7 @@
 // status and bus statistics (class 0x434, instance 1), the diagnostics of each H1 station
 // (class 0x435, instance = node), the platform status (class 0x404) and the FMS service 0x66 on
 // class 0x434 instance 1, answered by the simulated H1 stations from an object dictionary each
-// keeps in memory. Byte layouts are those of the decoders in 012_FFLinkObjects and 010.
+// keeps in memory. Byte layouts are those of the decoders in FFLinkObjects and PALinkObjects.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

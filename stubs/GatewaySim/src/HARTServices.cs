@@ -4,8 +4,8 @@
 // (instance = channel + 1), answered by simulated HART field devices at the short addresses
 // --stations gives, on every channel; and the attributes the observe controls read: for "hart"
 // class 0x40F attributes 1..4 of each channel, for "hart8" class 0x444 instance 1 attribute 1
-// and attribute 2 of each channel. Byte layouts are those HARTHelper (008) builds and decodes
-// and those of the decoders in 007's HARTObjects and HART8ChObjects.
+// and attribute 2 of each channel. Byte layouts are those HARTHelper (DTMUtilities) builds and decodes
+// and those of the decoders in DTMBase's HARTObjects and HART8ChObjects.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,7 @@
 // one for the project's code to run. This file holds the services of the Profibus master module
 // (kind "ilx56"): the master object, class 0x432 instance 1; the DPV1 Class 2 services,
 // little-endian here, are DPV1Class2Services'. Byte layouts are those that
-// PSILX56ObjectGeneralStatus (006) and the PSPB classes (011) decode and encode, little-endian.
+// PSILX56ObjectGeneralStatus (ILX56PBM) and the PSPB classes (PLX51PBM) decode and encode, little-endian.
 using LORBETO.CIP;
 
 namespace GatewaySim

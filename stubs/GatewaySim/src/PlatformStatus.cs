@@ -1,7 +1,7 @@
 // Stand-in for the gateway device, used by the examples and tests: not a device, only enough of
 // one for the project's code to run. This file holds the platform status, class 0x404 instance 1
 // attribute 1, that the PA gateway (PALinkServices) and the FF gateway (FFLinkServices) both
-// serve, each with values of its own. The byte layout is that PCDObjectGeneralStatus (010) decodes.
+// serve, each with values of its own. The byte layout is that PCDObjectGeneralStatus (PALinkObjects) decodes.
 using System;
 using System.Text;
 

@@ -219,7 +219,7 @@ namespace PALinkObjects
     }
 }
 
-// The PSPB enums are read by PLX51PBM (011) and ILX56PBM (006) in their own namespace.
+// The PSPB enums are read by PLX51PBM and ILX56PBM in their own namespace.
 namespace PLX51PBM
 {
     /// <summary>
