@@ -533,9 +533,9 @@ namespace DTMBase
                 LogInfoEvent("channelName=" + channelName + " slaveAddress=" + slaveAddress.ToString());
                 LogInfoEvent("channelName=" + channelName + " childSystemTag=" + childSystemTag);
 
-                IFdtTopology drop = (IFdtTopology)fdtFrame;
+                IFdtTopology topology = (IFdtTopology)fdtFrame;
 
-                IDtm dtm=drop.GetDtmForSystemTag(childSystemTag);
+                IDtm dtm=topology.GetDtmForSystemTag(childSystemTag);
 
                 if (dtm == null ){
                     LogErrorEvent("InstanceUpdateChildAddress - did not find the dtm for this child");
@@ -568,7 +568,7 @@ namespace DTMBase
                 LogInfoEvent("InstanceUpdateChildAddress - releaseDtmForSystemTag");
                 // The child DTM obtained from the topology must be released after use; the error
                 // paths above return without releasing it.
-                drop.ReleaseDtmForSystemTag(childSystemTag);
+                topology.ReleaseDtmForSystemTag(childSystemTag);
 
                 LogInfoEvent("InstanceUpdateChildAddress - calling SetPersistenceFlag(false)");
                 // Clearing the flag makes the next frame save store the change to the child
@@ -594,9 +594,9 @@ namespace DTMBase
                 slaveAddress = 0;
                 description = "";
 
-                IFdtTopology drop = (IFdtTopology)fdtFrame;
+                IFdtTopology topology = (IFdtTopology)fdtFrame;
 
-                IDtm dtm = drop.GetDtmForSystemTag(childSystemTag);
+                IDtm dtm = topology.GetDtmForSystemTag(childSystemTag);
 
                 if (dtm == null)
                 {
@@ -610,10 +610,10 @@ namespace DTMBase
 
                 // The child is released right after its parameters are read; parsing works on the
                 // copied string only.
-                drop.ReleaseDtmForSystemTag(childSystemTag);
+                topology.ReleaseDtmForSystemTag(childSystemTag);
 
                 dtm = null;
-                drop = null;
+                topology = null;
 
                 LogXML("GetChildAddressAndDescription", strParamString);
 
@@ -865,13 +865,13 @@ namespace DTMBase
 
             // The closing requests go through frameCallback, which must also implement
             // IFdtActiveX.
-            IFdtActiveX  callings = (IFdtActiveX)frameCallback;
+            IFdtActiveX  frameActiveX = (IFdtActiveX)frameCallback;
 
             // The list is copied because closing a control can lead to DeregisterActiveX removing
             // entries during the loop.
             foreach( ActiveXReference item in activeXList.ToList() ) {
 
-                callings.CloseActiveXControlRequest(item.InvokeID);
+                frameActiveX.CloseActiveXControlRequest(item.InvokeID);
             }
 
             LogInfoEvent("PrepareToRelease, finished closing" );
@@ -1128,15 +1128,15 @@ namespace DTMBase
             XElement fi = (from el in xDoc.Descendants(xf + "FunctionActiveXLocalMethod")
                         select el).FirstOrDefault();
 
-            var hh = fi.Attribute(ss + "space").Value.ToString();
+            var space = fi.Attribute(ss + "space").Value.ToString();
             UInt16 protocol = Utilities.StringHelper.ToUInt16(fi.Attribute(ss + "protocol").Value.ToString(),0);
 
-            DTMBase.Components.FunctionItem fiFreeED = dtmDeviceConfig.GetFunctionItemFromID(protocol);
+            DTMBase.Components.FunctionItem functionItem = dtmDeviceConfig.GetFunctionItemFromID(protocol);
 
             string progId="";
-            if (fiFreeED != null)
+            if (functionItem != null)
             {
-                 progId=fiFreeED.ActiveXProgID;
+                 progId=functionItem.ActiveXProgID;
             }
 
             LogInfoEvent("GetActiveXProgId-progId=" + progId);
@@ -1384,13 +1384,13 @@ namespace DTMBase
 
             if(dtmDeviceConfig.IsFTLinxMode) {
 
-                string strBufNum="";
+                string cipPath="";
                 // In this bus mode a CIP path in the document is copied into the gateway path
                 // and triggers a save, just like a tag change.
-                if (ENIP.FTLinxHelper.DecodeENIPSetParameterXML(fdtXmlDocument, out strBufNum))
+                if (ENIP.FTLinxHelper.DecodeENIPSetParameterXML(fdtXmlDocument, out cipPath))
                 {
-                    Console.WriteLine("SetParameter - DecodeENIPSetParameterXML IpAddress " + strBufNum);
-                    dtmDeviceConfig.SetParameterItemValue("IpAddress", strBufNum);
+                    Console.WriteLine("SetParameter - DecodeENIPSetParameterXML IpAddress " + cipPath);
+                    dtmDeviceConfig.SetParameterItemValue("IpAddress", cipPath);
                     needTosave = true;
                 }
                 else
@@ -1584,10 +1584,10 @@ namespace DTMBase
 
             LogInfoEvent("Compare - checking if already online");
 
-            IFdtTopology drop = (IFdtTopology)fdtFrame;
+            IFdtTopology topology = (IFdtTopology)fdtFrame;
 
             LogInfoEvent("Compare getting the child DTM =" + compareSystemTag);
-            IDtm dtmComparitor = drop.GetDtmForSystemTag(compareSystemTag);
+            IDtm dtmComparitor = topology.GetDtmForSystemTag(compareSystemTag);
 
             bool eq=true;
 
@@ -1624,10 +1624,10 @@ namespace DTMBase
 
             bool result=true;
 
-            LogInfoEvent("ReleaseCompare - return drop.ReleaseDtmForSystemTag");
-            IFdtTopology drop = (IFdtTopology)fdtFrame;
+            LogInfoEvent("ReleaseCompare - return topology.ReleaseDtmForSystemTag");
+            IFdtTopology topology = (IFdtTopology)fdtFrame;
             LogInfoEvent("ReleaseCompare - releasing:"+compareSystemTag);
-            drop.ReleaseDtmForSystemTag(compareSystemTag);
+            topology.ReleaseDtmForSystemTag(compareSystemTag);
 
             // Clearing the tag makes a later Compare without InitCompare fail with the no-target
             // message.
@@ -1731,9 +1731,9 @@ namespace DTMBase
 
             // frameCallback is assumed to implement IFdtActiveX as well; the cast throws if the
             // container does not.
-            IFdtActiveX passup = (IFdtActiveX)frameCallback;
+            IFdtActiveX frameActiveX = (IFdtActiveX)frameCallback;
 
-            passup.CloseActiveXControlRequest( invokeId );
+            frameActiveX.CloseActiveXControlRequest( invokeId );
         }
 
         string Interfaces.IAXCntrl.CallFDTDialog(string Message)

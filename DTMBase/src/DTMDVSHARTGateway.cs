@@ -65,7 +65,7 @@ namespace DTMBase
 
             LogInfoEvent("Exiting ConfigureDTMCommsAndChannels");
 
-            Interfaces.IAPIntface IAPIneterface = (Interfaces.IAPIntface)this;
+            Interfaces.IAPIntface api = this;
 
             // host channels are defined immediately for the DTMHARTEMI
 
@@ -77,7 +77,7 @@ namespace DTMBase
                                               DTMDeviceConfig.DTMFolder,
                                               DTMDeviceConfig.LongName,
                                               DTMDeviceConfig.ShortName,
-                                              IAPIneterface);
+                                              api);
 
                 LogInfoEvent("Created a new DTM Channel");
 
@@ -842,11 +842,11 @@ namespace DTMBase
         {
             // A child is accepted only when its information contains "HARTDTM"; the match is
             // case-sensitive.
-            bool safetyEncodingResult = strChildInfo.IndexOf("HARTDTM") > -1;
+            bool isHartChild = strChildInfo.IndexOf("HARTDTM") > -1;
 
-            LogInfoEvent("InstanceValidateAddChild, " + safetyEncodingResult.ToString());
+            LogInfoEvent("InstanceValidateAddChild, " + isHartChild.ToString());
 
-            return safetyEncodingResult;
+            return isHartChild;
         }
 
         public override bool InstanceUpdateChildParameters(string parameters, byte slaveAddress, out string parametersUpdate)

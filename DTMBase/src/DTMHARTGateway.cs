@@ -102,12 +102,12 @@ namespace DTMBase
             // make a copy of "this", the DTM instance to pass on as IAPIntface
             IAPIntface api = this;
             // Set up the channels
-            for (int idx4 = 0; idx4 < DTMDeviceConfig.ChannelCount; idx4++)
+            for (int channelIndex = 0; channelIndex < DTMDeviceConfig.ChannelCount; channelIndex++)
             {
                 LogInfoEvent("New Channel");
                 // Channel ids passed to DTMChannel start at 1, while the index given to
                 // eNIPComm.AddChannel below starts at 0.
-                DTMChannel newDTMChannel = new DTMChannel(idx4 + 1, DTMDeviceConfig.DTMFolder, DTMDeviceConfig.LongName, DTMDeviceConfig.ShortName, api);
+                DTMChannel newDTMChannel = new DTMChannel(channelIndex + 1, DTMDeviceConfig.DTMFolder, DTMDeviceConfig.LongName, DTMDeviceConfig.ShortName, api);
                 LogInfoEvent("New Channel ID Allocated");
                 // Marks every channel as carrying HART downstream, matching the single protocol
                 // offered by InstanceGetSupportedProtocols.
@@ -117,7 +117,7 @@ namespace DTMBase
                 // Registers the channel with the ENIP layer under the same name, so
                 // GetChannelFromName can later find it from the channel name the host passes in.
                 // The range 0..63 is the same node range InstanceScanRequest scans.
-                eNIPComm.AddChannel(newDTMChannel.ChannelName, idx4, 0, 63);
+                eNIPComm.AddChannel(newDTMChannel.ChannelName, channelIndex, 0, 63);
                 LogInfoEvent("Channel added to ENIP comm");
                 // Creates the per-channel persisted keys "<channel>.SlaveAddress" and
                 // "<channel>.LongAddress" that InstanceGetChannelParameters and
@@ -1083,12 +1083,12 @@ namespace DTMBase
                 new XAttribute(XNamespace.Xmlns + "fdt", fdtNamespace.NamespaceName),
                 new XAttribute(XNamespace.Xmlns + "hart1", defaultNamespace.NamespaceName));
             // Devices are listed in the order they answered, which is ascending node order.
-            foreach (HARTLongAddress mId in eNIPChannel.ScanDeviceList)
+            foreach (HARTLongAddress longAddress in eNIPChannel.ScanDeviceList)
             {
                 XElement yFrame = new XElement(fdtNamespace + "xmlFrame",
-                    new XAttribute(gatewayListNamespace + "manufacturerId", mId.ManufacturerId.ToString()),
-                    new XAttribute(gatewayListNamespace + "deviceTypeId", mId.DeviceTypeId.ToString()),
-                    new XAttribute(gatewayListNamespace + "deviceAddress", mId.ShortAddress.ToString()),
+                    new XAttribute(gatewayListNamespace + "manufacturerId", longAddress.ManufacturerId.ToString()),
+                    new XAttribute(gatewayListNamespace + "deviceTypeId", longAddress.DeviceTypeId.ToString()),
+                    new XAttribute(gatewayListNamespace + "deviceAddress", longAddress.ShortAddress.ToString()),
                     new XAttribute(responseNamespace + "expandedPackets", "")
                 );
                 xRoot.Add(yFrame);

@@ -312,10 +312,10 @@ namespace DTMBase
         //Refresh the Dtm online display
         private void RefreshOnline()
         {
-            bool DtmState = (dtm.DTMState == DTMState.Online);
+            bool online = (dtm.DTMState == DTMState.Online);
             LogInfoEvent("RefreshOnline: " + dtm.DTMState.ToString());
 
-            if (DtmState)
+            if (online)
             {
                 // The text is compared first so that the image is only reassigned when the state
                 // really changes, not on every tick.
@@ -383,10 +383,10 @@ namespace DTMBase
             {
                 return false;
             }
-            int decodeType = 0;
+            int decodedSize = 0;
             objHARTStatistics[channelID] = new PSH8ObjectHARTStatistics();
             objHARTStatistics[channelID].RawData = data;
-            return objHARTStatistics[channelID].Decode(out decodeType);
+            return objHARTStatistics[channelID].Decode(out decodedSize);
         }
 
         //UC INTERFACE FUNCTIONS FROM FDT2 HANDLER
