@@ -482,13 +482,12 @@ namespace DTMBase
 
                 const string strXmlSpaceName = "http://www.w3.org/XML/1998/namespace";
 
-                XNamespace xmlns = (XNamespace)"urn:schemas-microsoft-com:office:excel";
-                XNamespace ss = (XNamespace)"urn:schemas-microsoft-com:office:spreadsheet";
-                XNamespace xSpace = (XNamespace)"urn:schemas-microsoft-com:office:excel";
+                XNamespace xmlns = "urn:schemas-microsoft-com:office:excel";
+                XNamespace ss = "urn:schemas-microsoft-com:office:spreadsheet";
+                XNamespace xSpace = "urn:schemas-microsoft-com:office:excel";
 
 
-                XNamespace xsd = (XNamespace)"http://www.w3.org/2001/XMLSchema";
-                _ = (XNamespace)"http://www.w3.org/2001/XMLSchema-instance";
+                XNamespace xsd = "http://www.w3.org/2001/XMLSchema";
 
 
                 // These namespace declarations and attributes build the function call passed to
@@ -794,7 +793,7 @@ namespace DTMBase
             // update the local references to the FDT environment for the IO connections
             foreach (object item in channelCollection)
             {
-                DTMBase.Interfaces.IAPLocalChan localPort = (DTMBase.Interfaces.IAPLocalChan)(IFdtChannel)item;
+                DTMBase.Interfaces.IAPLocalChan localPort = (DTMBase.Interfaces.IAPLocalChan)item;
                 localPort.SetEnvironment(fdtActiveX);
                 localPort.SystemTag = systemTag;
             }
@@ -1083,18 +1082,16 @@ namespace DTMBase
             XDocument xDoc = XDocument.Parse(functionCall);
 
 
-             XNamespace xf = (XNamespace)"urn:schemas-microsoft-com:office:excel";
-             XNamespace ss = (XNamespace)"urn:schemas-microsoft-com:office:spreadsheet";
+             XNamespace xf = "urn:schemas-microsoft-com:office:excel";
+             XNamespace ss = "urn:schemas-microsoft-com:office:spreadsheet";
 
-            _ = (XNamespace)"http://www.w3.org/2001/XMLSchema";
-            _ = (XNamespace)"http://www.w3.org/2001/XMLSchema-instance";
 
             // FirstOrDefault returns null when the call has no FunctionActiveXLocalMethod element
             // or no protocol attribute, and the dereference then throws; a protocol that fails to
             // convert becomes 0.
-            UInt16 protocol = (UInt16)Utilities.StringHelper.ToUInt16(
+            UInt16 protocol = Utilities.StringHelper.ToUInt16(
                     (from el in xDoc.Descendants(xf + "FunctionActiveXLocalMethod")
-                    select el).FirstOrDefault().Attribute(ss + "protocol").Value.ToString(),0);
+                    select el).FirstOrDefault().Attribute(ss + "protocol").Value,0);
 
             LogInfoEvent("GetActiveXGuid - protocol=" + protocol);
             DTMBase.Components.FunctionItem fi = dtmDeviceConfig.GetFunctionItemFromID(protocol);
@@ -1116,11 +1113,9 @@ namespace DTMBase
             
             XDocument xDoc = XDocument.Parse(functionCall);
 
-            XNamespace xf = (XNamespace)"urn:schemas-microsoft-com:office:excel";
-            XNamespace ss = (XNamespace)"urn:schemas-microsoft-com:office:spreadsheet";
+            XNamespace xf = "urn:schemas-microsoft-com:office:excel";
+            XNamespace ss = "urn:schemas-microsoft-com:office:spreadsheet";
 
-            _ = (XNamespace)"http://www.w3.org/2001/XMLSchema";
-            _ = (XNamespace)"http://www.w3.org/2001/XMLSchema-instance";
 
 
             // Same lookup as GetActiveXGuid: the first FunctionActiveXLocalMethod element in the
@@ -1128,8 +1123,8 @@ namespace DTMBase
             XElement fi = (from el in xDoc.Descendants(xf + "FunctionActiveXLocalMethod")
                         select el).FirstOrDefault();
 
-            var space = fi.Attribute(ss + "space").Value.ToString();
-            UInt16 protocol = Utilities.StringHelper.ToUInt16(fi.Attribute(ss + "protocol").Value.ToString(),0);
+            var space = fi.Attribute(ss + "space").Value;
+            UInt16 protocol = Utilities.StringHelper.ToUInt16(fi.Attribute(ss + "protocol").Value,0);
 
             DTMBase.Components.FunctionItem functionItem = dtmDeviceConfig.GetFunctionItemFromID(protocol);
 
@@ -1236,11 +1231,11 @@ namespace DTMBase
                 }
 
                 // save the DTM GUID
-                Object value = (string)this.dtmIdentity;
+                Object value = this.dtmIdentity;
                 pPropBag.Write("@DTMIDENTITY", ref value);
 
                 // save the tag
-                value = (string)parameterTag;
+                value = parameterTag;
                 pPropBag.Write("@TAG", ref value);
 
 

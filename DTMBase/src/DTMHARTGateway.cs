@@ -177,7 +177,7 @@ namespace DTMBase
             eNIPComm.SetChannelTimeout(6000);
             // Communicate this in a user friendly way
             foreach (IAPLocalChan ch in this.ChannelCollection)
-                ((IAPLocalChan)ch).SetCommunicationNotification();
+                ch.SetCommunicationNotification();
             // Go Online
             if (!(this.ConnectMain()))
                 return false;
@@ -229,7 +229,7 @@ namespace DTMBase
                 }
             }
             // Locate this channel - it should have opened automatically on ConnectMain or on the initial device connect
-            ENIPChannel thisChannel = (ENIPChannel)eNIPComm.GetChannelFromName(channelName);
+            ENIPChannel thisChannel = eNIPComm.GetChannelFromName(channelName);
             // A null result means the channel name was never registered through AddChannel.
             if (thisChannel == null)
             {
@@ -261,7 +261,7 @@ namespace DTMBase
                 return false;
             }
             // Lookup this device based on the invoking (base) channel and the CIP address
-            ENIPClient thisClient = (ENIPClient)thisChannel.GetClientFromSlaveAddress(slaveAddress);
+            ENIPClient thisClient = thisChannel.GetClientFromSlaveAddress(slaveAddress);
             if (thisClient == null)
             {
                 thisClient = new ENIPClient();
@@ -272,7 +272,7 @@ namespace DTMBase
             thisClient.CommRef = System.Guid.NewGuid().ToString();
             // The callback is replaced on every connect. Responses always go to the host that
             // connected most recently on this slave address.
-            thisClient.CallBack = (IFdtCommunicationEvents)callBack;
+            thisClient.CallBack = callBack;
             // Set up for the ENIP comms
             ENIP.ENIPTransaction thisTransaction = new ENIPTransaction();
             // ConnectionResponse routes the reply to ProcessActionConnectionResponse once the ENIP
@@ -303,7 +303,7 @@ namespace DTMBase
         public override bool InstanceTransactionRequest(string channelName, string invokeId, string fieldbusFrame)
         {
             // Locate this channel
-            ENIPChannel thisChannel = (ENIPChannel)eNIPComm.GetChannelFromName(channelName);
+            ENIPChannel thisChannel = eNIPComm.GetChannelFromName(channelName);
             if (thisChannel == null)
             {
                 LogErrorEvent("Error locating channel " + channelName + " for transaction");
@@ -362,7 +362,7 @@ namespace DTMBase
         {
             LogInfoEvent("InstanceOnENIPResponse - response action: " + enipTransaction.ResponseAction);
             // Locate this channel
-            ENIPChannel thisChannel = (ENIPChannel)eNIPComm.GetChannelFromName(channelName);
+            ENIPChannel thisChannel = eNIPComm.GetChannelFromName(channelName);
             if (thisChannel == null)
             {
                 LogErrorEvent("Error locating channel for ENIP transaction");
@@ -383,7 +383,7 @@ namespace DTMBase
         private void ProcessActionConnectionResponse(ENIPChannel eNIPChannel, string channelName, ENIPTransaction enipTransaction)
         {
             // Locate the client by ID
-            ENIPClient thisClient = (ENIPClient)eNIPChannel.GetClientFromCommRef(enipTransaction.CommRef);
+            ENIPClient thisClient = eNIPChannel.GetClientFromCommRef(enipTransaction.CommRef);
             // The CommRef may no longer match if the client reconnected or disconnected while the
             // request was outstanding. In that case the host is never answered.
             if (thisClient == null)
@@ -471,7 +471,7 @@ namespace DTMBase
             try
             {
                 // Locate the original client
-                ENIPClient thisClient = (ENIPClient)eNIPChannel.GetClientFromCommRef(enipTransaction.CommRef);
+                ENIPClient thisClient = eNIPChannel.GetClientFromCommRef(enipTransaction.CommRef);
                 // A client removed by disconnect before its reply arrived ends here with no host
                 // callback.
                 if (thisClient == null)
@@ -708,13 +708,13 @@ namespace DTMBase
                     select a
                 ).FirstOrDefault().Attribute("CommRef");
             // lookup the channel
-            ENIPChannel thisChannel = (ENIPChannel)eNIPComm.GetChannelFromName(channelName);
+            ENIPChannel thisChannel = eNIPComm.GetChannelFromName(channelName);
             if (thisChannel == null)
             {
                 LogErrorEvent("Error locating channel for disconnect");
                 return false;
             }
-            ENIPClient thisClient = (ENIPClient)thisChannel.GetClientFromCommRef(commRef);
+            ENIPClient thisClient = thisChannel.GetClientFromCommRef(commRef);
             if (thisClient == null)
             {
                 LogErrorEvent("Error locating client for disconnect request");
@@ -746,7 +746,7 @@ namespace DTMBase
         {
             LogInfoEvent("InstanceAbort() - Channel :" + channelName);
             // lookup the channel
-            ENIPChannel thisChannel = (ENIPChannel)eNIPComm.GetChannelFromName(channelName);
+            ENIPChannel thisChannel = eNIPComm.GetChannelFromName(channelName);
             if (thisChannel == null)
             {
                 LogErrorEvent("InstanceAbort() - Error locating channel");
@@ -820,8 +820,7 @@ namespace DTMBase
                 );
             xmlRoot.Add(frame);
             xmlRoot.Add(properties);
-            String req = XMLHelper.ConvertXMLElementToString(xmlRoot);
-            return req;
+            return XMLHelper.ConvertXMLElementToString(xmlRoot);
         }
 
         /// <summary>
@@ -965,7 +964,7 @@ namespace DTMBase
         public override bool InstanceScanRequest(string channelName, string invokeId, string request)
         {
             // Locate this channel
-            ENIPChannel thisChannel = (ENIPChannel)eNIPComm.GetChannelFromName(channelName);
+            ENIPChannel thisChannel = eNIPComm.GetChannelFromName(channelName);
             if (thisChannel == null)
             {
                 LogErrorEvent("Error locating channel " + channelName + " for scan request");
@@ -1011,7 +1010,7 @@ namespace DTMBase
         {
             LogInfoEvent("InstanceScanCancelAction() " + channelName + " scan cancel");
             // Locate this channel
-            ENIPChannel thisChannel = (ENIPChannel)eNIPComm.GetChannelFromName(channelName);
+            ENIPChannel thisChannel = eNIPComm.GetChannelFromName(channelName);
             if (thisChannel == null)
             {
                 LogErrorEvent("Error locating channel " + channelName + " for scan cancel");

@@ -357,7 +357,7 @@ namespace DTMBase
             byte[] data = new byte[0];
             // Reads attribute 1 of instance 1 of class 0x0444. This instance holds the general
             // status of all channels together.
-            if (!dtm.InstanceGetCIPAttributeSingle((ushort)Hart8CIPObject, 1, 1, ref data))
+            if (!dtm.InstanceGetCIPAttributeSingle(Hart8CIPObject, 1, 1, ref data))
             {
                 return false;
             }
@@ -379,7 +379,7 @@ namespace DTMBase
             byte[] data = new byte[0];
             // Channel numbers start at 0 but instances start at 1, so channel 0 reads attribute 2
             // of instance 1, and channel 7 reads it from instance 8.
-            if (!dtm.InstanceGetCIPAttributeSingle((ushort)Hart8CIPObject, (ushort)(channelID + 1), 2, ref data))
+            if (!dtm.InstanceGetCIPAttributeSingle(Hart8CIPObject, (ushort)(channelID + 1), 2, ref data))
             {
                 return false;
             }

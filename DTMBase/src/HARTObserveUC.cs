@@ -179,9 +179,6 @@ namespace DTMBase
         //----------------------------------------------------------------
         private void PeriodicRefresh()
         {
-            // The state read here is not used; RefreshOnline reads the state again itself.
-            DTMState refreshISA100State = dtm.DTMState;
-
             // The online status is refreshed first and then only the visible function panel, so
             // each 500 ms tick reads one attribute from the gateway.
             RefreshOnline();

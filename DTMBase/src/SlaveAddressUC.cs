@@ -64,8 +64,8 @@ namespace DTMBase
         {
             // Text that StringHelper.ToByte cannot convert returns the given default; two different
             // defaults tell it apart, and then nothing is saved so the current node address is kept.
-            Byte nodeAddress = StringHelper.ToByte(txtNodeAddress.Text, (byte)0);
-            if (nodeAddress != StringHelper.ToByte(txtNodeAddress.Text, (byte)1))
+            Byte nodeAddress = StringHelper.ToByte(txtNodeAddress.Text, 0);
+            if (nodeAddress != StringHelper.ToByte(txtNodeAddress.Text, 1))
             {
                 LogWarningEvent("INI>NODE_ADDRESS_NOT_CONVERTED=" + txtNodeAddress.Text);
                 return;

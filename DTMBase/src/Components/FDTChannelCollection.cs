@@ -50,8 +50,7 @@ namespace DTMBase.Components
 				int num = Convert.ToInt16(s);
 				if (num >= 0)
 				{
-					int num2 = Convert.ToInt16(s);
-					IFdtChannel channel = this.fdtChannels[num2];
+					IFdtChannel channel = this.fdtChannels[num];
 					// The cast throws when a channel lacks IAPLocalChan, so every stored channel
 					// must implement it.
 					IAPLocalChan apChannel = (IAPLocalChan)channel;

@@ -537,11 +537,11 @@ namespace DTMBase.HART8ChObjects
             this.descriptor = descriptorString;
             offset += 16;
 
-            int day = (int)rawData[offset];
-            int month = (int)rawData[offset + 1];
+            int day = rawData[offset];
+            int month = rawData[offset + 1];
             // The year byte counts from 1900, so values 0-255 map to the years 1900-2155. For
             // example, 0x7A gives 1900 + 122 = 2022.
-            int year = (int)rawData[offset + 2] + 1900;
+            int year = rawData[offset + 2] + 1900;
             
             // Years before 2000 are raised to 2000, so a byte value under 100 never produces a
             // 20th-century date.
