@@ -382,8 +382,8 @@ namespace DTMBase
             if ((enipTransaction.State == ENIPTransactionState.Success) && (enipTransaction.Service == 0x79))
             {
                 string errorMessage;
-                byte extendedStatus;
-                byte responseCode = 1;
+                byte universalCommandRevision;
+                byte preambleCount = 1;
 
                 // set online flag just in case we have gone offline
                 SetOnlineFlag(true);
@@ -392,13 +392,13 @@ namespace DTMBase
                 // Command 0 replies go back under the CommRef assigned at connect time. Only a
                 // successful decode stores the long address and returns a normal response; any
                 // other outcome falls through to the CommunicationError frame below.
-                if (HARTHelper.DecodeHARTCommand0(enipTransaction.ResponseData, out longAddress, out responseCode, out extendedStatus, out errorMessage))
+                if (HARTHelper.DecodeHARTCommand0(enipTransaction.ResponseData, out longAddress, out preambleCount, out universalCommandRevision, out errorMessage))
                 {
                     XElement hartProductDescriptionXElement;
                     XElement hartAddressXElement;
 
                     emiDeviceEntryXElement = new XElement(deviceInformationXMLNameSpace + "EMIDeviceEntry", new XAttribute(XNamespace.Xmlns + "DeviceInformation", deviceInformationNameSpace.NamespaceName));
-                    responseXElement = new XElement(deviceInformationXMLNameSpace + "Response", new XAttribute(deviceInformationNameSpace + "Tag", enipTransaction.Tag), new XAttribute("ResponseCode", responseCode), new XAttribute("CommRef", enipTransaction.CommRef));
+                    responseXElement = new XElement(deviceInformationXMLNameSpace + "Response", new XAttribute(deviceInformationNameSpace + "Tag", enipTransaction.Tag), new XAttribute("ResponseCode", preambleCount), new XAttribute("CommRef", enipTransaction.CommRef));
                     hartProductDescriptionXElement = new XElement(deviceInformationXMLNameSpace + "HARTProductDescription", new XAttribute("manufacturerId", longAddress.ManufacturerId), new XAttribute("deviceTypeId", longAddress.DeviceTypeId), new XAttribute("address1", longAddress.Address1), new XAttribute("address2", longAddress.Address2), new XAttribute("address3", longAddress.Address3));
                     hartAddressXElement = new XElement(deviceInformationXMLNameSpace + "HARTAddress", new XAttribute("address", enipTransaction.SlaveAddress));
                     responseXElement.Add(hartProductDescriptionXElement);
@@ -570,10 +570,10 @@ namespace DTMBase
                 {
                     HARTLongAddress longAddress;
                     string errorMessage;
-                    byte responseCode;
-                    byte extendedStatus;
+                    byte preambleCount;
+                    byte universalCommandRevision;
 
-                    if (HARTHelper.DecodeHARTCommand0(enipTransaction.ResponseData, out longAddress, out responseCode, out extendedStatus, out errorMessage))
+                    if (HARTHelper.DecodeHARTCommand0(enipTransaction.ResponseData, out longAddress, out preambleCount, out universalCommandRevision, out errorMessage))
                     {
                         // Command 0 replies do not carry the polled address, so the node just
                         // queried is stamped on the entry here. This must be done before the node
@@ -583,8 +583,8 @@ namespace DTMBase
                                "Short address: " + longAddress.ShortAddress +
                                "Manufacturer: " + longAddress.ManufacturerId +
                                "DeviceType: " + longAddress.DeviceTypeId +
-                               "ResponseCode: " + responseCode +
-                               "ExtendedStatus: " + extendedStatus +
+                               "ResponseCode: " + preambleCount +
+                               "ExtendedStatus: " + universalCommandRevision +
                                "Address1: " + longAddress.Address1 +
                                "Address2: " + longAddress.Address2 +
                                "Address3: " + longAddress.Address3);
@@ -592,7 +592,7 @@ namespace DTMBase
                         // Make sure this device is in range
                         // This is needed on xHART 5011 as it allows us to put a device onto an address greater than 15
                         // with a response code of 6 which is setting the burst mode to the address
-                        if (longAddress.ShortAddress > 15 && extendedStatus < 7)
+                        if (longAddress.ShortAddress > 15 && universalCommandRevision < 7)
                         {
                             // Don't add it.
                             LogInfoEvent("This device is not in valid range <0,15>, discarding it");

@@ -406,18 +406,18 @@ namespace DTMBase
                 // The response data will be a wrapped HART command 0
                 string errorMessage;
                 HARTLongAddress longAddress;
-                byte responseCommand = 1;
-                byte responseStatus;
+                byte preambleCount = 1;
+                byte universalCommandRevision;
                 // Only a good command 0 decode returns the full response. On a decode failure the
                 // method falls through to the fallback reply below.
-                if (HARTHelper.DecodeHARTCommand0(enipTransaction.ResponseData, out longAddress, out responseCommand, out responseStatus, out errorMessage))
+                if (HARTHelper.DecodeHARTCommand0(enipTransaction.ResponseData, out longAddress, out preambleCount, out universalCommandRevision, out errorMessage))
                 {
                     // Build the connect response xml
                     XElement xmlResponse = new XElement(hartPacketNamespace + "xmlFrameSet", new XAttribute(XNamespace.Xmlns + "hart", responseNamespace.NamespaceName));
                     // The reply's CommRef is the one issued in InstanceConnectRequest. The host
                     // must quote it in later transaction, disconnect and abort frames.
                     XElement xmlFrame = new XElement(hartPacketNamespace + "xmlFrame", new XAttribute(responseNamespace + "Tag", enipTransaction.Tag),
-                        new XAttribute("Service", responseCommand),
+                        new XAttribute("Service", preambleCount),
                         new XAttribute("Status", "OK"),
                         new XAttribute("CommRef", enipTransaction.CommRef));
                     // Add the HART command zero things to the XML
@@ -602,9 +602,9 @@ namespace DTMBase
                     // The response data will be a wrapped HART command x
                     String errorMessage;
                     HARTLongAddress longAddress;
-                    byte responseCommand, fieldDeviceStatus;
+                    byte universalCommandRevision, preambleCount;
                     // Parse the HART Command in its ENIP wrapper
-                    if (HARTHelper.DecodeHARTCommand0(enipTransaction.ResponseData, out longAddress, out fieldDeviceStatus, out responseCommand, out errorMessage))
+                    if (HARTHelper.DecodeHARTCommand0(enipTransaction.ResponseData, out longAddress, out preambleCount, out universalCommandRevision, out errorMessage))
                     {
                         // Now form a device for consumption by the device list on the host
                         // We need 64 bytes from this :-
@@ -620,8 +620,8 @@ namespace DTMBase
                         + "\" deviceTypeId=\""
                         + longAddress.DeviceTypeId
                         + "\" usedCommandStatus=\""
-                        + fieldDeviceStatus
-                        + "\" commandStatus=\"" + responseCommand
+                        + preambleCount
+                        + "\" commandStatus=\"" + universalCommandRevision
                         + "\" address1=\"" + longAddress.Address1
                         + "\" address2=\"" + longAddress.Address2
                         + "\" address3=\"" + longAddress.Address3;
@@ -629,7 +629,7 @@ namespace DTMBase
                         // A device is left out only when both hold: node above 15 and the second
                         // decoded byte below 7. Everything else found is listed, including nodes
                         // 16..63 when that byte is 7 or more.
-                        if (longAddress.ShortAddress > 15 && responseCommand < 7)
+                        if (longAddress.ShortAddress > 15 && universalCommandRevision < 7)
                         {
                             LogInfoEvent("ProcessActionScanResponse() - Not adding device due to poll address or other error");
                         }
