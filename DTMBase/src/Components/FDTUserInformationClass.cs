@@ -85,14 +85,14 @@ namespace DTMBase.Components
 					{
 						this.UserName = "";
 					}
-					string text;
+					string levelText;
 					if (xElement.Attribute("Level") != null)
 					{
-						text = (string)xElement.Attribute("Level");
+						levelText = (string)xElement.Attribute("Level");
 					}
 					else
 					{
-						text = "";
+						levelText = "";
 					}
 					if (xElement.Attribute("Administrator") != null)
 					{
@@ -106,20 +106,20 @@ namespace DTMBase.Components
 					}
 					// Level matching ignores case, so "Engineer" and "ENGINEER" both map to
 					// PlanningEngineer.
-					string text2 = text.ToLower();
-					if (text2 != null)
+					string level = levelText.ToLower();
+					if (level != null)
 					{
-						if (text2 == "operator")
+						if (level == "operator")
 						{
 							this.UserLevel = DTMUserLevel.Operator;
 							return;
 						}
-						if (text2 == "maintenance")
+						if (level == "maintenance")
 						{
 							this.UserLevel = DTMUserLevel.Maintenance;
 							return;
 						}
-						if (text2 == "engineer")
+						if (level == "engineer")
 						{
 							this.UserLevel = DTMUserLevel.PlanningEngineer;
 							return;
