@@ -123,9 +123,9 @@ namespace Utilities {
 			// The prefix is a single byte, so text over 255 characters is cut to fit.
 			if (shortString.Length > 255) { shortString = shortString.Substring(0,255); }
 			byte[] rslt = new byte[shortString.Length + 1];
-			byte[] inf = System.Text.Encoding.ASCII.GetBytes(shortString);
+			byte[] asciiBytes = System.Text.Encoding.ASCII.GetBytes(shortString);
 			rslt[0] = (byte)shortString.Length;
-			System.Buffer.BlockCopy( inf, 0, rslt, 1, inf.Length );
+			System.Buffer.BlockCopy( asciiBytes, 0, rslt, 1, asciiBytes.Length );
 			return rslt;
 		} // -- end method --
 		
@@ -172,11 +172,11 @@ namespace Utilities {
 			// The prefix is a UInt16, so text over 65535 characters is cut to fit.
 			if (stdString.Length > 65535) { stdString = stdString.Substring(0,65535); }
 			byte[] rslt = new byte[stdString.Length + 2];
-			byte[] inf = System.Text.Encoding.ASCII.GetBytes(stdString);
+			byte[] asciiBytes = System.Text.Encoding.ASCII.GetBytes(stdString);
 			// BitConverter writes in machine byte order, which is little-endian on Windows, so
 			// "AB" becomes 02 00 41 42.
 			System.Buffer.BlockCopy( BitConverter.GetBytes((UInt16)stdString.Length), 0, rslt, 0, 2 );
-			System.Buffer.BlockCopy( inf, 0, rslt, 2, stdString.Length );
+			System.Buffer.BlockCopy( asciiBytes, 0, rslt, 2, stdString.Length );
 			PadArrayToEven( ref rslt );
 			return rslt;
 		} // -- end method --
@@ -458,13 +458,13 @@ namespace Utilities {
 
 	      // XOR-in the new byte of data and check its 8 bits,
 	      // performing the CRC algorithm with resulting value
-	      UInt32 inCRC = iData;
-	      for ( UInt32 variousBits = 0x80; variousBits > 0; variousBits >>= 1 ) { // Bits = 8
+	      UInt32 dataByte = iData;
+	      for ( UInt32 bitMask = 0x80; bitMask > 0; bitMask >>= 1 ) { // Bits = 8
 	         // Bit 15 of the register is tested before the shift; bits above 15 build up in
 	         // crcWORD and are never masked off.
 	         UInt32 XORTemp = ( crcWORD & 0x8000 );
 	         crcWORD = crcWORD << 1;
-	         if (( inCRC & variousBits ) > 0 ) { XORTemp = XORTemp ^ 0x8000; }
+	         if (( dataByte & bitMask ) > 0 ) { XORTemp = XORTemp ^ 0x8000; }
 				// The feedback constant 0x1DCF is XORed in when the register's top bit and the
 				// data bit differ.
 				if ( XORTemp > 0 ) crcWORD = crcWORD ^ 0x1DCF;

@@ -187,19 +187,19 @@ namespace Utilities
         {
             // A disabled control takes the Control colour, so the boxes, dots and border look
             // greyed out together.
-            Color control = SystemColors.Control;
+            Color backColor = SystemColors.Control;
             if (Enabled)
             {
-                control = SystemColors.Window;
+                backColor = SystemColors.Window;
             }
-            label1.BackColor = control;
-            label2.BackColor = control;
-            label3.BackColor = control;
-            tbOctet1.BackColor = control;
-            tbOctet2.BackColor = control;
-            tbOctet3.BackColor = control;
-            tbOctet4.BackColor = control;
-            this.BackColor = control;
+            label1.BackColor = backColor;
+            label2.BackColor = backColor;
+            label3.BackColor = backColor;
+            tbOctet1.BackColor = backColor;
+            tbOctet2.BackColor = backColor;
+            tbOctet3.BackColor = backColor;
+            tbOctet4.BackColor = backColor;
+            this.BackColor = backColor;
         }
 
         private void ucIPTextBox_EnabledChanged(object sender, EventArgs e)
@@ -643,7 +643,7 @@ namespace Utilities
         /// </summary>
         private bool isKeyNumeric(KeyEventArgs e, TextBox TBox)
         {
-            bool flag = false;
+            bool isNonNumeric = false;
             this.carryFwd = false;
             this.carryNum = "";
             this.keySuppress = false;
@@ -654,14 +654,14 @@ namespace Utilities
             {
                 if ((e.KeyCode < Keys.NumPad0) || (e.KeyCode > Keys.NumPad9))
                 {
-                    flag = true;
+                    isNonNumeric = true;
                 }
             }
             // Shift plus a digit key types a symbol, not a digit, so it is treated as non-numeric
             // and suppressed.
             if (e.Modifiers == Keys.Shift)
             {
-                flag = true;
+                isNonNumeric = true;
             }
             // A dot, comma or numpad decimal ends the octet. Any text after the caret is cut off
             // before moving to the next box. For example, with the caret after "12" in "125", the
@@ -701,12 +701,12 @@ namespace Utilities
             }
             // From here on, non-numeric keys are blocked from reaching the box, except Backspace,
             // which is re-allowed below.
-            this.keySuppress = flag;
+            this.keySuppress = isNonNumeric;
             // A full box with no selection cannot take another digit in place.
             if ((TBox.Text.Length >= 3) && (TBox.SelectionLength == 0))
             {
                 int num2;
-                if (!flag && (TBox.SelectionStart == TBox.Text.Length))
+                if (!isNonNumeric && (TBox.SelectionStart == TBox.Text.Length))
                 {
                     // With the caret at the end of a full box, the digit is not typed here. It is
                     // suppressed, then moved to the next box through carryNum in KeyUp.
@@ -715,7 +715,7 @@ namespace Utilities
                     this.selectAll = false;
                     this.keySuppress = true;
                 }
-                else if (!flag)
+                else if (!isNonNumeric)
                 {
                     this.selectAll = false;
                     num2 = TBox.SelectionStart;
@@ -732,8 +732,8 @@ namespace Utilities
             {
                 this.keySuppress = false;
             }
-            Console.WriteLine("isNum: " + flag.ToString() + " keysuppress: " + this.keySuppress.ToString());
-            return !flag;
+            Console.WriteLine("isNum: " + isNonNumeric.ToString() + " keysuppress: " + this.keySuppress.ToString());
+            return !isNonNumeric;
         }
 
         public delegate void IPChangedEventHandler();

@@ -39,8 +39,8 @@ namespace LORBETO.CIP {
                     // An address containing a dot, after its first character, is sent as ASCII
                     // text rather than as a single byte.
                     if (pathValueString.IndexOf(".") > 0) {
-                        byte[] nsde = System.Text.Encoding.ASCII.GetBytes(pathValueString);
-                        ePath.AppendPortSegment(portNumber, nsde);
+                        byte[] addressBytes = System.Text.Encoding.ASCII.GetBytes(pathValueString);
+                        ePath.AppendPortSegment(portNumber, addressBytes);
                     } else {
                         byte singleAddressValue = 0;
                         if (pathValueString.Length > 0) singleAddressValue = Convert.ToByte(pathValueString);

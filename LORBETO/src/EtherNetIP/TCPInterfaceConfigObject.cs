@@ -68,16 +68,16 @@ namespace LORBETO.EtherNetIP {
 
             int pos = 0;
 
-            byte[] hostNameBytes = ArrayHelper.StringToArray(this.domainName);
+            byte[] domainNameBytes = ArrayHelper.StringToArray(this.domainName);
             // 5 addresses x 4 bytes = 20. The name bytes follow, padded to even by StringToArray.
-            byte[] data = new byte[20 + hostNameBytes.Length];
+            byte[] data = new byte[20 + domainNameBytes.Length];
 
             Buffer.BlockCopy(BitConverter.GetBytes(this.iPAddress), 0, data, pos, 4); pos = pos + 4;
             Buffer.BlockCopy(BitConverter.GetBytes(this.networkMask), 0, data, pos, 4); pos = pos + 4;
             Buffer.BlockCopy(BitConverter.GetBytes(this.gatewayAddress), 0, data, pos, 4); pos = pos + 4;
             Buffer.BlockCopy(BitConverter.GetBytes(this.primaryNameServer), 0, data, pos, 4); pos = pos + 4;
             Buffer.BlockCopy(BitConverter.GetBytes(this.secondaryNameServer), 0, data, pos, 4); pos = pos + 4;
-            Buffer.BlockCopy(hostNameBytes, 0, data, pos, hostNameBytes.Length); pos = pos + hostNameBytes.Length;
+            Buffer.BlockCopy(domainNameBytes, 0, data, pos, domainNameBytes.Length); pos = pos + domainNameBytes.Length;
 
             this.rawData = data;
         }

@@ -137,16 +137,16 @@ namespace LORBETO.Ethernet
 
             try
             {
-                var destinationEP = new IPEndPoint(IPAddress.Any, destinationPort);
+                var senderEP = new IPEndPoint(IPAddress.Any, destinationPort);
                 // Blocks until a datagram arrives. The endpoint passed in is overwritten with the
                 // sender's address, and that address supplies originIPAddress.
-                receivedData = udpClient.Receive(ref destinationEP);
+                receivedData = udpClient.Receive(ref senderEP);
 
                 // A zero-length datagram counts as no data: the method returns false and clears
                 // the origin address.
                 if (receivedData.Length != 0)
                 {
-                    originIPAddress = destinationEP.Address.ToString();
+                    originIPAddress = senderEP.Address.ToString();
 
                     return true;
                 }
