@@ -279,21 +279,21 @@ namespace PALinkObjects
             this.fBFaultCount = 0;
             this.deviceFaultCount = 0;
 
-            this.acyclicRequestClientCountOverrun = (uint)0;
-            this.tokenPassRetryCount = (uint)0;
-            this.tokenPassFailCount = (uint)0;
-            this.unexpectedPacketReceived = (uint)0;
-            this.fBInactivityCount = (uint)0;
-            this.duplicateStationDetectCount = (uint)0;
-            this.invalidResponseLengthCount = (uint)0;
-            this.fDLFaultCount = (uint)0;
-            this.extractAlarmSuccessCount = (uint)0;
-            this.extractAlarmFailCount = (uint)0;
-            this.initializeParameterSetSuccesses = (uint)0;
-            this.initializeParameterSetFailures = (uint)0;
-            this.deviceReconfigureCount = (uint)0;
-            this.deviceReparameterizeCount = (uint)0;
-            this.extDiagnosticsOverflowCount = (uint)0;
+            this.acyclicRequestClientCountOverrun = 0;
+            this.tokenPassRetryCount = 0;
+            this.tokenPassFailCount = 0;
+            this.unexpectedPacketReceived = 0;
+            this.fBInactivityCount = 0;
+            this.duplicateStationDetectCount = 0;
+            this.invalidResponseLengthCount = 0;
+            this.fDLFaultCount = 0;
+            this.extractAlarmSuccessCount = 0;
+            this.extractAlarmFailCount = 0;
+            this.initializeParameterSetSuccesses = 0;
+            this.initializeParameterSetFailures = 0;
+            this.deviceReconfigureCount = 0;
+            this.deviceReparameterizeCount = 0;
+            this.extDiagnosticsOverflowCount = 0;
         }
 
         /// <summary>
@@ -310,141 +310,141 @@ namespace PALinkObjects
 
             // BitConverter writes in the host's byte order, so the block is little-endian on x86
             // hosts. The device and Decode both depend on that order.
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.txPacketCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.txPacketCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.rxPacketCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.rxPacketCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.checksumFailedPacketCount), 0, msg, offset, 4);
-            offset += 4;
-
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.noReplyCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.checksumFailedPacketCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class1ReadTxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.noReplyCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class1ReadRxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class1ReadTxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class1ReadErrCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class1ReadRxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class1WriteTxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class1ReadErrCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class1WriteRxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class1WriteTxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class1WriteErrCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class1WriteRxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class2InitTxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class1WriteErrCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class2InitRxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class2InitTxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class2InitErrCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class2InitRxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class2AbortTxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class2InitErrCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class2AbortRxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class2AbortTxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class2ReadTxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class2AbortRxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class2ReadRxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class2ReadTxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class2ReadErrCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class2ReadRxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class2WriteTxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class2ReadErrCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class2WriteRxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class2WriteTxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.dPV1Class2WriteErrCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class2WriteRxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.setSlaveAddrTxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.dPV1Class2WriteErrCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.setSlaveAddrRxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.setSlaveAddrTxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.setSlaveAddrErrCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.setSlaveAddrRxCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.globalCtrlTxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.setSlaveAddrErrCount), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.globalCtrlRxCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.globalCtrlTxCount), 0, msg, offset, 4);
+            offset += 4;
+
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.globalCtrlRxCount), 0, msg, offset, 4);
             offset += 4;
 
             // The timing values start at offset 104, after the 26 traffic counters. They are
             // grouped as last, max and min, in that order, for cycle time, token hold time and
             // response time.
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.lastProfibusCycleTime), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.lastProfibusCycleTime), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.maxProfibusCycleTime), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.maxProfibusCycleTime), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.minProfibusCycleTime), 0, msg, offset, 4);
-            offset += 4;
-
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.lastTokenHoldTime), 0, msg, offset, 4);
-            offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.maxTokenHoldTime), 0, msg, offset, 4);
-            offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.minTokenHoldTime), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.minProfibusCycleTime), 0, msg, offset, 4);
             offset += 4;
 
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.lastResponseTime), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.lastTokenHoldTime), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.maxResponseTime), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.maxTokenHoldTime), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.minResponseTime), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.minTokenHoldTime), 0, msg, offset, 4);
+            offset += 4;
+
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.lastResponseTime), 0, msg, offset, 4);
+            offset += 4;
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.maxResponseTime), 0, msg, offset, 4);
+            offset += 4;
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.minResponseTime), 0, msg, offset, 4);
             offset += 4;
 
             // The fault counters start at offset 140. From here to the end there are 17 values,
             // ending with the overflow counter at offset 204.
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.fBFaultCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.fBFaultCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.deviceFaultCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.deviceFaultCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.acyclicRequestClientCountOverrun), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.acyclicRequestClientCountOverrun), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.tokenPassRetryCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.tokenPassRetryCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.tokenPassFailCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.tokenPassFailCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.unexpectedPacketReceived), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.unexpectedPacketReceived), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.fBInactivityCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.fBInactivityCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.duplicateStationDetectCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.duplicateStationDetectCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.invalidResponseLengthCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.invalidResponseLengthCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.fDLFaultCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.fDLFaultCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.extractAlarmSuccessCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.extractAlarmSuccessCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.extractAlarmFailCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.extractAlarmFailCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.initializeParameterSetSuccesses), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.initializeParameterSetSuccesses), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.initializeParameterSetFailures), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.initializeParameterSetFailures), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.deviceReconfigureCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.deviceReconfigureCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.deviceReparameterizeCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.deviceReparameterizeCount), 0, msg, offset, 4);
             offset += 4;
-            System.Buffer.BlockCopy(BitConverter.GetBytes((uint)this.extDiagnosticsOverflowCount), 0, msg, offset, 4);
+            System.Buffer.BlockCopy(BitConverter.GetBytes(this.extDiagnosticsOverflowCount), 0, msg, offset, 4);
             // After the last counter the offset is 208, the full length of the array.
             offset += 4;
 

@@ -260,28 +260,28 @@ namespace PALinkObjects
 			// UpdateVersion unchanged. Extra bytes past offset 81 are ignored.
 			if(rawData.Length < 81)
 				return false;
-			index = (int)0;
+			index = 0;
 			// BitConverter reads in host byte order, so the multi-byte fields match the device
 			// only on a little-endian host.
 			uptime = BitConverter.ToUInt32(rawData, index);
-			index += (int)4;
+			index += 4;
 			// The clock gets a fresh 7-byte copy, so it never shares the caller's buffer. The
 			// decoder's result is not checked.
 			buf = new byte[7];
-			Buffer.BlockCopy(rawData, index, buf, (int)0, (int)7);
+			Buffer.BlockCopy(rawData, index, buf, 0, 7);
 			dateTime.RawData = buf;
 			dateTime.Decode();
-			index += (int)7;
+			index += 7;
 			processCycles = BitConverter.ToUInt32(rawData, index);
-			index += (int)4;
+			index += 4;
 			deviceTemperature = BitConverter.ToSingle(rawData, index);
-			index += (int)4;
+			index += 4;
 			// Each MAC takes 6 bytes starting at the current index, so index must advance by 6
 			// after each call.
 			hardwareMACaddress.SetMACAddress(rawData, index);
-			index += (int)6;
+			index += 6;
 			systemMACaddress.SetMACAddress(rawData, index);
-			index += (int)6;
+			index += 6;
 			dIPSwitchesAtStartup = rawData[index];
 			index++;
 			dIPSwitchesCurrent = rawData[index];
@@ -298,9 +298,9 @@ namespace PALinkObjects
 			sDCardStatus.Decode();
 			index++;
 			aRPClientCount = BitConverter.ToUInt16(rawData, index);
-			index += (int)2;
+			index += 2;
 			tCPClientCount = BitConverter.ToUInt16(rawData, index);
-			index += (int)2;
+			index += 2;
 			eNIPClientCount = rawData[index];
 			index++;
 			ethernetStatus.RawData = rawData[index];
@@ -313,7 +313,7 @@ namespace PALinkObjects
 			// The name field is a fixed 32 bytes. Index advances by 32 however long the decoded
 			// string is.
 			bootloaderFirmwareName = global::Utilities.ArrayHelper.StringFromArrayWithNoLength(rawData, index, 32);
-			index += (int)32;
+			index += 32;
 			mainExeMajorRev = rawData[index];
 			index++;
 			mainExeMinorRev = rawData[index];

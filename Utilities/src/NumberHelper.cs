@@ -281,9 +281,9 @@ namespace Utilities
             if (secondsOfDay < 0 || secondsOfDay > 86400)
                 secondsOfDay = 0;
 
-            int _hours = (int)(secondsOfDay / 3600);
+            int _hours = secondsOfDay / 3600;
             secondsOfDay -= _hours * 3600;
-            int _minutes = (int)(secondsOfDay / 60);
+            int _minutes = secondsOfDay / 60;
             secondsOfDay -= _minutes * 60;
             int _seconds = secondsOfDay;
 

@@ -1046,7 +1046,7 @@ namespace LORBETO.CIP
             {
                 // For character symbols, the low five bits are the character count. The top three
                 // bits pick the width: 2 bytes per character here.
-                dataArraySize = (int)((rawData[byteOffset + 1] & 0x1F) * 2);
+                dataArraySize = (rawData[byteOffset + 1] & 0x1F) * 2;
                 extendedType = EPathSymbolicExtendedType.DoubleByte;
             }
 
@@ -1055,7 +1055,7 @@ namespace LORBETO.CIP
             {
                 // 3 bytes per character, so an odd count gives odd data and a pad byte in padded
                 // mode.
-                dataArraySize = (int)((rawData[byteOffset + 1] & 0x1F) * 3);
+                dataArraySize = (rawData[byteOffset + 1] & 0x1F) * 3;
                 extendedType = EPathSymbolicExtendedType.TripleByte;
             }
 

@@ -170,8 +170,8 @@ namespace LORBETO.CIP
             // The request path is fixed: class 6, instance 1. Padded 8-bit segments give 0x20 0x06
             // 0x24 0x01, which is 4 bytes or 2 words.
             path.PackingType = EPath.EPathPackingType.Padded;
-            path.AppendLogicalSegment(EPath.EPathLogicalType.ClassID, (UInt32)0x06);
-            path.AppendLogicalSegment(EPath.EPathLogicalType.InstanceID, (UInt32)1);
+            path.AppendLogicalSegment(EPath.EPathLogicalType.ClassID, 0x06);
+            path.AppendLogicalSegment(EPath.EPathLogicalType.InstanceID, 1);
 
             // Fill working buffer
             int dataOffset = 0;

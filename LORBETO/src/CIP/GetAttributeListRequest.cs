@@ -131,7 +131,7 @@ namespace LORBETO.CIP
 			// Copy attribute IDs.
 			foreach (ushort attributeID in attributeIDList)
 			{
-				System.Buffer.BlockCopy(BitConverter.GetBytes((ushort)attributeID), 0, UCMM, idx, 2);
+				System.Buffer.BlockCopy(BitConverter.GetBytes(attributeID), 0, UCMM, idx, 2);
 				idx += 2;
 			}
 			// RawData is replaced with a new array on each call; nothing is written to it until

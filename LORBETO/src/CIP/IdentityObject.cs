@@ -348,7 +348,7 @@ namespace LORBETO.CIP
 			// The state byte is optional; if it is missing, state keeps its earlier value.
 			if (rawData.Length > idx)
 			{
-				state = (IdentityState)(int)rawData[idx];
+				state = (IdentityState)rawData[idx];
 				idx++;
 			}
 			return true;

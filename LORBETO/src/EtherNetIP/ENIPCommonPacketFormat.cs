@@ -142,7 +142,7 @@ namespace LORBETO.EtherNetIP
 				ENIPDataAddressItem ecpfItem = new ENIPDataAddressItem();
 				ecpfItem.RawData = tempData;
 				if(ecpfItem.Decode() == false) return false;
-				index = index + 4 + (int)ecpfItem.Data.Length;
+				index = index + 4 + ecpfItem.Data.Length;
 				cPFItems.Add(ecpfItem);
 			}
 			return true;

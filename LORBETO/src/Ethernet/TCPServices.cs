@@ -114,7 +114,7 @@ namespace LORBETO.Ethernet
 
                 // Sets a 1000 ms limit on writes, so SendData cannot block indefinitely on a
                 // stalled peer.
-                tcpClient.SendTimeout = (Int32)1000;
+                tcpClient.SendTimeout = 1000;
                 stream = tcpClient.GetStream();
 
                 // The method returns true once the connect completes, even if the flag ends up
