@@ -470,7 +470,7 @@ namespace LORBETO.CIP
             }
 
             // Set the segmennt descriptor            
-            logicalSegment[0] = (byte)(0x20 | (byte)logicalType | (byte)logicalFormat);
+            logicalSegment[0] = (byte)((byte)EPathSegmentType.Logical | (byte)logicalType | (byte)logicalFormat);
 
             // Append the data
             ArrayHelper.AppendToArray(ref rawData, logicalSegment);
@@ -900,7 +900,7 @@ namespace LORBETO.CIP
 
             // 0x60 marks a symbolic segment, and the length is ORed into bits 4..0. For example,
             // "Tag1" gives 0x64.
-            dataSegmentArray[0] = (byte)(0x60 | dataArray.Length);
+            dataSegmentArray[0] = (byte)((byte)EPathSegmentType.Symbolic | dataArray.Length);
 
             Buffer.BlockCopy(dataArray, 0, dataSegmentArray, 1, dataArray.Length);
 

@@ -49,7 +49,7 @@ namespace LORBETO.CIP
             // The two header bytes are the service code and the path size in words, followed by
             // the path itself.
             byte[] output = new byte[2 + path.RawData.Length];
-            output[0] = 1;
+            output[0] = (byte)CIPServiceCodes.GetAttributesAll;
 
             output[1] = (byte)(path.RawData.Length / 2);
 

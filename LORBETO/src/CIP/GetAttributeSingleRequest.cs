@@ -117,7 +117,7 @@ namespace LORBETO.CIP
 			byte[] UCMM = new byte[1 + 1 + requestPath.RawData.Length];
 			// Unlike the list request, this message has no body after the path, because the
 			// attribute ID is a path segment.
-			UCMM[0] = 0x0E;
+			UCMM[0] = (byte)CIPServiceCodes.GetAttributeSingle;
 			UCMM[1] = (byte)(requestPath.RawData.Length / sizeof(ushort));
 			// Copy request path.
 			System.Buffer.BlockCopy(requestPath.RawData, 0, UCMM, 2, requestPath.RawData.Length);

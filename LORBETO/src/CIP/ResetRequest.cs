@@ -86,7 +86,7 @@ namespace LORBETO.CIP
 
             byte[] tempRawData = new byte[epathSize];
             int offset = 0;
-            tempRawData[offset] = 0x05; // reset
+            tempRawData[offset] = (byte)CIPServiceCodes.Reset;
             offset += 1;
             // The path size is sent in 16-bit words in one byte, so paths up to 510 bytes fit.
             tempRawData[offset] = (byte)(tempEPath.RawData.Length / 2);

@@ -90,7 +90,7 @@ namespace LORBETO.CIP
             // bytes unchanged.
             int dataSize = 2 + tempEPath.RawData.Length + this.data.Length;
             byte[] tempRawData = new byte[dataSize];
-            tempRawData[0] = 0x10; // set attribute single
+            tempRawData[0] = (byte)CIPServiceCodes.SetAttributeSingle;
             // The path size is counted in 16-bit words and stored in one byte, matching the padded
             // path built above.
             tempRawData[1] = (byte)(tempEPath.RawData.Length / 2);

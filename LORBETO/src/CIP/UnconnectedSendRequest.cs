@@ -87,7 +87,7 @@ namespace LORBETO.CIP
             // length, plus the Connection Manager path bytes.
             byte[] buffer = new byte[6 + cmPath.RawData.Length];
 
-            buffer[offset] = 0x52; // CIP Service
+            buffer[offset] = (byte)CIPServiceCodes.UnconnectedSend;
             offset++;
             // Path size is given in 16-bit words, so the path bytes must be an even count; for
             // example, 4 path bytes are written as 2.
