@@ -164,7 +164,7 @@ namespace ILX56PBM
 
         public override bool InstanceConnectRequest(string channelName, IFdtCommunicationEvents callBack, string invokeId, string protocolId, string fieldbusFrame)
         {
-            bool supportedProtocol;
+            bool mainConnected;
 
             LogInfoEvent("InstanceConnectRequest - " + channelName);
 
@@ -174,9 +174,9 @@ namespace ILX56PBM
             {
                 LogInfoEvent("InstanceConnectRequest - Main Target Not Connected Yet - Connection....");
                 
-                supportedProtocol  = ConnectMain();
+                mainConnected  = ConnectMain();
 
-                if (supportedProtocol == false)
+                if (mainConnected == false)
                 {
                     LogInfoEvent("InstanceConnectRequest - Main Target Not Connected");
                     return false;
@@ -751,13 +751,12 @@ namespace ILX56PBM
 
             // Build Response
             XNamespace nsFDT = "x-schema:FDTDataTypesSchema.xml";
-            // The disconnect response is built in the DPV1 communication schema, despite the
-            // variable name.
-            XNamespace nsPBDV0 = "x-schema:FDTProfibusDPV1CommunicationSchema.xml";
+            // The disconnect response is built in the DPV1 communication schema.
+            XNamespace nsPBDV1 = "x-schema:FDTProfibusDPV1CommunicationSchema.xml";
 
-            XElement xFDT1 = new XElement(nsPBDV0 + "FDT", new XAttribute(XNamespace.Xmlns + "fdt", nsFDT.NamespaceName));
+            XElement xFDT1 = new XElement(nsPBDV1 + "FDT", new XAttribute(XNamespace.Xmlns + "fdt", nsFDT.NamespaceName));
 
-            XElement xDRPbResp = new XElement(nsPBDV0 + "DisconnectResponse",
+            XElement xDRPbResp = new XElement(nsPBDV1 + "DisconnectResponse",
                 new XAttribute("api", api),
                 new XAttribute("busAddress", busAddress),
                 new XAttribute("communicationReference", commRef),
@@ -798,11 +797,11 @@ namespace ILX56PBM
             // Extract Invoke Identifier
             XDocument xData = XDocument.Parse(fieldbusFrame);
 
-            var xfld = from elD in xData.Descendants(nsPBD + "Abort")
-                       select elD;
+            var abortElements = from element in xData.Descendants(nsPBD + "Abort")
+                       select element;
 
             // Only the first Abort element in the frame is used.
-            string commRef = (string)(xfld.FirstOrDefault()).Attribute("communicationReference");
+            string commRef = (string)(abortElements.FirstOrDefault()).Attribute("communicationReference");
 
             LogInfoEvent("Abort  - commRef = " + commRef);
 
@@ -889,8 +888,8 @@ namespace ILX56PBM
             if (valueString != id)
             {
                 this.LogInfoEvent("SetChannelParameters - Error - Invalid ID");
-                string invalidFieldbusFrame = "Invalid SetChannelParameters";
-                base.LogErrorMessageToFrame(invalidFieldbusFrame);
+                string errorMessage = "Invalid SetChannelParameters";
+                base.LogErrorMessageToFrame(errorMessage);
                 return false;
             }
 
@@ -932,10 +931,10 @@ namespace ILX56PBM
                 xRoot.SetAttributeValue(nsFDTDataTypesSchema + "dataSetState", "validModified");
             }
 
-            var xfld = from elD in pDoc.Descendants(nsDTMParamSchema + "MasterSlaveBus")
-                       select elD;
+            var masterSlaveBusElements = from element in pDoc.Descendants(nsDTMParamSchema + "MasterSlaveBus")
+                       select element;
 
-            XElement xResult = xfld.FirstOrDefault();
+            XElement xResult = masterSlaveBusElements.FirstOrDefault();
 
             // The address is written only when MasterSlaveBus already has a busAddress attribute.
             // For example, slaveAddress 5 gives busAddress="5". On false, the input text is
@@ -957,15 +956,15 @@ namespace ILX56PBM
 
             // Every active Class 2 connection on a connected channel is aborted before the
             // communication layer is released.
-            foreach (ENIPChannel eNIPhannel in eNIPComm.ENIPChannelList)
+            foreach (ENIPChannel eNIPChannel in eNIPComm.ENIPChannelList)
             {
-                if (eNIPhannel.Connected == true)
+                if (eNIPChannel.Connected == true)
                 {
-                    foreach (ENIPClient eNIPClient in eNIPhannel.ClientList)
+                    foreach (ENIPClient eNIPClient in eNIPChannel.ClientList)
                     {
                         if (eNIPClient.Class2Active == true)
                         {
-                            SendClass2Abort(eNIPhannel, eNIPClient);
+                            SendClass2Abort(eNIPChannel, eNIPClient);
                         }
                     }
                 }
@@ -1391,7 +1390,7 @@ namespace ILX56PBM
 
             byte[] response = new byte[0];
 
-            if (!eNIPComm.GetCIPAttributeSingle((ushort)0x432, (ushort)1, (ushort)1, ref response))
+            if (!eNIPComm.GetCIPAttributeSingle(0x432, 1, 1, ref response))
             {
                 LogErrorEvent("GetPSPBMasterStatus - GetCIPAttributeSingle Failed");
                 return false;
