@@ -134,7 +134,7 @@ namespace VeldeTix
             dtmDeviceConfig.DateString = "2022-07-22";
             dtmDeviceConfig.DeviceIcon = "GalsaRo.ico";
             dtmDeviceConfig.SupportedLanguages = new List<ushort>();
-            dtmDeviceConfig.SupportedLanguages.Add((ushort)1033);
+            dtmDeviceConfig.SupportedLanguages.Add(1033);
             dtmDeviceConfig.ChannelCount = 1;
             LogInfoEvent("ConfigureDTM  -  3");
 
@@ -163,17 +163,16 @@ namespace VeldeTix
             UpFTCommEvents = new FTCommEvents(this);
             LogInfoEvent("ConfigureDTM  -  8");
 
-            IAPIntface type = this;
+            IAPIntface api = this;
             for (int i = 0; i < dtmDeviceConfig.ChannelCount; i++)
             {
                 LogInfoEvent("ConfigureDTM  -  9");
                 // Channels are numbered from 1, while the index passed to eNIPComm.AddChannel
                 // starts at 0.
-                DTMChannel dTMChannel = new DTMChannel(i + 1, base.DTMDeviceConfig.DTMFolder, base.DTMDeviceConfig.LongName, base.DTMDeviceConfig.ShortName, type);
+                DTMChannel dTMChannel = new DTMChannel(i + 1, base.DTMDeviceConfig.DTMFolder, base.DTMDeviceConfig.LongName, base.DTMDeviceConfig.ShortName, api);
                 LogInfoEvent("ConfigureDTM  -  10");
-                // This must equal childProtocolGUIDH1, which InstanceValidateAddChild checks child
-                // info against.
-                dTMChannel.DownStreamProtocolId = "036D1691-387B-11D4-86E1-00E0987270B9";
+                // InstanceValidateAddChild checks child info against the same GUID.
+                dTMChannel.DownStreamProtocolId = childProtocolGUIDH1;
                 base.ChannelCollection.FdtChannels.Add(dTMChannel);
                 LogInfoEvent("ConfigureDTM  -  11");
                 eNIPComm.AddChannel(dTMChannel.ChannelName, i, 0, 2);
@@ -649,10 +648,10 @@ namespace VeldeTix
             // before this method returns true.
             if (upConnectionOpen)
             {
-                string xMLData2 = FoundationFieldbusHelper.EncodeH1ConnectResponseXML(eNIPClient.CommRef);
+                string connectResponse = FoundationFieldbusHelper.EncodeH1ConnectResponseXML(eNIPClient.CommRef);
                 // Send OnConnectResponse immediate since there is already an up connnection
-                LogXML("InstanceConnectRequest - Immediate OnConnectResponse", xMLData2);
-                eNIPClient.CallBack.OnConnectResponse(invokeId, xMLData2);
+                LogXML("InstanceConnectRequest - Immediate OnConnectResponse", connectResponse);
+                eNIPClient.CallBack.OnConnectResponse(invokeId, connectResponse);
                 return true;
             }
 
@@ -718,7 +717,7 @@ namespace VeldeTix
                 eNIPClient.SlaveAddress = h1TransactionParameters.NodeId;
                 enipTransaction.Service = 0x0e;
                 enipTransaction.ClassId = 0x0435;
-                enipTransaction.InstanceId = (int)h1TransactionParameters.NodeId;
+                enipTransaction.InstanceId = h1TransactionParameters.NodeId;
                 enipTransaction.AttributeId = 1;
                 enipTransaction.RequestData = new byte[0];
                 transactionOk = true;
@@ -732,7 +731,7 @@ namespace VeldeTix
                 eNIPClient.SlaveAddress = h1TransactionParameters.NodeId;
                 enipTransaction.Service = 0x0e;
                 enipTransaction.ClassId = 0x0435;
-                enipTransaction.InstanceId = (int)h1TransactionParameters.NodeId;
+                enipTransaction.InstanceId = h1TransactionParameters.NodeId;
                 enipTransaction.AttributeId = 1;
                 enipTransaction.RequestData = new byte[0];
 
@@ -773,7 +772,7 @@ namespace VeldeTix
                 fMSRequest.VFDSelector = FFLinkVFDSelectorType.Application;
                 fMSRequest.Command = FFLinkFMSCommand.Read;
                 fMSRequest.Index = h1TransactionParameters.Index;
-                fMSRequest.SubIndex = (ushort)h1TransactionParameters.SubIndex;
+                fMSRequest.SubIndex = h1TransactionParameters.SubIndex;
                 fMSRequest.StationAddress = eNIPClient.SlaveAddress;
                 fMSRequest.Timeout = fmsTimeout;
 
@@ -794,7 +793,7 @@ namespace VeldeTix
                 fMSRequest.VFDSelector = FFLinkVFDSelectorType.Application;
                 fMSRequest.Command = FFLinkFMSCommand.Write;
                 fMSRequest.Index = h1TransactionParameters.Index;
-                fMSRequest.SubIndex = (ushort)h1TransactionParameters.SubIndex;
+                fMSRequest.SubIndex = h1TransactionParameters.SubIndex;
                 fMSRequest.StationAddress = eNIPClient.SlaveAddress;
                 // Only Write carries payload data. Read and GetOd send index and subindex alone.
                 fMSRequest.Data = h1TransactionParameters.RequestData;
@@ -899,7 +898,6 @@ namespace VeldeTix
             }
 
             // Have got the up connection - Safe to get General Status
-            byte liveListIndex = 0;
 
             ENIPTransaction enipTransaction = new ENIPTransaction();
             enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
@@ -912,7 +910,7 @@ namespace VeldeTix
             enipTransaction.InvokeID = invokeId;
             enipTransaction.CommRef = Guid.NewGuid().ToString().ToUpper();
             enipTransaction.Tag = "";
-            enipTransaction.SlaveAddress = liveListIndex;
+            enipTransaction.SlaveAddress = 0;
             // Sent upstream like the one queued after a scan connect; ChannelName routes the
             // response back to this channel.
             enipTransaction.ChannelName = channelName;
@@ -988,7 +986,6 @@ namespace VeldeTix
                     return;
                 }
 
-                byte liveListIndex = 0;
 
                 ENIPTransaction scanInitiateTransaction = new ENIPTransaction();
                 scanInitiateTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
@@ -1001,7 +998,7 @@ namespace VeldeTix
                 scanInitiateTransaction.InvokeID = enipTransaction.InvokeID;
                 scanInitiateTransaction.CommRef = Guid.NewGuid().ToString().ToUpper();
                 scanInitiateTransaction.Tag = "";
-                scanInitiateTransaction.SlaveAddress = liveListIndex;
+                scanInitiateTransaction.SlaveAddress = 0;
                 // ChannelName must be set so that InstanceOnENIPResponse can find the channel when
                 // the status response arrives.
                 scanInitiateTransaction.ChannelName = channelName;
@@ -1127,10 +1124,10 @@ namespace VeldeTix
                                 LogInfoEvent("ProcessActionTransactionResponse - FMS GetOD fmsResponse.Data " + ArrayHelper.ConvertArrayToHexString(ffLinkFMSResponse.Data));
 
                                 byte[] od = null;
-                                bool odAllAttributes = false;
-                                if (FFLinkObjects.GalsaRoHelper.DecodeConfirmedResponseGetOD(ffLinkFMSResponse.Data, ref od, ref odAllAttributes))
+                                bool moreFollows = false;
+                                if (FFLinkObjects.GalsaRoHelper.DecodeConfirmedResponseGetOD(ffLinkFMSResponse.Data, ref od, ref moreFollows))
                                 {
-                                    // The OD bytes are passed through as decoded. odAllAttributes
+                                    // The OD bytes are passed through as decoded. moreFollows
                                     // is not forwarded.
                                     responseXML = FoundationFieldbusHelper.EncodeH1FmsGetOdResponseXML(enipTransaction.CommRef, false, 0x01, od);
                                     LogXML("ProcessActionTransactionResponse - FMS GetOD - Returning", responseXML);
@@ -1473,11 +1470,11 @@ namespace VeldeTix
             // visible.
             if (progressBarValue >= 100 || forceHide)
             {
-                SendOnProgress("Toplogy Scan - Complete", (short)progressBarValue, false);
+                SendOnProgress("Toplogy Scan - Complete", progressBarValue, false);
             }
             else
             {
-                SendOnProgress("Toplogy Scan", (short)progressBarValue, true);
+                SendOnProgress("Toplogy Scan", progressBarValue, true);
             }
         }
 
@@ -1617,20 +1614,19 @@ namespace VeldeTix
         public override string InstanceGetSupportedProtocols(string channelName)
         {
             XNamespace xNamespace = "x-schema:DTMProtocolsSchema.xml";
-            XNamespace xNamespace2 = "x-schema:FDTDataTypesSchema.xml";
-            XElement result = new XElement(xNamespace + "FDT", new XAttribute(XNamespace.Xmlns + "fdt", xNamespace2.NamespaceName));
-            XElement result2 = new XElement(xNamespace2 + "BusCategories");
-            // These GUIDs and names must match parentProtocolGUIDENIP, childProtocolGUIDH1 and the
-            // bus categories added in ConfigureDTM.
-            XElement xEntry = new XElement(xNamespace2 + "BusCategory", new XAttribute("busCategory", "6CD80F51-019D-4E60-AEAC-B10144943B4B"), new XAttribute("busCategoryName", "EtherNet_IP"));
-            XElement xEntry2 = new XElement(xNamespace2 + "CommunicationTypeEntry", new XAttribute("communicationType", "required"));
-            xEntry.Add(xEntry2);
-            XElement xEntry3 = new XElement(xNamespace2 + "BusCategory", new XAttribute("busCategory", "036D1691-387B-11D4-86E1-00E0987270B9"), new XAttribute("busCategoryName", "Foundation Fieldbus H1"));
-            XElement xEntry4 = new XElement(xNamespace2 + "CommunicationTypeEntry", new XAttribute("communicationType", "supported"));
-            xEntry3.Add(xEntry4);
-            result2.Add(xEntry);
-            result2.Add(xEntry3);
-            result.Add(result2);
+            XNamespace nsDataTypes = "x-schema:FDTDataTypesSchema.xml";
+            XElement result = new XElement(xNamespace + "FDT", new XAttribute(XNamespace.Xmlns + "fdt", nsDataTypes.NamespaceName));
+            XElement busCategories = new XElement(nsDataTypes + "BusCategories");
+            // These names must match the bus categories added in ConfigureDTM.
+            XElement enipCategory = new XElement(nsDataTypes + "BusCategory", new XAttribute("busCategory", parentProtocolGUIDENIP), new XAttribute("busCategoryName", "EtherNet_IP"));
+            XElement enipCommunication = new XElement(nsDataTypes + "CommunicationTypeEntry", new XAttribute("communicationType", "required"));
+            enipCategory.Add(enipCommunication);
+            XElement h1Category = new XElement(nsDataTypes + "BusCategory", new XAttribute("busCategory", childProtocolGUIDH1), new XAttribute("busCategoryName", "Foundation Fieldbus H1"));
+            XElement h1Communication = new XElement(nsDataTypes + "CommunicationTypeEntry", new XAttribute("communicationType", "supported"));
+            h1Category.Add(h1Communication);
+            busCategories.Add(enipCategory);
+            busCategories.Add(h1Category);
+            result.Add(busCategories);
             return XMLHelper.ConvertXMLElementToString(result);
         }
 
@@ -1645,12 +1641,12 @@ namespace VeldeTix
 
 
             XElement xElement = new XElement(fDTBasicChannelParameterSchema + "FDT", new XAttribute(XNamespace.Xmlns + "fdt", fDTDataTypesSchema.NamespaceName));
-            XElement xElement2 = new XElement("FDTChannelType");
-            XElement xElement3 = new XElement(fDTDataTypesSchema + "VersionInformation", new XAttribute("name", ""));
-            xElement2.Add(xElement3);
-            XElement xElement4 = new XElement("FDTBasicChannel", new XAttribute(fDTDataTypesSchema + "tag", channelTag), new XAttribute(fDTDataTypesSchema + "id", channelId));
-            xElement.Add(xElement2);
-            xElement.Add(xElement4);
+            XElement channelType = new XElement("FDTChannelType");
+            XElement versionInformation = new XElement(fDTDataTypesSchema + "VersionInformation", new XAttribute("name", ""));
+            channelType.Add(versionInformation);
+            XElement basicChannel = new XElement("FDTBasicChannel", new XAttribute(fDTDataTypesSchema + "tag", channelTag), new XAttribute(fDTDataTypesSchema + "id", channelId));
+            xElement.Add(channelType);
+            xElement.Add(basicChannel);
             return XMLHelper.ConvertXMLElementToString(xElement);
         }
 
