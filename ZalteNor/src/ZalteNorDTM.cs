@@ -250,7 +250,7 @@ namespace ZalteNor
 
 			LogInfoEvent("ConfigureDTM  -  4");
 
-			IAPIntface iAPIntface = (DTMBase.Interfaces.IAPIntface)this;
+			IAPIntface iAPIntface = this;
 
 			for (int i = 0; i < dTMDeviceConfig.ChannelCount; i++)
 			{
@@ -647,14 +647,14 @@ namespace ZalteNor
 			}
 			else
 			{
-				FTENIPChannel ENIPChannel = eNIPComm.GetChannelFromName(enipTransaction.ChannelName);
+				FTENIPChannel eNIPChannel = eNIPComm.GetChannelFromName(enipTransaction.ChannelName);
 				if (enipTransaction.ResponseAction == ENIPResponseAction.ScanResponse)
 				{
-					ProcessActionScanResponse(ENIPChannel, enipTransaction.ChannelName, enipTransaction);
+					ProcessActionScanResponse(eNIPChannel, enipTransaction.ChannelName, enipTransaction);
 				}
 				else
 				{
-					ProcessActionConnectionResponse(ENIPChannel, enipTransaction.ChannelName, enipTransaction);
+					ProcessActionConnectionResponse(eNIPChannel, enipTransaction.ChannelName, enipTransaction);
 				}
 
 			}
@@ -693,11 +693,11 @@ namespace ZalteNor
 			// ResponseData is copied only for status 0. Failed transactions keep whatever
 			// ResponseData they already had.
 			Byte cipStatus = 0;
-			UInt32 response32 = 0;
-			Byte responseLength = 0;
+			UInt32 extendedStatus = 0;
+			Byte additionalStatus = 0;
 			Byte[] responseData = new Byte[0];
 
-			if (FTLinxHelper.DecodeENIPDataExchangeResponseXML(response, ref commRef, ref cipStatus, ref response32, ref responseLength, ref responseData))
+			if (FTLinxHelper.DecodeENIPDataExchangeResponseXML(response, ref commRef, ref cipStatus, ref extendedStatus, ref additionalStatus, ref responseData))
 			{
 				switch (cipStatus)
 				{
@@ -865,8 +865,8 @@ namespace ZalteNor
 			//
 			// Deconstruct Request - Look at TransactionType First
 			//
-			FTENIPChannel FTENIPChannel = eNIPComm.GetChannelFromName(channelName);
-			if (FTENIPChannel == null)
+			FTENIPChannel eNIPChannel = eNIPComm.GetChannelFromName(channelName);
+			if (eNIPChannel == null)
 			{
 				LogErrorEvent("InstanceTransactionRequest (" + channelName + ") - ENIP Channel NULL");
 				return (false);
@@ -884,8 +884,8 @@ namespace ZalteNor
 				LogErrorEvent("InstanceTransactionRequest (" + channelName + ") - Invalid Request XML");
 				return (false);
 			}
-			ENIPClient ENIPClient = FTENIPChannel.GetClientFromCommRef(strCommRef);
-			if (ENIPClient == null)
+			ENIPClient eNIPClient = eNIPChannel.GetClientFromCommRef(strCommRef);
+			if (eNIPClient == null)
 			{
 				LogErrorEvent("InstanceTransactionRequest (" + channelName + ") - No ENIPClient matching CommRef - " + strCommRef);
 				return (false);
@@ -907,7 +907,7 @@ namespace ZalteNor
 				PALinkObjects.PALinkDPV1Class2ReadRequest request = new PALinkObjects.PALinkDPV1Class2ReadRequest();
 				request.Index = index;
 				request.SlotNumber = slot;
-				request.ConnectionReference = ENIPClient.ConnectionReference;
+				request.ConnectionReference = eNIPClient.ConnectionReference;
 				request.Timeout = 2000;
 				request.DataLength = 240;
 				request.Encode();
@@ -922,7 +922,7 @@ namespace ZalteNor
 				PALinkObjects.PALinkDPV1Class2WriteRequest request = new PALinkObjects.PALinkDPV1Class2WriteRequest();
 				request.Index = index;
 				request.SlotNumber = slot;
-				request.ConnectionReference = ENIPClient.ConnectionReference;
+				request.ConnectionReference = eNIPClient.ConnectionReference;
 				request.Timeout = 2000;
 				request.Data = writeData;
 				request.Encode();
@@ -935,7 +935,7 @@ namespace ZalteNor
 				enipTransaction.InvokeID = invokeId;
 				enipTransaction.CommRef = strCommRef;
 				enipTransaction.Tag = "";
-				enipTransaction.SlaveAddress = ENIPClient.SlaveAddress;
+				enipTransaction.SlaveAddress = eNIPClient.SlaveAddress;
 				enipTransaction.Slot = slot;
 				enipTransaction.Index = index;
 				enipTransaction.ClassId = 1074;
@@ -1473,8 +1473,8 @@ namespace ZalteNor
 		{
 			LogInfoEvent("InstanceDisconnectRequest. invokeId = " + invokeId);
 			LogXML("InstanceDisconnectRequest", fieldbusFrame);
-			FTENIPChannel ENIPChannel = eNIPComm.GetChannelFromName(channelName);
-			if (ENIPChannel == null)
+			FTENIPChannel eNIPChannel = eNIPComm.GetChannelFromName(channelName);
+			if (eNIPChannel == null)
 			{
 				LogErrorEvent("InstanceDisconnectRequest (" + channelName + ") - ENIP Channel NULL");
 				return (false);
@@ -1487,8 +1487,8 @@ namespace ZalteNor
 				LogErrorEvent("InstanceDisconnectRequest Invalid");
 				return (false);
 			}
-			ENIPClient ENIPClient = ENIPChannel.GetClientFromCommRef(commRef);
-			if (ENIPClient == null)
+			ENIPClient eNIPClient = eNIPChannel.GetClientFromCommRef(commRef);
+			if (eNIPClient == null)
 			{
 				LogErrorEvent("InstanceDisconnectRequest (" + channelName + ") - No ENIPClient matching CommRef - " + commRef);
 				return (false);
@@ -1496,15 +1496,15 @@ namespace ZalteNor
 			//
 			// Send Class 2 Abort Before Completing the Disconnect to Origin Device
 			//
-			SendClass2Abort(ENIPChannel, ENIPClient, invokeId, upCommRef);
+			SendClass2Abort(eNIPChannel, eNIPClient, invokeId, upCommRef);
 
 			// The response must carry the child's commRef, because the child matches its
 			// disconnect on that reference, not on upCommRef.
 			string response = ProfibusHelper.EncodeProfibusDPV1DisconnectResponse(commRef, slotNumber, busAddress); // Using ENIP CommRef not Up CommRef to return response
 			LogXML("InstanceDisconnectRequest. Calling OnDisconnectResponse ", response);
-			ENIPClient.CallBack.OnDisconnectResponse(invokeId, response);
+			eNIPClient.CallBack.OnDisconnectResponse(invokeId, response);
 			LogInfoEvent("InstanceDisconnectRequest. Removing ENIP Client");
-			ENIPChannel.ClientList.Remove(ENIPClient);
+			eNIPChannel.ClientList.Remove(eNIPClient);
 			LogInfoEvent("InstanceDisconnectRequest. Returning True");
 			return (true);
 		}
