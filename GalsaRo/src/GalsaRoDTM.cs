@@ -124,10 +124,10 @@ namespace GalsaRo
          newDtmDeviceConfig.AddBusCategory("Foundation Fieldbus H1", childProtocolGUIDH1);
          // Each function registers a user control by name and GUID. Only Observe passes true in
          // the first flag, and only ShortAddress passes true in the second.
-         newDtmDeviceConfig.AddFunction("Configuration", (ushort)52, "fdtConfiguration", "Sydenex.GatewayConfigurationUC", "04CF44DC-7FAA-466E-83A3-C35F38EA89C1", false, false);
-         newDtmDeviceConfig.AddFunction("About", (ushort)53, "", "Sydenex.AboutUC", "FC0F227F-C669-4EF0-AD09-2EA379DCEFEB", false, false);
-         newDtmDeviceConfig.AddFunction("ShortAddress", (ushort)54, "fdtConfiguration", "Sydenex.SlaveAddressUC", "20C3BF29-E679-42ED-8429-8405D68A8103", false, true);
-         newDtmDeviceConfig.AddFunction("Observe", (ushort)4, "fdtObserve", "Sydenex.GalsaRoObserveUC", "E20E4FD2-8F99-4038-9EDE-40BE311CE00A", true, false);
+         newDtmDeviceConfig.AddFunction("Configuration", 52, "fdtConfiguration", "Sydenex.GatewayConfigurationUC", "04CF44DC-7FAA-466E-83A3-C35F38EA89C1", false, false);
+         newDtmDeviceConfig.AddFunction("About", 53, "", "Sydenex.AboutUC", "FC0F227F-C669-4EF0-AD09-2EA379DCEFEB", false, false);
+         newDtmDeviceConfig.AddFunction("ShortAddress", 54, "fdtConfiguration", "Sydenex.SlaveAddressUC", "20C3BF29-E679-42ED-8429-8405D68A8103", false, true);
+         newDtmDeviceConfig.AddFunction("Observe", 4, "fdtObserve", "Sydenex.GalsaRoObserveUC", "E20E4FD2-8F99-4038-9EDE-40BE311CE00A", true, false);
 
          LogInfoEvent("ConfigureDTM  -  2");
          //Now set the tag in the DeviceConfig
@@ -146,7 +146,7 @@ namespace GalsaRo
          //for the transaction response messages 
          //We also pass protocol and bus category information for the first stage of connecting.
 
-         DTMBase.Interfaces.IAPIntface myAPIntface = (IAPIntface)this;
+         DTMBase.Interfaces.IAPIntface myAPIntface = this;
 
          for (int i = 0; i < newDtmDeviceConfig.ChannelCount; i++)
          {
@@ -401,7 +401,7 @@ namespace GalsaRo
             fmsRequest.VFDSelector = FFLinkVFDSelectorType.Remote_VFD;
             fmsRequest.Command = FFLinkFMSCommand.Read;
             fmsRequest.Index = h1TransactionParameters.Index;
-            fmsRequest.SubIndex = (ushort)h1TransactionParameters.SubIndex;
+            fmsRequest.SubIndex = h1TransactionParameters.SubIndex;
             fmsRequest.StationAddress = eNIPClient.SlaveAddress;
             fmsRequest.Timeout = fmsTimeout;
             fmsRequest.Encode();
@@ -422,7 +422,7 @@ namespace GalsaRo
             fmsRequest.VFDSelector = FFLinkVFDSelectorType.Remote_VFD;
             fmsRequest.Command = FFLinkFMSCommand.Write;
             fmsRequest.Index = h1TransactionParameters.Index;
-            fmsRequest.SubIndex = (ushort)h1TransactionParameters.SubIndex;
+            fmsRequest.SubIndex = h1TransactionParameters.SubIndex;
             fmsRequest.StationAddress = eNIPClient.SlaveAddress;
             fmsRequest.Data = h1TransactionParameters.RequestData;
             fmsRequest.Timeout = fmsTimeout;
@@ -609,7 +609,7 @@ namespace GalsaRo
                         if (GalsaRoHelper.DecodeConfirmedResponseGetOD(fmsResponse.Data, ref od, ref ODCrossesMultiple))
                         {
                            xmlResponse = FoundationFieldbusHelper.EncodeH1FmsGetOdResponseXML(enipTransaction.CommRef,
-                              false, (byte)1, od);
+                              false, 1, od);
                            LogXML("ProcessActionTransactionResponse - FMS GetOD - Returning", xmlResponse);
                            eNIPClient.CallBack.OnTransactionResponse(enipTransaction.InvokeID, xmlResponse);
                            return;
@@ -1266,7 +1266,7 @@ namespace GalsaRo
          }
 
          LogInfoEvent("SendScanRequestNext Request for Node " + scanNodeID.ToString());
-         eNIPChannel.ScanCurrentNode = (byte)scanNodeID;
+         eNIPChannel.ScanCurrentNode = scanNodeID;
          SendScanRequest(eNIPChannel, eNIPChannel.ScanCurrentNode);
          return true;
       }
