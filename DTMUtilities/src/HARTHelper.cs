@@ -375,8 +375,8 @@ namespace DTMUtilities
             // make a temp array to hold decoded data
             byte[] outArray = new byte[count];
 
-            // track input char count
-            int counta = 0;
+            // track the input bit
+            int bitIndex = 0;
             for (int i = 0; i < count; i++)
             {
                 // zero the byte that we are creating
@@ -385,14 +385,14 @@ namespace DTMUtilities
                 // process the bits
                 for (int j = 5; j >= 0; j--)
                 {
-                    Utilities.NumberHelper.SetBitValue(ref outArray[i], j, bits[counta]);
+                    Utilities.NumberHelper.SetBitValue(ref outArray[i], j, bits[bitIndex]);
 
                     if (j == 5)
                     {
                         // bit 6 is the inverse of bit 5
-                        Utilities.NumberHelper.SetBitValue(ref outArray[i], 6, !(bits[counta]));
+                        Utilities.NumberHelper.SetBitValue(ref outArray[i], 6, !(bits[bitIndex]));
                     }
-                    counta++;
+                    bitIndex++;
                 }
             }
 

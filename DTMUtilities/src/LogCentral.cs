@@ -122,7 +122,7 @@ namespace DTMUtilities
             // another writer. After the tenth failure the entry is dropped without any error.
             for (int i = 0; i < 10; i++)
             {
-                bool success = LogToFileWithRetry(filename, payload);
+                bool success = TryAppendToFile(filename, payload);
 
                 if (success == true)
                 {
@@ -135,7 +135,7 @@ namespace DTMUtilities
         /// <summary>
         /// Returns false instead of throwing, so the retry loop can try again.
         /// </summary>
-        static bool LogToFileWithRetry(string path, string payload)
+        static bool TryAppendToFile(string path, string payload)
         {
             try
             {

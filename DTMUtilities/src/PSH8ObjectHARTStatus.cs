@@ -179,20 +179,20 @@ namespace DTMUtilities
             if (rawData.Length < 2)
                 return false;
             int index = 0;
-            byte rde = rawData[index]; index++ ;
-            byte dx = rawData[index]; index++;
+            byte statusByte0 = rawData[index]; index++ ;
+            byte statusByte1 = rawData[index]; index++;
             // Bit 7 of the first byte chooses how the rest of that byte is read. When it is set,
             // bits 6 to 3 and 1 to 0 are separate fault flags and bit 2 is not read. When it is
             // clear, the whole byte is a command error code.
-            if (NumberHelper.CheckBitValue(rde,7))
+            if (NumberHelper.CheckBitValue(statusByte0,7))
             {
                 isCommunicationError = true;
-                parityError = NumberHelper.CheckBitValue(rde, 6);
-                overrunError = NumberHelper.CheckBitValue(rde, 5);
-                framingError = NumberHelper.CheckBitValue(rde, 4);
-                checksumError = NumberHelper.CheckBitValue(rde, 3);
-                rxBufferOverflow = NumberHelper.CheckBitValue(rde, 1);
-                timeOut = NumberHelper.CheckBitValue(rde, 0);
+                parityError = NumberHelper.CheckBitValue(statusByte0, 6);
+                overrunError = NumberHelper.CheckBitValue(statusByte0, 5);
+                framingError = NumberHelper.CheckBitValue(statusByte0, 4);
+                checksumError = NumberHelper.CheckBitValue(statusByte0, 3);
+                rxBufferOverflow = NumberHelper.CheckBitValue(statusByte0, 1);
+                timeOut = NumberHelper.CheckBitValue(statusByte0, 0);
                 // When bit 7 is set, the command error text is generic, and the specific fault
                 // stays in the flags.
                 if (timeOut)
@@ -211,16 +211,16 @@ namespace DTMUtilities
                 timeOut = false;
                 // The code includes bit 7's position, so only values below 128 reach
                 // GetCommandError through this branch.
-                commandError = GetCommandError(rde);
+                commandError = GetCommandError(statusByte0);
             }
             // Device status bits are decoded whatever the first byte says. Bit 4 is not read.
-            deviceMalfunction = NumberHelper.CheckBitValue(dx, 7);
-            configChanged = NumberHelper.CheckBitValue(dx, 6);
-            coldStart = NumberHelper.CheckBitValue(dx, 5);
-            outputCurrentFixed = NumberHelper.CheckBitValue(dx, 3);
-            analogOutputSaturated = NumberHelper.CheckBitValue(dx, 2);
-            variableOutOfLimits = NumberHelper.CheckBitValue(dx, 1);
-            pVOutOfLimits = NumberHelper.CheckBitValue(dx, 0);
+            deviceMalfunction = NumberHelper.CheckBitValue(statusByte1, 7);
+            configChanged = NumberHelper.CheckBitValue(statusByte1, 6);
+            coldStart = NumberHelper.CheckBitValue(statusByte1, 5);
+            outputCurrentFixed = NumberHelper.CheckBitValue(statusByte1, 3);
+            analogOutputSaturated = NumberHelper.CheckBitValue(statusByte1, 2);
+            variableOutOfLimits = NumberHelper.CheckBitValue(statusByte1, 1);
+            pVOutOfLimits = NumberHelper.CheckBitValue(statusByte1, 0);
             return true;
         }
 

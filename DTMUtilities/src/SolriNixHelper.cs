@@ -378,7 +378,7 @@ namespace DTMUtilities
             //if less than maximum for 1 byte
             if (refact_part1 < 256)
             {
-                parm2 = (byte)1;
+                parm2 = 1;
                 parm3 = (byte)refact_part1;
                 // Trace of the chosen factors on the console.
                 Console.WriteLine("Watchdog:" + rawValue.ToString() + ",Parm2:" + parm2.ToString() + ",Parm3:" + parm3.ToString());
@@ -396,7 +396,7 @@ namespace DTMUtilities
                 // Starts at refact_part1 / 255 because smaller factors would need a partner above
                 // 255. refact_part1 is at least 256 here, so i starts at 1 or more and the
                 // division below never hits zero.
-                for (int i = (int)(refact_part1 / 255); i < byte.MaxValue; i++)
+                for (int i = refact_part1 / 255; i < byte.MaxValue; i++)
                 {
                     // j is rounded down, so i * j never exceeds refact_part1, and curDelta is
                     // never negative.
@@ -460,7 +460,7 @@ namespace DTMUtilities
             //if less than maximum for 1 byte
             if (refact_part1 < 256)
             {
-                parm2 = (byte)1;
+                parm2 = 1;
                 parm3 = (byte)refact_part1;
                 Console.WriteLine("Watchdog:" + rawValue.ToString() + ",Parm2:" + parm2.ToString() + ",Parm3:" + parm3.ToString());
                 return (uint) (parm2 * parm3 * 10);
@@ -823,10 +823,10 @@ namespace DTMUtilities
             for (int i = 1; i <= 200; i++)
             {
                 //determine the length by adding length limit
-                string removeNum = i.ToString();
+                string suffix = i.ToString();
                 //new max length
-                int newLimit = lengthLimit - removeNum.Length;
-                candidate = baseName.CleanControlCharactersAndLimitLength(newLimit) + removeNum;
+                int newLimit = lengthLimit - suffix.Length;
+                candidate = baseName.CleanControlCharactersAndLimitLength(newLimit) + suffix;
                 if (list.FindIndex(o => string.Equals(candidate, o, StringComparison.OrdinalIgnoreCase)) == -1)
                 {
                     return candidate;
