@@ -66,9 +66,9 @@ namespace PLX51PBM.CIPObjects
 				return false;
 			}
 			int idx = 0;
-			connectionReference = (byte)rawData[idx]; idx++;
-			subnet = (byte)rawData[idx]; idx++;
-			instanceReasonCode = (byte)rawData[idx]; idx++;
+			connectionReference = rawData[idx]; idx++;
+			subnet = rawData[idx]; idx++;
+			instanceReasonCode = rawData[idx]; idx++;
 			return true;
 		}
 	}

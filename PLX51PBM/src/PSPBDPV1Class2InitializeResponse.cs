@@ -86,7 +86,7 @@ namespace PLX51PBM.CIPObjects
 				return false;
 			}
 			int idx = 0;
-			status = (byte)rawData[idx]; idx += 1;
+			status = rawData[idx]; idx += 1;
 			// Copies into the existing ExtStatus array, so a value set through the property must
 			// hold at least three bytes.
 			Buffer.BlockCopy(rawData, idx, extStatus, 0, 3); idx += 3;
@@ -94,7 +94,7 @@ namespace PLX51PBM.CIPObjects
 			featuresSupported = BitConverter.ToUInt16(rawData, idx); idx += 2;
 			profileFeaturesSupported = BitConverter.ToUInt16(rawData, idx); idx += 2;
 			profileIdentNumber = BitConverter.ToUInt16(rawData, idx); idx += 2;
-			connectionReference = (byte)rawData[idx]; idx++;
+			connectionReference = rawData[idx]; idx++;
 			return true;
 		}
 	}

@@ -87,10 +87,10 @@ namespace PLX51PBM.CIPObjects
 			}
 			int idx = 0;
 			timeout = BitConverter.ToUInt32(rawData, idx); idx += 4;
-			connectionReference = (byte)rawData[idx]; idx++;
-			slotNumber = (byte)rawData[idx]; idx++;
-			index = (byte)rawData[idx]; idx++;
-			dataLength = (byte)rawData[idx]; idx++;
+			connectionReference = rawData[idx]; idx++;
+			slotNumber = rawData[idx]; idx++;
+			index = rawData[idx]; idx++;
+			dataLength = rawData[idx]; idx++;
 			return true;
 		}
 	}

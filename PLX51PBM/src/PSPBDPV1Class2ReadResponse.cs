@@ -68,7 +68,7 @@ namespace PLX51PBM.CIPObjects
 				return false;
 			}
 			int idx = 0;
-			status = (byte)rawData[idx]; idx += 1;
+			status = rawData[idx]; idx += 1;
 			extStatus = new byte[3];
 			Buffer.BlockCopy(rawData, idx, extStatus, 0, 3); idx += 3;
 			// Exactly four bytes is a status-only reply. It counts as success with empty Data.
@@ -79,7 +79,7 @@ namespace PLX51PBM.CIPObjects
 			}
 			// Byte 4 is the data length, byte 5 is skipped and data starts at 6, so a length of 10
 			// needs 16 bytes.
-			int size = (int)rawData[idx]; idx += 1;
+			int size = rawData[idx]; idx += 1;
 			idx += 1; //skip connection reference ID
 			// Allocated before the length check, so a short reply leaves a zero-filled array of
 			// the announced size.

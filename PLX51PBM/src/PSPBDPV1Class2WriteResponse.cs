@@ -72,10 +72,10 @@ namespace PLX51PBM.CIPObjects
 				return false;
 			}
 			int idx = 0;
-			status = (byte)rawData[idx]; idx += 1;
+			status = rawData[idx]; idx += 1;
 			extStatus = new byte[3];
 			Buffer.BlockCopy(rawData, idx, extStatus, 0, 3); idx += 3;
-			dataLength = (byte)rawData[idx]; idx += 1;
+			dataLength = rawData[idx]; idx += 1;
 			return true;
 		}
 	}

@@ -951,12 +951,12 @@ namespace PLX51PBM
         public static UInt16 DPTimingGetMillisecondsFromBits(int bits, PSPBBaud baud)
         {
             int baudValue = DPTimingGetBitRate(baud);
-            // Despite its name, this holds microseconds per bit (1,000,000 / bit rate), so bits
-            // times it over 1000 gives milliseconds.
-            double bitsPerSecond = 1000.0f * 1000.0f / (float)baudValue;
+            // Microseconds per bit (1,000,000 / bit rate), so bits times it over 1000 gives
+            // milliseconds.
+            double microsecondsPerBit = 1000.0f * 1000.0f / baudValue;
             // Rounded up and kept at 1 or more. For example, 1000 bits at 9600 take 104.2 ms and
             // give 105.
-            UInt16 result = (UInt16)Math.Ceiling(((double)bits * bitsPerSecond) /1000.0);
+            UInt16 result = (UInt16)Math.Ceiling((bits * microsecondsPerBit) /1000.0);
             if (result < 1) result = 1;
             return result;
         }
@@ -966,12 +966,12 @@ namespace PLX51PBM
         public static UInt16 DPTimingGetMinimumProfibusCycle(int slaveCount, int totalBytes , PSPBBaud baud)
         {
             int bitRate = DPTimingGetBitRate(baud);
-            double bitsPerSecond = 1000.0f * 1000.0f / (float)bitRate;
+            double microsecondsPerBit = 1000.0f * 1000.0f / bitRate;
 
             // Bit count is 380 fixed, 300 per slave and 11 per data byte, converted to
             // microseconds, plus 75 µs, then rounded up to ms. For example, 10 slaves and 100
             // bytes at 1.5M give 4480 bits, about 3062 µs, and so 4 ms.
-            UInt16 result = (UInt16)Math.Ceiling(((((double)(380 + ((slaveCount) * 300) + (totalBytes * 11)) * bitsPerSecond) ) + 75.0 ) / 1000.0);
+            UInt16 result = (UInt16)Math.Ceiling(((((380 + ((slaveCount) * 300) + (totalBytes * 11)) * microsecondsPerBit) ) + 75.0 ) / 1000.0);
             if (result < 1) result = 1;
             return result;
         }
