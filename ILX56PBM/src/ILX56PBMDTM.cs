@@ -286,7 +286,7 @@ namespace ILX56PBM
             enipTransaction.Tag = "";
             enipTransaction.SlaveAddress = slaveAddress;
 
-            enipTransaction.Service = 0x4D;    // Establish Connection
+            enipTransaction.Service = (byte)PLX51PBM.PSPBCIPServices.DPV1Class2Initialize;    // Establish Connection
             enipTransaction.ClassId = 0x0432;  // ILX56 ObjectClass
             enipTransaction.InstanceId = 0x0001;
             enipTransaction.AttributeId = 0x0000;
@@ -347,7 +347,7 @@ namespace ILX56PBM
             {
                 enipTransaction.SubType = ENIPTransactionSubType.Class2ReadRequest;
 
-                enipTransaction.Service = 0x4F;  // Class 2 read
+                enipTransaction.Service = (byte)PLX51PBM.PSPBCIPServices.DPV1Class2Read;  // Class 2 read
                 PSPBDPV1Class2ReadRequest pSPBDPV1Class2ReadRequest = new PSPBDPV1Class2ReadRequest();
 
                 pSPBDPV1Class2ReadRequest.Index = index;
@@ -369,7 +369,7 @@ namespace ILX56PBM
             {
                 enipTransaction.SubType = ENIPTransactionSubType.Class2WriteRequest;
 
-                enipTransaction.Service = 0x50;  // Class 2 Write
+                enipTransaction.Service = (byte)PLX51PBM.PSPBCIPServices.DPV1Class2Write;  // Class 2 Write
                 PSPBDPV1Class2WriteRequest pSPBDPV1Class2WriteRequest = new PSPBDPV1Class2WriteRequest();
 
                 pSPBDPV1Class2WriteRequest.Index = index;
@@ -460,7 +460,7 @@ namespace ILX56PBM
             // Transaction State
 
             if ((enipTransaction.State == ENIPTransactionState.Success) &&
-                (enipTransaction.Service == 0x4D))   // Establish Connection
+                (enipTransaction.Service == (byte)PLX51PBM.PSPBCIPServices.DPV1Class2Initialize))   // Establish Connection
             {
                 // Set flag to indicate we have come online as DTM
                 this.SetOnlineFlag(true);
@@ -566,8 +566,8 @@ namespace ILX56PBM
                 // Check Transaction State
                 if (enipTransaction.State == ENIPTransactionState.Success)
                 {
-                    if ((enipTransaction.Service == 0x4F) ||   // Class 2 read
-                        (enipTransaction.Service == 0x50))     // Class 2 Write
+                    if ((enipTransaction.Service == (byte)PLX51PBM.PSPBCIPServices.DPV1Class2Read) ||   // Class 2 read
+                        (enipTransaction.Service == (byte)PLX51PBM.PSPBCIPServices.DPV1Class2Write))     // Class 2 Write
                     {
                         this.LogInfoEvent("ProcessActionTransactionResponse - 2");
                         this.LogXML("ProcessActionTransactionResponse DATA SubType: " + enipTransaction.SubType.ToString(),
@@ -1166,7 +1166,7 @@ namespace ILX56PBM
 
             byte[] replyData;
 
-            if (!eNIPChannel.CustomExchange(0x55,  // Custom service
+            if (!eNIPChannel.CustomExchange((byte)PLX51PBM.PSPBCIPServices.StartDiscovery,
                                             0x0432,        // PBDP Master
                                             1,             // Instance 1
                                             customHeader,              // Data
@@ -1222,12 +1222,12 @@ namespace ILX56PBM
 
             // Status 7 is shown as "Busy" and status 0 as "Done". Any other value keeps the text
             // from GetDPStatusString, which the scan refresh treats as still in progress.
-            if (pSPBDPV1DiscoveredList.Status == 7)
+            if (pSPBDPV1DiscoveredList.Status == (byte)PSPXMDPStatus.AnotherCommandBusy)
             {
                 discoveredNodeStatus = "Busy";
             }
 
-            if (pSPBDPV1DiscoveredList.Status == 0)
+            if (pSPBDPV1DiscoveredList.Status == (byte)PSPXMDPStatus.Successful)
             {
                 discoveredNodeStatus = "Done";
             }
@@ -1255,7 +1255,7 @@ namespace ILX56PBM
 
             byte[] replyData = new byte[0];
 
-            if (!eNIPChannel.CustomExchange(0x56,  // Custom service
+            if (!eNIPChannel.CustomExchange((byte)PLX51PBM.PSPBCIPServices.GetDiscoveredList,
                                             0x0432,        // PBDP Master
                                             1,             // Instance 1
                                             customHeader,              // Data
@@ -1315,7 +1315,7 @@ namespace ILX56PBM
 
             byte[] responseData;
 
-            if (!eNIPChannel.CustomExchange(0x4E,          // 78 Class 2 Abort Connection 
+            if (!eNIPChannel.CustomExchange((byte)PLX51PBM.PSPBCIPServices.DPV1Class2Abort,
                                             0x0432,        // PBDP Master
                                             1,             // Instance 1
                                             pSPBDPV1Class2AbortRequst.RawData,              

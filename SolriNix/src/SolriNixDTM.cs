@@ -281,7 +281,7 @@ namespace SolriNix
 			enipTransaction.CommRef = client.CommRef;
 			enipTransaction.Tag = "";
 			enipTransaction.SlaveAddress = busAddress;
-			enipTransaction.Service = 0x4D;
+			enipTransaction.Service = (byte)PALinkCIPServices.DPV1Class2Initialize;
 			enipTransaction.ClassId = 0x432;
 			enipTransaction.InstanceId = 0x01;
 			enipTransaction.AttributeId = 0x00;
@@ -329,7 +329,7 @@ namespace SolriNix
 			if (profibusTransactionType == ProfibusTransactionType.ReadRequest)
 			{
 				enipTransaction.SubType = ENIPTransactionSubType.Class2ReadRequest;
-				enipTransaction.Service = 0x4F;
+				enipTransaction.Service = (byte)PALinkCIPServices.DPV1Class2Read;
 
 				PALinkDPV1Class2ReadRequest dPV1ReadRequest = new PALinkDPV1Class2ReadRequest();
 				dPV1ReadRequest.Index = index;
@@ -345,7 +345,7 @@ namespace SolriNix
 			if (profibusTransactionType == ProfibusTransactionType.WriteRequest)
 			{
 				enipTransaction.SubType = ENIPTransactionSubType.Class2WriteRequest;
-				enipTransaction.Service = 0x50;
+				enipTransaction.Service = (byte)PALinkCIPServices.DPV1Class2Write;
 
 				PALinkDPV1Class2WriteRequest dPV1WriteRequest = new PALinkDPV1Class2WriteRequest();
 				dPV1WriteRequest.Index = index;
@@ -432,7 +432,7 @@ namespace SolriNix
 			// The connect is accepted only when the transaction completed, the service is the
 			// initialize service 0x4D, the reply decodes and its status is 0. A decoded non-zero
 			// status reports its own error code. Every other failure reports the default D70000.
-			if (enipTransaction.State == ENIPTransactionState.Success && enipTransaction.Service == 0x4D)
+			if (enipTransaction.State == ENIPTransactionState.Success && enipTransaction.Service == (byte)PALinkCIPServices.DPV1Class2Initialize)
 			{
 				initializeResponse.RawData = enipTransaction.ResponseData;
 				if (initializeResponse.Decode())
@@ -528,7 +528,7 @@ namespace SolriNix
 				// OnAbort with no transaction response.
 				if (enipTransaction.State == ENIPTransactionState.Success)
 				{
-					if (enipTransaction.Service == 0x4F || enipTransaction.Service == 0x50)
+					if (enipTransaction.Service == (byte)PALinkCIPServices.DPV1Class2Read || enipTransaction.Service == (byte)PALinkCIPServices.DPV1Class2Write)
 					{
 						LogInfoEvent("ProcessActionTransactionResponse - 2");
 						LogXML("ProcessActionTransactionResponse DATA SubType: " + enipTransaction.SubType.ToString(), ArrayHelper.ConvertArrayToHexString(enipTransaction.ResponseData));
@@ -1033,7 +1033,7 @@ namespace SolriNix
             Request[1] = eNIPChannel.ScanEndNode;
 
             byte[] Response;
-            if (!eNIPChannel.CustomExchange(0x55, 0x432, 1, Request, out Response))
+            if (!eNIPChannel.CustomExchange((byte)PALinkCIPServices.StartDiscovery, 0x432, 1, Request, out Response))
             {
                 LogErrorEvent("SendScanRequest CustomExchange Failed.");
                 return false;
@@ -1085,12 +1085,12 @@ namespace SolriNix
             }
 
             discoveredNodeStatus = ProfibusHelper.GetDPStatusString(deviceList.Status);
-            if (deviceList.Status == 7)
+            if (deviceList.Status == (byte)PSPXMDPStatus.AnotherCommandBusy)
             {
                 discoveredNodeStatus = "Busy";
             }
 
-            if (deviceList.Status == 0)
+            if (deviceList.Status == (byte)PSPXMDPStatus.Successful)
             {
                 discoveredNodeStatus = "Done";
             }
@@ -1122,7 +1122,7 @@ namespace SolriNix
             Request[1] = lastAddress;
 
             byte[] Response = new byte[0];
-            if (!eNIPChannel.CustomExchange(0x56, 0x432, 1, Request, out Response))
+            if (!eNIPChannel.CustomExchange((byte)PALinkCIPServices.GetDiscoveredList, 0x432, 1, Request, out Response))
             {
                 return false;
             }
@@ -1173,13 +1173,13 @@ namespace SolriNix
             PALinkDPV1Class2AbortRequest AbortRequest = new PALinkDPV1Class2AbortRequest();
             AbortRequest.ConnectionReference = eNIPClient.ConnectionReference;
             AbortRequest.Subnet = 0x00;
-            AbortRequest.InstanceReasonCode = 0x20;
+            AbortRequest.InstanceReasonCode = (byte)Class2AbortReasonsCodes.PC_ABORTED_V1;
             AbortRequest.Encode();
             // Cleared before the exchange, so the client counts as inactive even if the abort
             // exchange fails. InstancePrepareToReleaseCommunication does not try it again.
             eNIPClient.Class2Active = false;
             byte[] Response;
-            if (!eNIPChannel.CustomExchange(0x4E, 0x432, 1, AbortRequest.RawData, out Response))
+            if (!eNIPChannel.CustomExchange((byte)PALinkCIPServices.DPV1Class2Abort, 0x432, 1, AbortRequest.RawData, out Response))
             {
                 LogErrorEvent("SendClass2Abort CustomExchange Failed.");
                 return false;

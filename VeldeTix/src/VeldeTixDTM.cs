@@ -715,7 +715,7 @@ namespace VeldeTix
                 // take StationAddress from the client, so they target whatever station the last
                 // identify or initiate named.
                 eNIPClient.SlaveAddress = h1TransactionParameters.NodeId;
-                enipTransaction.Service = 0x0e;
+                enipTransaction.Service = (byte)CIPServiceCodeType.Get_Attribute_Single;
                 enipTransaction.ClassId = 0x0435;
                 enipTransaction.InstanceId = h1TransactionParameters.NodeId;
                 enipTransaction.AttributeId = 1;
@@ -729,7 +729,7 @@ namespace VeldeTix
             {
                 enipTransaction.SubType = ENIPTransactionSubType.FMSInitiate;
                 eNIPClient.SlaveAddress = h1TransactionParameters.NodeId;
-                enipTransaction.Service = 0x0e;
+                enipTransaction.Service = (byte)CIPServiceCodeType.Get_Attribute_Single;
                 enipTransaction.ClassId = 0x0435;
                 enipTransaction.InstanceId = h1TransactionParameters.NodeId;
                 enipTransaction.AttributeId = 1;
@@ -741,7 +741,7 @@ namespace VeldeTix
             if (h1TransactionParameters.TransactionType == H1TransactionType.FmsGetOdRequest)
             {
                 enipTransaction.SubType = ENIPTransactionSubType.FMSGetODRequest;
-                enipTransaction.Service = 0x66;
+                enipTransaction.Service = (byte)CIPServiceCodeType.FMS_Message;
                 enipTransaction.ClassId = 0x0434;
                 enipTransaction.InstanceId = 1;
                 enipTransaction.AttributeId = 0;
@@ -763,7 +763,7 @@ namespace VeldeTix
             if (h1TransactionParameters.TransactionType == H1TransactionType.FmsReadRequest)
             {
                 enipTransaction.SubType = ENIPTransactionSubType.FMSReadRequest;
-                enipTransaction.Service = 0x66;
+                enipTransaction.Service = (byte)CIPServiceCodeType.FMS_Message;
                 enipTransaction.ClassId = 0x0434;
                 enipTransaction.InstanceId = 1;
                 enipTransaction.AttributeId = 0;
@@ -784,7 +784,7 @@ namespace VeldeTix
             if (h1TransactionParameters.TransactionType == H1TransactionType.FmsWriteRequest)
             {
                 enipTransaction.SubType = ENIPTransactionSubType.FMSWriteRequest;
-                enipTransaction.Service = 0x66;
+                enipTransaction.Service = (byte)CIPServiceCodeType.FMS_Message;
                 enipTransaction.ClassId = 0x0434;
                 enipTransaction.InstanceId = 1;
                 enipTransaction.AttributeId = 0;
@@ -902,7 +902,7 @@ namespace VeldeTix
             ENIPTransaction enipTransaction = new ENIPTransaction();
             enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
             enipTransaction.SubType = ENIPTransactionSubType.GeneralStatus;
-            enipTransaction.Service = 0x0e;
+            enipTransaction.Service = (byte)CIPServiceCodeType.Get_Attribute_Single;
             enipTransaction.ClassId = 0x0434;
             enipTransaction.InstanceId = 1;
             enipTransaction.AttributeId = 1;
@@ -990,7 +990,7 @@ namespace VeldeTix
                 ENIPTransaction scanInitiateTransaction = new ENIPTransaction();
                 scanInitiateTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
                 scanInitiateTransaction.SubType = ENIPTransactionSubType.GeneralStatus;
-                scanInitiateTransaction.Service = 0x0e;
+                scanInitiateTransaction.Service = (byte)CIPServiceCodeType.Get_Attribute_Single;
                 scanInitiateTransaction.ClassId = 0x0434;
                 scanInitiateTransaction.InstanceId = 1;
                 scanInitiateTransaction.AttributeId = 1;
@@ -1508,7 +1508,7 @@ namespace VeldeTix
             // InternalObjects reuses the scan's general-status subtype. ProcessActionInternalResponse
             // refreshes the same status object without starting a scan.
             enipTransaction.SubType = ENIPTransactionSubType.GeneralStatus;
-            enipTransaction.Service = 0x0e;
+            enipTransaction.Service = (byte)CIPServiceCodeType.Get_Attribute_Single;
             enipTransaction.ClassId = 0x0434;
             enipTransaction.InstanceId = 1;
             enipTransaction.AttributeId = 1;
@@ -1522,7 +1522,7 @@ namespace VeldeTix
             ENIPTransaction enipTransaction = new ENIPTransaction();
             enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
             enipTransaction.SubType = ENIPTransactionSubType.BusStatus;
-            enipTransaction.Service = 0x0e;
+            enipTransaction.Service = (byte)CIPServiceCodeType.Get_Attribute_Single;
             enipTransaction.ClassId = 0x0434;
             enipTransaction.InstanceId = 1;
             enipTransaction.AttributeId = 2;
@@ -1536,7 +1536,7 @@ namespace VeldeTix
             ENIPTransaction enipTransaction = new ENIPTransaction();
             enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
             enipTransaction.SubType = ENIPTransactionSubType.PCDStatus;
-            enipTransaction.Service = 0x0e;
+            enipTransaction.Service = (byte)CIPServiceCodeType.Get_Attribute_Single;
             enipTransaction.ClassId = 0x0404;
             enipTransaction.InstanceId = 1;
             enipTransaction.AttributeId = 1;
@@ -1874,7 +1874,7 @@ namespace VeldeTix
             ENIPTransaction enipTransaction = new ENIPTransaction();
             enipTransaction.ResponseAction = ENIPResponseAction.ScanResponse;
             enipTransaction.SubType = ENIPTransactionSubType.ScanNode;
-            enipTransaction.Service = 0x0e;
+            enipTransaction.Service = (byte)CIPServiceCodeType.Get_Attribute_Single;
             enipTransaction.ClassId = 0x0435;
             enipTransaction.InstanceId = node;
             enipTransaction.AttributeId = 1;

@@ -848,7 +848,7 @@ namespace ZalteNor
 			enipTransaction.CommRef = commRef;
 			enipTransaction.Tag = "";
 			enipTransaction.SlaveAddress = busAddress;
-			enipTransaction.Service = 77;
+			enipTransaction.Service = (byte)PALinkObjects.PALinkCIPServices.DPV1Class2Initialize;
 			enipTransaction.ClassId = 1074;
 			enipTransaction.InstanceId = 0x0001;
 			enipTransaction.AttributeId = 0;
@@ -902,7 +902,7 @@ namespace ZalteNor
 				enipTransaction.SubType = ENIPTransactionSubType.Class2ReadRequest;
 				// Services 79 (read) and 80 (write) are matched again in
 				// ProcessActionTransactionResponse. Both places must change together.
-				enipTransaction.Service = 79;
+				enipTransaction.Service = (byte)PALinkObjects.PALinkCIPServices.DPV1Class2Read;
 
 				PALinkObjects.PALinkDPV1Class2ReadRequest request = new PALinkObjects.PALinkDPV1Class2ReadRequest();
 				request.Index = index;
@@ -917,7 +917,7 @@ namespace ZalteNor
 			if (transactionType == ProfibusTransactionType.WriteRequest)
 			{
 				enipTransaction.SubType = ENIPTransactionSubType.Class2WriteRequest;
-				enipTransaction.Service = 80;
+				enipTransaction.Service = (byte)PALinkObjects.PALinkCIPServices.DPV1Class2Write;
 
 				PALinkObjects.PALinkDPV1Class2WriteRequest request = new PALinkObjects.PALinkDPV1Class2WriteRequest();
 				request.Index = index;
@@ -1076,8 +1076,8 @@ namespace ZalteNor
 				{
 
 
-					if ((enipTransaction.Service == 79) ||
-					(enipTransaction.Service == 80))
+					if ((enipTransaction.Service == (byte)PALinkObjects.PALinkCIPServices.DPV1Class2Read) ||
+					(enipTransaction.Service == (byte)PALinkObjects.PALinkCIPServices.DPV1Class2Write))
 					{
 						LogInfoEvent("ProcessActionTransactionResponse - 2");
 						LogXML("ProcessActionTransactionResponse DATA SubType: " + enipTransaction.SubType.ToString(),
@@ -1235,11 +1235,11 @@ namespace ZalteNor
 				// Status 7 is labelled "Busy" and 0 "Done". Every other status keeps the text from
 				// GetDPStatusString. Only 0 ends the scan, because completion is tested by
 				// comparing with "Done".
-				if (scanResponse.Status == 7)
+				if (scanResponse.Status == (byte)PSPXMDPStatus.AnotherCommandBusy)
 				{
 					discoveredNodeStatus = "Busy";
 				}
-				if (scanResponse.Status == 0)
+				if (scanResponse.Status == (byte)PSPXMDPStatus.Successful)
 				{
 					discoveredNodeStatus = "Done";
 				}
@@ -1414,7 +1414,7 @@ namespace ZalteNor
 			enipTransaction.SubType = ENIPTransactionSubType.GeneralStatus;
 			// Service 14 is the CIP Get_Attribute_Single service. These status requests return
 			// false whenever the up connection is closed.
-			enipTransaction.Service = 14;
+			enipTransaction.Service = (byte)LORBETO.CIP.CIPServiceCodes.GetAttributeSingle;
 			enipTransaction.ClassId = 1074;
 			enipTransaction.InstanceId = 1;
 			enipTransaction.AttributeId = 1;
@@ -1432,7 +1432,7 @@ namespace ZalteNor
 			//
 			enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
 			enipTransaction.SubType = ENIPTransactionSubType.BusStatus;
-			enipTransaction.Service = 14;
+			enipTransaction.Service = (byte)LORBETO.CIP.CIPServiceCodes.GetAttributeSingle;
 			enipTransaction.ClassId = 1074;
 			enipTransaction.InstanceId = 1;
 			enipTransaction.AttributeId = 7;
@@ -1451,7 +1451,7 @@ namespace ZalteNor
 			//
 			enipTransaction.ResponseAction = ENIPResponseAction.InternalObjects;
 			enipTransaction.SubType = ENIPTransactionSubType.PCDStatus;
-			enipTransaction.Service = 14;
+			enipTransaction.Service = (byte)LORBETO.CIP.CIPServiceCodes.GetAttributeSingle;
 			// The PCD status is read from class 1028, unlike the other status reads, which use
 			// class 1074.
 			enipTransaction.ClassId = 1028;
@@ -1936,7 +1936,7 @@ namespace ZalteNor
 			enipTransaction.CommRef = commRef;
 			enipTransaction.Tag = "";
 			enipTransaction.SlaveAddress = 0x00;
-			enipTransaction.Service = 85;
+			enipTransaction.Service = (byte)PALinkObjects.PALinkCIPServices.StartDiscovery;
 			enipTransaction.ClassId = 1074;
 			enipTransaction.InstanceId = 1;
 			enipTransaction.AttributeId = 0;
@@ -1968,7 +1968,7 @@ namespace ZalteNor
 			enipTransaction.CommRef = commRef;
 			enipTransaction.Tag = "";
 			enipTransaction.SlaveAddress = 0x00;
-			enipTransaction.Service = 86;
+			enipTransaction.Service = (byte)PALinkObjects.PALinkCIPServices.GetDiscoveredList;
 			enipTransaction.ClassId = 1074;
 			enipTransaction.InstanceId = 1;
 			enipTransaction.AttributeId = 0;
@@ -2036,7 +2036,7 @@ namespace ZalteNor
 			enipTransaction.CommRef = commRef;
 			enipTransaction.Tag = "";
 			enipTransaction.SlaveAddress = 0x00;
-			enipTransaction.Service = 78;
+			enipTransaction.Service = (byte)PALinkObjects.PALinkCIPServices.DPV1Class2Abort;
 			enipTransaction.ClassId = 1074;
 			enipTransaction.InstanceId = 0x0001;
 			enipTransaction.AttributeId = 0x00;
