@@ -1335,7 +1335,7 @@ namespace DTMBase
                 return false;
             }
 
-            if (this.userInformation.UserLevel == 0)    // User.Nobody
+            if (this.userInformation.UserLevel == DTMUserLevel.Observer)
             {
                 LogInfoEvent("SetParameter User level=" + userInformation.UserLevel.ToString());
                 return false;
