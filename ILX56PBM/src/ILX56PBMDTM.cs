@@ -800,8 +800,14 @@ namespace ILX56PBM
             var abortElements = from element in xData.Descendants(nsPBD + "Abort")
                        select element;
 
-            // Only the first Abort element in the frame is used.
-            string commRef = (string)(abortElements.FirstOrDefault()).Attribute("communicationReference");
+            // Only the first Abort element in the frame is used; a frame without one aborts nothing.
+            XElement abortElement = abortElements.FirstOrDefault();
+            if (abortElement == null)
+            {
+                LogErrorEvent("InstanceAbort. No Abort element");
+                return;
+            }
+            string commRef = (string)abortElement.Attribute("communicationReference");
 
             LogInfoEvent("Abort  - commRef = " + commRef);
 

@@ -83,13 +83,13 @@ namespace PALinkObjects
         // Decodes the rawData into the class properties
         public bool Decode()
         {
-            // Returns false when fewer than three bytes are present and leaves the fields
-            // unchanged.
-            if ((rawData.Length < 3))
+            // Reads the content at offsets 4 to 6, where Encode puts it. Returns false when fewer
+            // than seven bytes are present and leaves the fields unchanged.
+            if ((rawData.Length < 7))
             {
                 return false;
             }
-            int index = 0;
+            int index = 4;
             connectionReference = rawData[index];
             index += 1;
             subnet = rawData[index];

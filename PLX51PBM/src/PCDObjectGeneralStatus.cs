@@ -86,8 +86,8 @@ namespace PLX51PBM.CIPObjects
 		/// </summary>
 		public UInt32 ProcessScan
 		{
-			// Integer division, so fractions are dropped: 4000 cycles gives 250.
-			get { return 1000000 / processCycles; }
+			// Integer division, so fractions are dropped: 4000 cycles gives 250. No cycles read 0.
+			get { return processCycles > 0 ? 1000000 / processCycles : 0; }
 		}
 		/// <summary>
 		/// Internal Device Temperature (degrees C).

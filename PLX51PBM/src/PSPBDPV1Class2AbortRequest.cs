@@ -56,16 +56,16 @@ namespace PLX51PBM.CIPObjects
 			rawData = raw;
 		}
 		/// <summary>
-		/// Reads the three fields from bytes 0 to 2. It needs at least three bytes and ignores any
-		/// extra.
+		/// Reads the three fields from bytes 4 to 6, where Encode puts them. It needs at least seven
+		/// bytes and ignores any extra.
 		/// </summary>
 		public bool Decode()
 		{
-			if (rawData.Length < 3)
+			if (rawData.Length < 7)
 			{
 				return false;
 			}
-			int idx = 0;
+			int idx = 4;
 			connectionReference = rawData[idx]; idx++;
 			subnet = rawData[idx]; idx++;
 			instanceReasonCode = rawData[idx]; idx++;

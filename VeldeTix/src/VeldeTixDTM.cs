@@ -837,8 +837,8 @@ namespace VeldeTix
                 return false;
             }
 
-            // Only one scan per channel may run. ScanBusy stays set until the scan completes or
-            // InstanceScanCancelAction clears it.
+            // Only one scan per channel may run. ScanBusy stays set until the scan completes, its
+            // upstream connect is refused at once, or InstanceScanCancelAction clears it.
             if (eNIPChannel.ScanBusy)
             {
                 LogErrorEvent("InstanceScanRequest (" + channelName + ") - Scan Already Busy - Fail - Returning False");
@@ -891,6 +891,7 @@ namespace VeldeTix
                 if (!scanTransRes)
                 {
                     LogInfoEvent("InstanceScanRequest - " + channelName + " Failed - UpStreamConnectRequest Failed");
+                    eNIPChannel.ScanBusy = false;
                     return false;
                 }
                 LogInfoEvent("InstanceScanRequest - " + channelName + " - Returning True");

@@ -57,6 +57,10 @@ namespace UnitTests
         {
             Frame.Host host = Gateway.Frame(ProgId, "new");
             Gateway.Run(host, "child", "connect", "3");
+            // A frame without a DPV1 Abort element (here the DPV0 schema's) aborts nothing.
+            object index = 1;
+            ((IFdtCommunication)((IDtmChannel)host.Dtm).GetChannels().get_Item(ref index)).Abort(
+                "<FDT xmlns=\"x-schema:FDTProfibusDPV0CommunicationSchema.xml\"><Abort communicationReference=\"" + host.Child.CommRef + "\" /></FDT>");
             Gateway.Run(host, "child", "abort");
             Gateway.Run(host, "child", "read", "1", "20");
             Assert.False(host.Child.LastAccepted);

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace UnitTests
 {
-    // Utilities, LORBETO and PALinkObjects through their own encoders and decoders.
+    // Utilities, LORBETO, PALinkObjects and PLX51PBM through their own encoders and decoders.
     public class LibraryTests
     {
         [Fact]
@@ -58,6 +58,21 @@ namespace UnitTests
             Assert.False(status.SlavesLiveList[4]);
             Assert.Equal(PALinkInterfaceType.ModbusTCPSlave, status.PrimaryInterface);
             Assert.False(new PALinkObjectGeneralStatus { RawData = new byte[95] }.Decode());
+        }
+
+        [Fact]
+        public void Class2AbortRequestsDecodeWhatTheyEncode()
+        {
+            var sent = new PALinkDPV1Class2AbortRequest { ConnectionReference = 4, Subnet = 1, InstanceReasonCode = 9 };
+            sent.Encode();
+            var got = new PALinkDPV1Class2AbortRequest { RawData = sent.RawData };
+            Assert.True(got.Decode());
+            Assert.Equal(new byte[] { 4, 1, 9 }, new[] { got.ConnectionReference, got.Subnet, got.InstanceReasonCode });
+            var pspbSent = new PLX51PBM.CIPObjects.PSPBDPV1Class2AbortRequest { ConnectionReference = 4, Subnet = 1, InstanceReasonCode = 9 };
+            pspbSent.Encode();
+            var pspbGot = new PLX51PBM.CIPObjects.PSPBDPV1Class2AbortRequest { RawData = pspbSent.RawData };
+            Assert.True(pspbGot.Decode());
+            Assert.Equal(new byte[] { 4, 1, 9 }, new[] { pspbGot.ConnectionReference, pspbGot.Subnet, pspbGot.InstanceReasonCode });
         }
 
         [Fact]

@@ -34,7 +34,8 @@ namespace UnitTests
         [Fact]
         public void ScanOpensTheLinkAndAScanOnTheOpenLinkCompletes()
         {
-            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "online", "scan");
+            // Before "online" there is no parent: that scan is refused and leaves the channel free.
+            Frame.Host host = Gateway.Frame("Sydenex.FFLinkFTDTM", "new", "scan", "online", "scan");
             WaitForScanResponse(host, "nodeAddress=\"21\"");
             Assert.Contains("nodeAddress=\"21\"", host.LastScanResponse);
             Assert.True(((VeldeTixDTM)host.Dtm).UpConnectionOpen);
